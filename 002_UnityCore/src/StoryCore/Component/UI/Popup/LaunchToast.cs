@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityCore;
+using UnityCore.Service.Localization;
+using UnityCore.Service.Popup;
+using UnityCore.Service.Popup.Config;
+
+namespace StoryCore.Component.UI.Popup {
+    public class LaunchToast : UnityCoreBehaviour {
+
+        public void Launch(string text) {
+            IPopupService popups = GlobalState.Get<IPopupService>();
+            // High priority, combined with queuing in front, puts the toast ahead of waiting
+            // popups.
+            GenericToastConfig config = new GenericToastConfig() {
+                Type = 4,
+                mainText = text,
+                Priority = PopupPriority.High
+            };
+			popups.EnqueueInFront(config);
+        }
+
+        
+    }
+}

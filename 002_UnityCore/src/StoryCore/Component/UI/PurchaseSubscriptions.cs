@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityCore;
+using UnityCore.Service.Popup;
+using UnityCore.Service.Popup.Config;
+using StoryCore.Service;
+using StoryCore.State;
+
+namespace StoryCore.Component.UI
+{
+	// ------------------------------------------------------------------------
+	/// Component of the purchase subscription button
+	// ------------------------------------------------------------------------
+	public class PurchaseSubscriptions : UnityCoreBehaviour
+	{
+		/// Popup type of the owned subscription popup
+		private const int OWNED_SUBSCRIPTION_POPUP_TYPE = 114;
+
+		/// Popup type of the subscriptions store
+		private const int STORE_SUBSCRIPTIONS_POPUP_TYPE = 102;
+
+		/// <summary>
+		/// Subscribed users see their owned subscription instead of the subscription store.
+		/// </summary>
+		public void Buy()
+		{
+            PopupConfig popupConfig;
+            if(SCUser.Get().subscribed)
+            {
+                // A plain PopupConfig is enough here; the store uses GenericPopupConfig.
+                popupConfig = new PopupConfig
+                {
+                    Type = OWNED_SUBSCRIPTION_POPUP_TYPE
+                };
+            }
+            else
+            {
+                popupConfig = new GenericPopupConfig
+                {
+                    Type = STORE_SUBSCRIPTIONS_POPUP_TYPE
+                };
+            }
+
+			// Enqueued in front so it shows before popups already waiting.
+			var popup = GlobalState.Get<IPopupService>();
+			popup.EnqueueInFront(popupConfig);
+		}
+	}
+}

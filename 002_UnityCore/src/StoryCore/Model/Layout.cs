@@ -1,0 +1,54 @@
+using UnityEngine;
+using StoryCore.Enums;
+using System.Collections.Generic;
+
+namespace StoryCore.Model
+{
+	// ------------------------------------------------------------------------
+	/// Scriptable Object used to define a layout for the HomeMenu
+	// ------------------------------------------------------------------------
+	[CreateAssetMenu(menuName="SC/Layout")]
+	public class Layout : ScriptableObject
+	{
+		public enum ElementType
+		{
+			Row,
+			Grid,
+			Banner
+		}
+
+		[System.Serializable]
+		public class PrefabForType
+		{
+			public ElementType type;
+			public GameObject prefab;
+		}
+		public List<PrefabForType> prefabs;
+
+		[System.Serializable]
+		public class Element
+		{
+			public ElementType type;
+			public string name;
+
+			// Background colors
+			private static readonly Color DEFAULT_BANNER_BACKGROUND_COLOR = new Color(26, 70, 94);
+			/// <summary>
+			/// Color takes 0 to 1 floats, so values this large are above 1.
+			/// </summary>
+			private static readonly Color DEFAULT_CONTENT_BACKGROUND_COLOR = new Color(12, 32, 43);
+			public Color bannerBackgroundColor = DEFAULT_BANNER_BACKGROUND_COLOR;
+			public Color contentBackgroundColor = DEFAULT_CONTENT_BACKGROUND_COLOR;
+
+			// Story lists
+			public List<HubCategories> categories;
+			public List<long> stories;
+			/// <summary>
+			/// Element story-count bounds: at least 1 story, and up to 10 per category.
+			/// </summary>
+			public long minStories = 1;
+			public long maxCategoryStories = 10;
+		}
+		public Element[] elements;
+	}
+}

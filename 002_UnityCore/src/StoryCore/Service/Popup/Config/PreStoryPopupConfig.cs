@@ -1,0 +1,17 @@
+using StoryCore.Model;
+using UnityCore.Service.Popup;
+using UnityCore.Service.Popup.Config;
+
+namespace StoryCore.Service.Popup.Config
+{
+    /// <summary>
+    /// Default popup type 100 opens the pre-story popup.
+    /// </summary>
+    [DefaultPopupType(100)]
+    public class PreStoryPopupConfig : PopupConfig
+    {
+        public PreStoryPopupConfig() : base() { }
+
+        public Story Story { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using UnityCore.Service.Popup;
+using UnityCore.Service.Popup.Config;
+
+namespace StoryCore.Service.Popup.Config
+{
+    /// <summary>
+    /// Default popup type 113 opens the tollbooth popup for a tier.
+    /// </summary>
+    [DefaultPopupType(113)]
+    public class TollboothPopupConfig : PopupConfig
+    {
+        public TollboothPopupConfig() : base() { }
+
+        public string Tier { get; set; }
+    }
+}

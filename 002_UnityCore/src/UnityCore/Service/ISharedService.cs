@@ -1,0 +1,10 @@
+namespace UnityCore.Service
+{
+	/// <summary>
+	/// Common setup entry point that every shared service implements.
+	/// </summary>
+	public interface ISharedService
+	{
+		void Initialize();
+	}
+}

@@ -1,0 +1,16 @@
+namespace UnityCore.Service.Popup.Config
+{
+	/// <summary>
+	/// Substitute shown when a connectivity ping fails. It is created without a ping of its own.
+	/// </summary>
+	public class NoConnectionPopupConfig : GenericPopupConfig
+	{
+		public NoConnectionPopupConfig()
+		{
+			title = "Not Connected";
+			mainText = "Please check your connection and try again.";
+			Type = 3;
+			Priority = PopupPriority.High;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace UnityCore.Service.Sound
+{
+    public sealed class UISoundExcluder : UnityCoreBehaviour
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace UnityCore.Service.Transform
+{
+	public interface ITransformService : ISharedService
+    {
+		/// <summary>
+		/// Transforms are stored by usage index, so unregister with the same index.
+		/// </summary>
+		void Register(Transform transform, int usageIndex);
+
+		void Unregister (Transform transform, int usageIndex);
+
+        Transform Get(int usageIndex);
+        T Get<T>(int usageIndex) where T : Transform;
+    }
+}

@@ -1,0 +1,10 @@
+namespace UnityCore.Service.Tutorial
+{
+    /// <summary>
+    /// Points that can start a tutorial; only SagaMap is defined.
+    /// </summary>
+    public enum TutorialTrigger
+    {
+        SagaMap
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace UnityCore.Utilities {
+	public static class Reflection {
+		public static IEnumerable<Type> GetConcreteTypes<T>() {
+			return GetDerivedTypes<T>((type) => {
+				return !(type.IsAbstract || type.IsInterface);
+			});
+		}
+
+		public static IEnumerable<Type> GetDerivedInterfaces<T>() {
+			return GetDerivedTypes<T>((type) => {
+				return type.IsInterface;
+			});
+		}
+
+		/// <summary>
+		/// Scans every loaded assembly each time the result is enumerated; excludes T itself but
+		/// keeps descendants at any depth that pass predicate.
+		/// </summary>
+		public static IEnumerable<Type> GetDerivedTypes<T>(Func<Type, Boolean> predicate) {
+			var baseType = typeof(T);
+			return AppDomain.CurrentDomain.GetAssemblies().SelectMany((assembly) => {
+				return assembly.GetTypes();
+			}).Where((type) => {
+				return baseType.IsAssignableFrom(type);
+			}).Where((type) => {
+				return type != baseType;
+			}).Where(predicate);
+		}
+
+		/// <summary>
+		/// Returns the name of the first public static field of T whose value equals item;
+		/// properties are not searched.
+		/// </summary>
+		public static String GetStringFromProperty<T, U>(U item) {
+			var props = typeof(T).GetFields(BindingFlags.Static | BindingFlags.Public);
+			var prop = props.FirstOrDefault((p) => {
+				var propValue = (U)p.GetValue(null);
+				return EqualityComparer<U>.Default.Equals(propValue, item);
+			});
+
+			return prop.Name;
+		}
+	}
+
+	public class ScriptableList<ItemType> : ScriptableObject {
+		[SerializeField]
+		protected List<ItemType> items;
+
+		public IEnumerable<ItemType> Items {
+			get {
+				return items;
+			}
+		}
+	}
+}
