@@ -53,7 +53,7 @@ public class TJAutoScrollCarousel : AutoScrollCarousel
 			// Inactive entries are skipped, as GetComponentsInChildren returns active objects only
 			// by default.
 			var LayoutElements = scrollRect.content.GetComponentsInChildren<LayoutElement>();
-			LayoutElements.ForEach(e => {
+			Array.ForEach(LayoutElements, e => {
 				e.minWidth = layoutElement.minWidth; 
 				e.minHeight = layoutElement.minHeight;
 			});

@@ -10,7 +10,6 @@ using UnityCore.Service;
 using UnityCore.Service.Blockade;
 using UnityCore.Service.Popup.Config;
 using UnityCore.Model;
-using UnityCore.Extensions;
 using UnityCore.Service.Popup;
 using gs;
 
@@ -65,7 +64,7 @@ public class IronSourceController : UnityCoreBehaviour
                 IPopupService popupService = GlobalState.Get<IPopupService>();
                 popupService.EnqueueInFront(new BlockingPopupConfig(BlockadeType.Placements)
                     {
-                        Type = PopupType.VIDEO_ADS_POPUP
+                        Type = StoryCore.Service.Popup.PopupType.VIDEO_AD
                     }
                 );
             }

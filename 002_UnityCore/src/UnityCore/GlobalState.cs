@@ -4,7 +4,6 @@ using UnityCore.Config;
 using UnityCore.Event;
 using UnityCore.Model;
 using UnityCore.Service;
-using UnityCore.Service.Routine;
 using UnityEngine;
 
 namespace UnityCore

@@ -24,6 +24,7 @@ using ISceneService = UnityCore.Service.Scene.ISceneService;
 using IUpdateService = UnityCore.Service.Update.IUpdateService;
 using IUpdateReceiver = UnityCore.Service.Update.IUpdateReceiver;
 using PopupConfig = UnityCore.Service.Popup.Config.PopupConfig;
+using PopupType = StoryCore.Service.Popup.PopupType;
 
 namespace StoryCore.Component
 {
@@ -136,12 +137,12 @@ namespace StoryCore.Component
 
     [InkExternalFunction("RequestPlayerInput")]
     protected void RequestPlayerInput(string variableName, string promptText) {
-      RequestPlayerInput((int)PopupType.PLAYER_INPUT, variableName, promptText);
+      RequestPlayerInput((int)PopupType.PLAYER_INPUT_TEXT, variableName, promptText);
     }
 
     [InkExternalFunction("RequestPlayerAvatar")]
     protected void RequestPlayerAvatar(string variableName, string promptText) {
-      RequestPlayerInput((int)PopupType.PLAYER_AVATAR, variableName, promptText);
+      RequestPlayerInput((int)PopupType.PLAYER_INPUT_AVATAR, variableName, promptText);
     }
 
     [InkExternalFunction("ChargeToll")]

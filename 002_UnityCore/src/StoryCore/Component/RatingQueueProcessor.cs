@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using gs;
-using gs.Core;
 using StoryCore.Event;
 using StoryCore.State;
 using UnityCore;

@@ -44,7 +44,7 @@ namespace StoryCore.Component {
         /// </summary>
         protected override void RateAndroid() {
             IPopupService popupService = GlobalState.Get<IPopupService>();
-            PopupConfig popup = new PopupConfig() { Type = PopupType.Rate };
+            PopupConfig popup = new PopupConfig() { Type = StoryCore.Service.Popup.PopupType.RATING_PROMPT };
             popupService.Enqueue(popup);
         }
 

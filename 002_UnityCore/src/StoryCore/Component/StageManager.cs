@@ -2,7 +2,6 @@ using gs;
 using Ink.Runtime;
 using StoryCore.Component.Ink;
 using StoryCore.Component.UI.Dialogue;
-using StoryCore.Component.UI.Meters;
 using StoryCore.Event;
 using StoryCore.Utilities;
 using System;
@@ -12,8 +11,6 @@ using UnityCore.Service.Event;
 using UnityCore.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
-using UX.Component.Controller;
-using UnityCore.AssetLoader;
 using UnityCore.Service.Asset;
 using UnityCore.Component;
 using UnityCore.Service.Blockade;
@@ -39,11 +36,13 @@ namespace StoryCore.Component {
 
             ParseSceneTags("MAIN", gameEvent.Story);
             currentScene = scenes["MAIN"];
+            GlobalState.Get<IEventService>().Dispatch(new StageTransitionEvent(currentScene));
         }
 
         void Start() {
             WhenGlobalStateIsReady(() => {
                 GlobalState.Get<IEventService>().AddEventHandler<InkStoryInitializedEvent>(OnInkStoryInitialized);
+                GlobalState.Get<IEventService>().AddEventHandler<DramaticPauseEvent>(gameEvent => Frame.AfterDelay(gameEvent.DurationInSeconds, () => GlobalState.Get<IEventService>().Dispatch(new DramaticPauseCompleteEvent())));
             });
         }
 

@@ -1,6 +1,5 @@
 using StoryCore.Model;
 using StoryCore.State;
-using UnityCore.GSAssets.Data;
 using UnityCore.Service.Scene;
 
 namespace StoryCore.Service

@@ -3,7 +3,6 @@ using UnityCore.Model;
 using UnityCore.Service.Event;
 using UnityCore.Service.Facebook;
 using UnityCore.State;
-using UnityCore.Context;
 
 using StoryCore.Model;
 

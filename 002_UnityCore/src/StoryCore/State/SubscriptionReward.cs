@@ -2,7 +2,6 @@ using StoryCore.Model;
 using StoryCore.State;
 
 using UnityCore;
-using UnityCore.Context;
 using UnityCore.Model;
 using UnityCore.Service;
 using UnityCore.Service.Popup;

@@ -123,14 +123,13 @@ namespace StoryCore.State {
                     NotifyListeners();
                 }
 
+                regenerating = false;
                 if (quantity < Softcap) {
-                    // Goes through the setter, which resets the clock and dispatches the change
-                    // event.
+                    // Goes through the setter, which resets the clock, dispatches the change
+                    // event and starts the next loop.
                     quantity += GetClampedTicketValue(TicketsPerRegen);
                     SendRegenAnalytics(TicketsPerRegen);
                 }
-
-                regenerating = false;
             }
         }
 

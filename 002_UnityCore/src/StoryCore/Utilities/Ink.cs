@@ -54,11 +54,11 @@ namespace StoryCore.Utilities {
             return returnData;
 		}
 
-        public static bool WaitingForTap(Story story) {
+        public static bool WaitingForTap(this Story story) {
             return WaitingForSpecialChoice (story, ">");
         }
         
-        public static bool WaitingForBlockingFunction(Story story) {
+        public static bool WaitingForBlockingFunction(this Story story) {
             return WaitingForSpecialChoice (story, ">>");
         }
 

@@ -8,7 +8,6 @@ using UnityCore.Utilities;
 using StoryCore.Event;
 using StoryCore.State;
 
-using Time = UnityCore.Utilities.Time;
 using DateTime = UnityCore.Utilities.DateTime;
 
 using System.Collections.Generic;

@@ -23,7 +23,7 @@ namespace UnityCore.State {
 		public long quantity {
 			get { return GetValue<long>(QUANTITY, InitialCoins); }
 			// Negative values are clamped: setting -25 stores 0.
-			set { SetValue<long>(QUANTITY, Math.Max(value, 0)); }
+			set { SetValue<long>(QUANTITY, System.Math.Max(value, 0)); }
 		}
 	}
 }

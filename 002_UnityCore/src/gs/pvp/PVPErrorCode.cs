@@ -1,4 +1,3 @@
-using gs.util.globals;
 
 namespace gs.pvp {
     /// <summary>

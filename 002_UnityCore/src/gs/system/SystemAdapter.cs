@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using gs.environment;
 using gs.services;
 using gs.profiler;
 

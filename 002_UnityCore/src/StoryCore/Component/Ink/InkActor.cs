@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityCore;
 using Ink.Runtime;
+using StoryCore.Event;
 using StoryCore.Event.Stage.Actor;
 using UnityCore.Service.Event;
 using UnityCore.Service.Scene;
@@ -43,7 +44,7 @@ namespace StoryCore.Component.Ink
     public UI.Dialogue.DialogueBubbleType GetCurrentBubbleType() {
       // The default bubble comes from metadata; a tag that matches a key in the handler's bubble
       // table overrides it.
-      UI.Dialogue.DialogueBubbleType bubbleType = (UI.Dialogue.DialogueBubbleType)Data[InkActorMetaDataKeys.DIALOGUE_BUBBLE];
+      UI.Dialogue.DialogueBubbleType bubbleType = (UI.Dialogue.DialogueBubbleType)Data[InkActorMetaTagTypes.BUBBLE_TYPE];
 
       if(currentTags.Count > 0) {
         var currentTag = currentTags.FirstOrDefault(
@@ -58,7 +59,7 @@ namespace StoryCore.Component.Ink
     }
 
     public float GetCurrentFillRatePerSecond() {
-      float fillRate = (float)Data[InkActorMetaDataKeys.FILL_RATE];
+      float fillRate = (float)Data[InkActorMetaTagTypes.BUBBLE_FILL_RATE];
 
       // While loading the fill rate is 0.
       if (Blockade.IsBlocked(UnityCore.Service.Blockade.BlockadeType.Loading)) {
@@ -75,7 +76,7 @@ namespace StoryCore.Component.Ink
     }
 
     public virtual void OnDataValueChanged(int dataKey) {
-      if ((InkActorMetaDataKeys)dataKey == InkActorMetaDataKeys.AVATAR) {
+      if (dataKey == InkActorMetaTagTypes.AVATAR) {
         LoadAvatar();
       }
     }

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using UnityCore;
 using UnityCore.Service.Asset;
-using UnityCore.Service.Pool;
 using UnityCore.Service.Scene;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityCore.Service.Analytics;
 using UnityCore.Service.Store;
-using UnityCore.UI.Audio;
 
 namespace StoryCore.Service.Store
 {

@@ -1,7 +1,6 @@
 using UnityCore.Service.Analytics;
 using UnityCore.Service.Popup.Popups;
 using UnityCore.Service.Store;
-using UnityCore.UI.Audio;
 using UnityEngine;
 
 namespace StoryCore.Service.Store
@@ -14,7 +13,7 @@ namespace StoryCore.Service.Store
         [SerializeField]
         GameObject featuredEntryPrefab;
         [SerializeField]
-        Transform featuredContainer;
+        UnityEngine.Transform featuredContainer;
         [SerializeField]
         StoreClickEventDispatcher itemClickDispatcher;
 

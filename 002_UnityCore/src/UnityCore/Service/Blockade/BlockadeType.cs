@@ -18,6 +18,8 @@ namespace UnityCore.Service.Blockade
         Loading = 1 << 3,
         LowPerformance = 1 << 4,
         Connection = 1 << 5,
-        Placements = 1 << 6
+        Placements = 1 << 6,
+        StoryCore = 1 << 7,
+        Level = 1 << 8
 	}
 }

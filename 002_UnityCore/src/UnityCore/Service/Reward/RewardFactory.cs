@@ -39,7 +39,7 @@ public class RewardFactory : AttributeDrivenFactory<IReward, RewardAttribute, st
             // One event is dispatched per bundled item, and none when the bundle is empty.
             GlobalState.Get<IEventService>()
                        .Dispatch(new RewardReceivedEvent()
-                           { ItemID = storeItem.type, Amount = storeItem.quantity, BundleID = storeItem.bundleID });
+                           { ItemID = item.type, Amount = item.quantity, BundleID = storeItem.bundleID });
         }
     }
 

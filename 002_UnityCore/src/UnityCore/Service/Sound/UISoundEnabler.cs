@@ -29,7 +29,7 @@ namespace UnityCore.Service.Sound
 
         public void PlayUISound()
         {
-            PlaySoundEvent.Dispatch(SoundId.BUTTON_UI);
+            PlaySoundEvent.Dispatch(SoundType.UI_CLICK);
         }
     }
 }

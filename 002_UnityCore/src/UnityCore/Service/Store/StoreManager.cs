@@ -179,7 +179,7 @@ namespace UnityCore.Service.Store
             {
                 title = title,
                 mainText = mainText,
-                Type = UnityCorePopupIDs.GENERIC_POPUP,
+                Type = PopupType.GENERIC,
                 Priority = PopupPriority.High
             };
             popupService.Enqueue(popupConfig);

@@ -7,11 +7,11 @@ namespace UnityCore.Service.Transform
 		/// <summary>
 		/// Transforms are stored by usage index, so unregister with the same index.
 		/// </summary>
-		void Register(Transform transform, int usageIndex);
+		void Register(UnityEngine.Transform transform, int usageIndex);
 
-		void Unregister (Transform transform, int usageIndex);
+		void Unregister (UnityEngine.Transform transform, int usageIndex);
 
-        Transform Get(int usageIndex);
-        T Get<T>(int usageIndex) where T : Transform;
+        UnityEngine.Transform Get(int usageIndex);
+        T Get<T>(int usageIndex) where T : UnityEngine.Transform;
     }
 }

@@ -43,7 +43,7 @@ namespace UnityCore.Service.Tutorial {
 			GlobalState.Get<UnityCore.Service.Event.IEventService>().Dispatch(new TutorialProgressEvent(trigger, 0L));
 		}
 
-		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+		private void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
 		{
 			// The scene name must match "Map" exactly, case included.
 			if (scene.name == "Map") {

@@ -74,7 +74,7 @@ namespace UnityCore.Service.Update {
 		/// Clears on every load, additive loads included. Receivers that outlive a scene must
 		/// register again.
 		/// </summary>
-		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+		private void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
 		{
 			updates.Receivers.Clear ();
 			lateUpdates.Receivers.Clear ();

@@ -14,7 +14,7 @@ namespace UnityCore.Utilities.Extensions {
 		/// Uses the member's Description attribute text, or the plain enum name when the member has
 		/// none.
 		/// </summary>
-		public static String GetDescription(Enum value) {
+		public static String GetDescription(this Enum value) {
 			var field = value.GetType().GetField(value.ToString());
 			var attribute = System.Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
 			return attribute != null ? (attribute as DescriptionAttribute).Description : value.ToString();

@@ -1,5 +1,4 @@
 using UnityCore;
-using UnityCore.Service.Popup;
 using UnityCore.Service.Popup.Config;
 using VeltaTor.Service.Popup;
 

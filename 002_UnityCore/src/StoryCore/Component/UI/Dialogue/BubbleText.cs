@@ -28,7 +28,7 @@ namespace StoryCore.Component.UI.Dialogue {
     public void Configure(string text, InkActor actor) {
       incomingText = text;
       textToFill.text = text;
-      textToFill.color = (Color) actor.Data[ActorDataType.TextColor];
+      textToFill.color = (Color) actor.Data[InkActorMetaTagTypes.BUBBLE_TEXT_COLOR];
 
       float fillRate = actor.GetCurrentFillRatePerSecond();
       // Stored as seconds per character. For example, 20 chars/s gives 0.05 s, and zero or less

@@ -16,7 +16,7 @@ namespace StoryCore.Component.UI.Inbox {
         IPopupService popups = GlobalState.Get<IPopupService>();
         PopupConfig popupConfig = new PopupConfig();
         popupConfig.title = "INBOX";
-        popupConfig.Type = inbox.Messages.Count > 0 ? PopupType.INBOX : PopupType.EMPTY_INBOX;
+        popupConfig.Type = inbox.Messages.Count > 0 ? Service.Popup.PopupType.INBOX : Service.Popup.PopupType.EMPTY_INBOX;
         popups.EnqueueInFront(popupConfig);
       });
     }

@@ -9,7 +9,7 @@ using UnityCore.Service.Event;
 using UnityCore.Service.Blockade;
 using StoryCore.Model;
 using StoryCore.Enums;
-using StoryCore.Model.Layout;
+using static StoryCore.Model.Layout;
 
 namespace StoryCore.Component.UI.Layout {
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityCore;
 using UnityCore.UI.ScrollRect;
 using StoryCore.Model;
-using StoryCore.Model.Layout;
+using static StoryCore.Model.Layout;
 
 namespace StoryCore.Component.UI.Layout {
 

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityCore.Utilities.Extensions;
 using StoryCore.Enums;
 using StoryCore.Component.UI.Popup;
-using StoryCore.Model.Layout;
+using static StoryCore.Model.Layout;
 
 namespace StoryCore.Component.UI.Layout {
 

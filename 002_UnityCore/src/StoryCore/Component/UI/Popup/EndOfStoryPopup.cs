@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using UnityCore;
 using UnityCore.Service.Analytics;
 using UnityCore.Service.Popup;
+using UnityCore.Service.Popup.Config;
 using UnityCore.Service.Popup.Popups;
 using StoryCore.Service;
 using StoryCore.Service.Popup.Config;

@@ -7,9 +7,7 @@ using UnityCore.Service.Popup.Config;
 using UnityCore.Service.Scene;
 using UnityCore;
 using StoryCore.Model;
-using UnityCore.Service.HTTP;
 using UnityCore.Service.Blockade;
-using UnityCore.Service.HTTP.HTTPObject;
 using UnityCore.Service.Popup.Popups;
 using UnityCore.Service.Connection;
 

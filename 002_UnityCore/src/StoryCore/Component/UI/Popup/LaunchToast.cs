@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityCore;
-using UnityCore.Service.Localization;
 using UnityCore.Service.Popup;
 using UnityCore.Service.Popup.Config;
 

@@ -8,8 +8,6 @@ using UnityCore;
 using UnityCore.Service.Asset;
 using UnityCore.Service.Popup;
 using UnityCore.Service.Popup.Config;
-using UnityCore.UI.ImageFilter;
-using UnityCore.Utilities.Audio;
 using StoryCore.Component.Ink;
 using StoryCore.Service.Analytics.Events;
 using StoryCore.Service.Popup.Config;
@@ -52,7 +50,7 @@ namespace StoryCore.Component.UI.Popup {
 			var taggedAssetData = variableName + "_DATA";
 			Dictionary<int, List<string>> assetKeyToAssetLists = StoryCore.Utilities.Ink.ParseMetaTags(typeof(InkActorMetaTagTypes), taggedAssetData, inkStory);
 			// Throws when the tags contain no images entry.
-			List<string> assetNames = assetKeyToAssetLists[(int)InkActorMetaTagTypes.images];
+			List<string> assetNames = assetKeyToAssetLists[(int)InkActorMetaTagTypes.AVATAR_OPTIONS];
 			// Counts down as each avatar finishes loading. Zero means every avatar is ready.
 			loadingCount = assetNames.Count;
 			assetNames.ForEach((string asset) => {

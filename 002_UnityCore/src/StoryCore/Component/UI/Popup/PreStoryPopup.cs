@@ -9,7 +9,6 @@ using UnityCore.Service.Popup.Popups;
 using UnityCore.Service.Popup.Config;
 using StoryCore.Service.Popup.Config;
 using StoryCore.Model;
-using StoryCore.Model.Story;
 using StoryCore.Service;
 using StoryCore.State;
 using System.Collections.Generic;
@@ -161,7 +160,7 @@ namespace StoryCore.Component.UI.Popup
 			// Saved progress from firstChapterIndex is deleted before the read count and
 			// transition use it.
 			SCUser.Get().stories[Config.Story.id].Delete(firstChapterIndex);
-			this.IncrementReadCount();
+			SCUser.Get().stories[Config.Story.id].IncrementReadCount(firstChapterIndex);
 			this.PrepareTransition(firstChapterIndex);
 			this.Affirmative();
 		}

@@ -15,7 +15,7 @@ namespace UnityCore.Service.Asset.Operation
         private const int SECONDS_SINCE_NO_DATA = 2;
 
         private readonly string bundlePath;
-        private readonly telsalia.log.Logger logger;
+        private readonly gs.log.Logger logger;
 
         private Action<DownloadAssetBundleOperation> callback;
 
@@ -104,7 +104,7 @@ namespace UnityCore.Service.Asset.Operation
             }
 
             // Every outcome dispatches an event and calls the callback, including a cancellation.
-            AssetBundleDownloadResult result = this.Successful ? AssetBundleDownloadResult.SUCCEEDED : AssetBundleDownloadResult.FAILED;
+            AssetBundleDownloadResult result = this.Successful ? AssetBundleDownloadResult.Success : AssetBundleDownloadResult.Fail;
             GlobalState.Get<IEventService>().Dispatch(new AssetBundleDownloadEvent(result));
 
             this.download.Dispose();

@@ -1,4 +1,4 @@
-using UnityCore.Model.UnityCoreConfig.StoreConfig;
+using static UnityCore.Model.UnityCoreConfig.StoreConfig;
 using UnityCore.Service.Event;
 using UnityCore.Service.Popup.Config;
 using UnityCore.Service.Store;
@@ -11,7 +11,7 @@ namespace UnityCore.Service.Popup.Popups {
 /// </summary>
 public class StorePopup : BasicPopup {
     [SerializeField]
-    private Transform scrollingContent;
+    private UnityEngine.Transform scrollingContent;
     [SerializeField]
     private GameObject storeEntryPrefab;
     [SerializeField]

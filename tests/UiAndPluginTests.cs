@@ -1,0 +1,283 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using storekit.api;
+using storekit.providers.unity;
+using StoryCore.Model;
+using UnityCore;
+using UnityCore.Config;
+using UnityCore.Model;
+using UnityCore.Notifier;
+using UnityCore.Service;
+using UnityCore.Service.Event;
+using UnityCore.Service.Facebook;
+using UnityCore.Service.Popup;
+using UnityCore.Service.Popup.Config;
+using UnityCore.Service.Popup.Events;
+using UnityCore.Service.Popup.Popups;
+using UnityCore.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The game's own UI, store, sign-in, ads and notification code against the engine UI and the outside
+/// libraries' stand-ins (which answer unpaid, cancelled, no video).
+/// </summary>
+[Collection("Engine")]
+public class UiAndPluginTests
+{
+    private const string PopupServices =
+        "{\"$type\":\"UnityCore.Service.Event.EventService, Assembly-CSharp\"}," +
+        "{\"$type\":\"UnityCore.Service.Blockade.BlockadeService, Assembly-CSharp\"}," +
+        "{\"$type\":\"UnityCore.Config.ConfigRetriever, Assembly-CSharp\"}," +
+        "{\"$type\":\"StoryCore.Service.SCSceneHandler, Assembly-CSharp\"}," +
+        "{\"$type\":\"UnityCore.Service.Popup.PopupManager, Assembly-CSharp\"}";
+
+    public UiAndPluginTests()
+    {
+        if (GlobalState.Instance != null) GlobalState.Destroy();
+        Engine.Reset();
+    }
+
+    /// <summary>Sets a serialized field the way Unity's loading of a scene or asset would.</summary>
+    private static void Serialize(object target, string field, object value)
+    {
+        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
+        {
+            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (info != null) { info.SetValue(target, value); return; }
+        }
+        throw new System.MissingFieldException(target.GetType().Name, field);
+    }
+
+    private static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child.AddComponent<T>();
+    }
+
+    /// <summary>The scene's popup container with one popup prefab for the given type.</summary>
+    private static void BuildPopupContainer(int type, GameObject prefab)
+    {
+        PopupDefinition definition = ScriptableObject.CreateInstance<PopupDefinition>();
+        Serialize(definition, "type", type);
+        Serialize(definition, "prefab", prefab);
+        PopupFactory factory = ScriptableObject.CreateInstance<PopupFactory>();
+        Serialize(factory, "definitions", new List<PopupDefinition> { definition });
+        GameObject overlay = new GameObject("Overlay");
+        overlay.AddComponent<Image>();
+        PopupContainer container = new GameObject("Popups").AddComponent<PopupContainer>();
+        Serialize(container, "popupFactory", factory);
+        Serialize(container, "popupOverlay", overlay);
+    }
+
+    /// <summary>Registers the services in test mode and gives the config service its base config.</summary>
+    private static void Start(string services, UnityCoreConfig config)
+    {
+        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
+        environment.gameId = "test";
+        GlobalState.Create("{\"services\":[" + services + "]}", config, null, environment);
+        ((ConfigRetriever)GlobalState.Get<IConfigService>()).RegisterBaseConfig(config);
+    }
+
+    [Fact]
+    public void HeldButtonClicksOnlyWhenPressedForItsSeconds()
+    {
+        EventSystem events = new GameObject("EventSystem").AddComponent<EventSystem>();
+        HeldButton button = new GameObject("Hold").AddComponent<HeldButton>();
+        Serialize(button, "requiredSeconds", 1f);
+        int clicks = 0;
+        button.onClick.AddListener(() => clicks++);
+        PointerEventData pointer = new PointerEventData(events);
+
+        // Let go too early: the release click is dropped.
+        button.OnPointerDown(pointer);
+        Engine.Tick(0.5f);
+        button.OnPointerUp(pointer);
+        button.OnPointerClick(pointer);
+        Engine.Tick(1f);
+        Assert.Equal(0, clicks);
+        Assert.Same(button.gameObject, events.currentSelectedGameObject);
+
+        // Held long enough: the timer clicks once, and the release adds nothing.
+        button.OnPointerDown(pointer);
+        Engine.Tick(0.6f);
+        Engine.Tick(0.6f);
+        Assert.Equal(1, clicks);
+        button.OnPointerUp(pointer);
+        button.OnPointerClick(pointer);
+        Assert.Equal(1, clicks);
+
+        // Not interactable: even a held press does nothing.
+        button.interactable = false;
+        button.OnPointerDown(pointer);
+        Engine.Tick(0.6f);
+        Engine.Tick(0.6f);
+        Assert.Equal(1, clicks);
+    }
+
+    [Fact]
+    public void FacebookLoginIsCancelledSoTheGameOffersARetryThatFailsAgain()
+    {
+        GameObject prefab = new GameObject("GenericPopup");
+        GenericPopup popup = prefab.AddComponent<GenericPopup>();
+        Serialize(popup, "bannerText", Child<Text>(prefab, "Banner"));
+        Serialize(popup, "mainText", Child<Text>(prefab, "Main"));
+        Serialize(popup, "affirmativeText", Child<Text>(prefab, "AffirmativeLabel"));
+        Child<Button>(prefab, "Affirmative").onClick.AddListener(popup.Affirmative);
+        prefab.SetActive(false);
+        BuildPopupContainer(UnityCore.Service.Popup.PopupType.GENERIC, prefab);
+
+        UnityCoreConfig config = ScriptableObject.CreateInstance<UnityCoreConfig>();
+        JsonUtility.FromJsonOverwrite("{\"facebook\":{\"readPermissions\":[\"public_profile\"]}}", config);
+        Start(PopupServices + ",{\"$type\":\"UnityCore.Service.Facebook.FacebookProfile, Assembly-CSharp\"}", config);
+        List<string> shown = new List<string>();
+        GlobalState.Get<IEventService>().AddEventHandler<PopupDisplayedEvent>(e => shown.Add(e.PopupConfig.title));
+        IFacebookProfileService facebook = GlobalState.Get<IFacebookProfileService>();
+        IPopupService popups = GlobalState.Get<IPopupService>();
+        List<bool> answers = new List<bool>();
+
+        facebook.LoginWithReadPermissions(answers.Add);
+
+        Assert.Equal(new[] { false }, answers);
+        Assert.False(facebook.LoggedIn);
+        Assert.Null(facebook.ID);
+        Assert.Equal(new[] { "Connection Failed" }, shown);
+        GameObject shownPopup = popups.CurrentPopup.GameObject;
+        Text[] texts = shownPopup.GetComponentsInChildren<Text>();
+        Assert.Equal(new[] { "Connection Failed", "Unable to connect.", "Try Again" }, texts.Select(t => t.text));
+
+        // "Try Again" logs in again, which is cancelled again and queues the same popup.
+        shownPopup.GetComponentInChildren<Button>().onClick.Invoke();
+        Engine.Tick(0.1f);
+        Assert.Equal(new[] { false, false }, answers);
+        Assert.Equal(new[] { "Connection Failed", "Connection Failed" }, shown);
+    }
+
+    [Fact]
+    public void VideoAdPopupFinishesAtOnceBecauseNoVideoCanBeShown()
+    {
+        GameObject prefab = new GameObject("VideoAd");
+        TJVideoAdPopup popup = prefab.AddComponent<TJVideoAdPopup>();
+        GameObject skip = new GameObject("Skip");
+        skip.transform.SetParent(prefab.transform, false);
+        skip.SetActive(false);
+        Serialize(popup, "skipButton", skip);
+        prefab.SetActive(false);
+        BuildPopupContainer(StoryCore.Service.Popup.PopupType.VIDEO_AD, prefab);
+
+        SCGameConfig config = ScriptableObject.CreateInstance<SCGameConfig>();
+        JsonUtility.FromJsonOverwrite("{\"videoAds\":{\"timeoutDuration\":5}}", config);
+        Start(PopupServices, config);
+        IPopupService popups = GlobalState.Get<IPopupService>();
+        List<IPopup> displayed = new List<IPopup>();
+        List<IPopup> closed = new List<IPopup>();
+        GlobalState.Get<IEventService>().AddEventHandler<PopupDisplayedEvent>(e => displayed.Add(e.Popup));
+        GlobalState.Get<IEventService>().AddEventHandler<PopupClosedEvent>(e => closed.Add(e.Popup));
+
+        Assert.False(IronSource.Agent.isRewardedVideoAvailable());
+        popups.Enqueue(new BlockingPopupConfig(UnityCore.Service.Blockade.BlockadeType.Placements)
+        {
+            Type = StoryCore.Service.Popup.PopupType.VIDEO_AD
+        });
+        Engine.Tick(0.1f);
+
+        // The show failure took the affirmative path at once: the popup was shown and closed, and is gone.
+        Assert.Single(displayed);
+        Assert.Equal(displayed, closed);
+        Assert.True(displayed[0].GameObject == null);
+        Assert.Null(popups.CurrentPopup);
+        Assert.False(popups.Showing);
+    }
+
+    private class StoreListener : IStorekitListener
+    {
+        public readonly List<string> heard = new List<string>();
+        public void OnPurchaseSuccess(StorekitProduct product) { heard.Add("success " + product.ProductId); }
+        public void OnPurchaseFail(StorekitProduct product, StorekitPurchaseFailure failureReason, string error) { heard.Add("fail " + product.ProductId + " " + failureReason); }
+        public void OnPurchasesRestoreSuccess() { heard.Add("restored"); }
+        public void OnPurchasesRestoreFail(string error) { heard.Add("restore failed"); }
+        public void OnInitializeSuccess() { heard.Add("initialized"); }
+        public void OnInitializeFail(string error) { heard.Add("initialize failed"); }
+        public void OnPurchaseInitiatedFromStore(StorekitProduct product) { heard.Add("initiated " + product.ProductId); }
+    }
+
+    [Fact]
+    public void UnityIAPProviderListsTheProductsButNoPurchaseEverSucceeds()
+    {
+        // The provider's analytics needs the GS client, so the game starts against the game server.
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "iap-tests-" + System.Guid.NewGuid().ToString("N"));
+        Application.internetReachability = NetworkReachability.NotReachable;
+        UnityCoreConfig config = ScriptableObject.CreateInstance<UnityCoreConfig>();
+        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
+        environment.gameId = "veltator";
+        environment.di = new List<EnvironmentData.DependencyObject>
+        {
+            new EnvironmentData.DependencyObject { gsInterface = "gs.Client", gsClass = "gs.GSClient" },
+            new EnvironmentData.DependencyObject { gsInterface = "gs.backend.Backend", gsClass = "Server.GameServer, Server" }
+        };
+        GlobalState.Create("{\"services\":[" +
+            "{\"$type\":\"UnityCore.Service.Event.EventService, Assembly-CSharp\"}," +
+            "{\"$type\":\"UnityCore.Service.Blockade.BlockadeService, Assembly-CSharp\"}," +
+            "{\"$type\":\"UnityCore.Config.ConfigRetriever, Assembly-CSharp\"}," +
+            "{\"$type\":\"UnityCore.Service.Connection.ConnectionMonitor, Assembly-CSharp\",\"seconds_before_retry\":0}," +
+            "{\"$type\":\"StoryCore.State.SCUser, Assembly-CSharp\"}]}",
+            config, ScriptableObject.CreateInstance<PlatformData>(), environment);
+        for (int i = 0; i < 3; i++) Engine.Tick(0.1f);
+        Assert.True(GlobalState.Ready);
+
+        ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.AddProduct("gems_10", UnityIAPStorekitProvider.StorekitProductTypeEnumToUnity(StorekitProductType.Consumable));
+        builder.AddProduct("vip", UnityIAPStorekitProvider.StorekitProductTypeEnumToUnity(StorekitProductType.Subscription));
+        UnityIAPStorekitProvider provider = new UnityIAPStorekitProvider(builder);
+        StoreListener listener = new StoreListener();
+        provider.AddListener(listener);
+
+        provider.Initialize();
+        Assert.Equal(new[] { "initialized" }, listener.heard);
+        Assert.Equal(new[] { "gems_10", "vip" }, provider.GetAllProducts().Select(p => p.ProductId));
+        Assert.Empty(provider.GetProcessedProducts());
+
+        provider.PurchaseProduct("gems_10", 1);
+        provider.PurchaseProduct("unknown", 1);
+        // Even a purchase that the test itself delivers is refused, since no receipt validates.
+        PurchaseProcessingResult result = UnityPurchasing.DeliverPurchaseForTest("vip", "{\"Store\":\"GooglePlay\",\"TransactionID\":\"t1\"}");
+
+        Assert.Equal(PurchaseProcessingResult.Complete, result);
+        Assert.Equal(new[]
+        {
+            "initialized",
+            "fail gems_10 PurchasingUnavailable",
+            "fail unknown ProductUnavailable",
+            "fail vip SignatureInvalid"
+        }, listener.heard);
+        Assert.Empty(provider.GetProcessedProducts());
+    }
+
+    [Fact]
+    public void AndroidNotifierSchedulesAndCancelsThroughTheJavaPlugin()
+    {
+        AndroidJavaObject.calls.Clear();
+        LocalAndroidNotifier notifier = new LocalAndroidNotifier();
+        LocalNotificationData data = new LocalNotificationData
+        {
+            android = new LocalNotificationData.AndroidNotificationMessage { title = "Velta Tor", message = "A new chapter is out" }
+        };
+
+        notifier.SendNotification(7, 90, data);
+        notifier.CancelAllNotifications(3, 5);
+
+        AndroidJavaObject.Record[] calls = AndroidJavaObject.calls.Where(c => c.methodName != "<init>").ToArray();
+        Assert.All(calls, c => Assert.Equal("net.agasper.unitynotification.UnityNotificationManager", c.className));
+        Assert.Equal(new[] { "SetNotification", "CancelNotification", "CancelNotification", "CancelNotification" }, calls.Select(c => c.methodName));
+        object[] set = calls[0].args;
+        Assert.Equal(new object[] { 7, 90000L, "Velta Tor", "A new chapter is out", "A new chapter is out", 1, 0, 1, "",
+            "notification_small_icon", 10395294, 0, "com.unity3d.player.UnityPlayerActivity" }, set);
+        Assert.Equal(new object[] { 3, 4, 5 }, calls.Skip(1).Select(c => c.args[0]));
+    }
+}
