@@ -122,9 +122,8 @@ public class BackendTests : System.IDisposable
         Assert.Equal(5L, chapter.variables["score"]);
 
         IDictionary<string, object> state = GS.Api.State;
-        var userState = Assert.IsType<Dictionary<string, object>>(state[user.Key]);
-        Assert.IsType<long>(userState["hasPaid"]);
-        Assert.IsType<bool>(userState["hasConnectedFacebook"]);
+        Assert.IsType<long>(state["hasPaid"]);
+        Assert.IsType<bool>(state["hasConnectedFacebook"]);
         var stories = Assert.IsType<Dictionary<string, object>>(state["stories"]);
         var chapterState = (IDictionary<string, object>)((IDictionary<string, object>)stories["7"])["1"];
         Assert.IsType<List<object>>(chapterState["inputs"]);

@@ -4,18 +4,10 @@ using System.Linq;
 using System.Reflection;
 using storekit.api;
 using storekit.providers.unity;
-using StoryCore.Model;
 using UnityCore;
 using UnityCore.Config;
 using UnityCore.Model;
 using UnityCore.Notifier;
-using UnityCore.Service;
-using UnityCore.Service.Event;
-using UnityCore.Service.Facebook;
-using UnityCore.Service.Popup;
-using UnityCore.Service.Popup.Config;
-using UnityCore.Service.Popup.Events;
-using UnityCore.Service.Popup.Popups;
 using UnityCore.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -30,13 +22,6 @@ using Xunit;
 [Collection("Engine")]
 public class UiAndPluginTests
 {
-    private const string PopupServices =
-        "{\"$type\":\"UnityCore.Service.Event.EventService, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Blockade.BlockadeService, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Config.ConfigRetriever, Assembly-CSharp\"}," +
-        "{\"$type\":\"StoryCore.Service.SCSceneHandler, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Popup.PopupManager, Assembly-CSharp\"}";
-
     public UiAndPluginTests()
     {
         if (GlobalState.Instance != null) GlobalState.Destroy();
@@ -52,37 +37,6 @@ public class UiAndPluginTests
             if (info != null) { info.SetValue(target, value); return; }
         }
         throw new System.MissingFieldException(target.GetType().Name, field);
-    }
-
-    private static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child.AddComponent<T>();
-    }
-
-    /// <summary>The scene's popup container with one popup prefab for the given type.</summary>
-    private static void BuildPopupContainer(int type, GameObject prefab)
-    {
-        PopupDefinition definition = ScriptableObject.CreateInstance<PopupDefinition>();
-        Serialize(definition, "type", type);
-        Serialize(definition, "prefab", prefab);
-        PopupFactory factory = ScriptableObject.CreateInstance<PopupFactory>();
-        Serialize(factory, "definitions", new List<PopupDefinition> { definition });
-        GameObject overlay = new GameObject("Overlay");
-        overlay.AddComponent<Image>();
-        PopupContainer container = new GameObject("Popups").AddComponent<PopupContainer>();
-        Serialize(container, "popupFactory", factory);
-        Serialize(container, "popupOverlay", overlay);
-    }
-
-    /// <summary>Registers the services in test mode and gives the config service its base config.</summary>
-    private static void Start(string services, UnityCoreConfig config)
-    {
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        environment.gameId = "test";
-        GlobalState.Create("{\"services\":[" + services + "]}", config, null, environment);
-        ((ConfigRetriever)GlobalState.Get<IConfigService>()).RegisterBaseConfig(config);
     }
 
     [Fact]
@@ -119,80 +73,6 @@ public class UiAndPluginTests
         Engine.Tick(0.6f);
         Engine.Tick(0.6f);
         Assert.Equal(1, clicks);
-    }
-
-    [Fact]
-    public void FacebookLoginIsCancelledSoTheGameOffersARetryThatFailsAgain()
-    {
-        GameObject prefab = new GameObject("GenericPopup");
-        GenericPopup popup = prefab.AddComponent<GenericPopup>();
-        Serialize(popup, "bannerText", Child<Text>(prefab, "Banner"));
-        Serialize(popup, "mainText", Child<Text>(prefab, "Main"));
-        Serialize(popup, "affirmativeText", Child<Text>(prefab, "AffirmativeLabel"));
-        Child<Button>(prefab, "Affirmative").onClick.AddListener(popup.Affirmative);
-        prefab.SetActive(false);
-        BuildPopupContainer(UnityCore.Service.Popup.PopupType.GENERIC, prefab);
-
-        UnityCoreConfig config = ScriptableObject.CreateInstance<UnityCoreConfig>();
-        JsonUtility.FromJsonOverwrite("{\"facebook\":{\"readPermissions\":[\"public_profile\"]}}", config);
-        Start(PopupServices + ",{\"$type\":\"UnityCore.Service.Facebook.FacebookProfile, Assembly-CSharp\"}", config);
-        List<string> shown = new List<string>();
-        GlobalState.Get<IEventService>().AddEventHandler<PopupDisplayedEvent>(e => shown.Add(e.PopupConfig.title));
-        IFacebookProfileService facebook = GlobalState.Get<IFacebookProfileService>();
-        IPopupService popups = GlobalState.Get<IPopupService>();
-        List<bool> answers = new List<bool>();
-
-        facebook.LoginWithReadPermissions(answers.Add);
-
-        Assert.Equal(new[] { false }, answers);
-        Assert.False(facebook.LoggedIn);
-        Assert.Null(facebook.ID);
-        Assert.Equal(new[] { "Connection Failed" }, shown);
-        GameObject shownPopup = popups.CurrentPopup.GameObject;
-        Text[] texts = shownPopup.GetComponentsInChildren<Text>();
-        Assert.Equal(new[] { "Connection Failed", "Unable to connect.", "Try Again" }, texts.Select(t => t.text));
-
-        // "Try Again" logs in again, which is cancelled again and queues the same popup.
-        shownPopup.GetComponentInChildren<Button>().onClick.Invoke();
-        Engine.Tick(0.1f);
-        Assert.Equal(new[] { false, false }, answers);
-        Assert.Equal(new[] { "Connection Failed", "Connection Failed" }, shown);
-    }
-
-    [Fact]
-    public void VideoAdPopupFinishesAtOnceBecauseNoVideoCanBeShown()
-    {
-        GameObject prefab = new GameObject("VideoAd");
-        TJVideoAdPopup popup = prefab.AddComponent<TJVideoAdPopup>();
-        GameObject skip = new GameObject("Skip");
-        skip.transform.SetParent(prefab.transform, false);
-        skip.SetActive(false);
-        Serialize(popup, "skipButton", skip);
-        prefab.SetActive(false);
-        BuildPopupContainer(StoryCore.Service.Popup.PopupType.VIDEO_AD, prefab);
-
-        SCGameConfig config = ScriptableObject.CreateInstance<SCGameConfig>();
-        JsonUtility.FromJsonOverwrite("{\"videoAds\":{\"timeoutDuration\":5}}", config);
-        Start(PopupServices, config);
-        IPopupService popups = GlobalState.Get<IPopupService>();
-        List<IPopup> displayed = new List<IPopup>();
-        List<IPopup> closed = new List<IPopup>();
-        GlobalState.Get<IEventService>().AddEventHandler<PopupDisplayedEvent>(e => displayed.Add(e.Popup));
-        GlobalState.Get<IEventService>().AddEventHandler<PopupClosedEvent>(e => closed.Add(e.Popup));
-
-        Assert.False(IronSource.Agent.isRewardedVideoAvailable());
-        popups.Enqueue(new BlockingPopupConfig(UnityCore.Service.Blockade.BlockadeType.Placements)
-        {
-            Type = StoryCore.Service.Popup.PopupType.VIDEO_AD
-        });
-        Engine.Tick(0.1f);
-
-        // The show failure took the affirmative path at once: the popup was shown and closed, and is gone.
-        Assert.Single(displayed);
-        Assert.Equal(displayed, closed);
-        Assert.True(displayed[0].GameObject == null);
-        Assert.Null(popups.CurrentPopup);
-        Assert.False(popups.Showing);
     }
 
     private class StoreListener : IStorekitListener

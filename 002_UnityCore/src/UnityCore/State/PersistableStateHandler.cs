@@ -12,6 +12,24 @@ namespace UnityCore.State {
 		protected PersistableStateHandler() {
 		}
 
+		/// <summary>
+		/// Unless set or overridden, the class name without a leading "Base", starting lower case:
+		/// BaseSessions and Sessions both use "sessions".
+		/// </summary>
+		public override string Key {
+			get {
+				if (base.Key == null) {
+					string name = GetType().Name;
+					if (name.StartsWith("Base")) {
+						name = name.Substring(4);
+					}
+					base.Key = char.ToLowerInvariant(name[0]) + name.Substring(1);
+				}
+				return base.Key;
+			}
+			set { base.Key = value; }
+		}
+
 		public override void Setup(IDictionary<string, object> topLevelState) {
 			string saved = PlayerPrefs.GetString(Key, string.Empty);
 			if (!string.IsNullOrEmpty(saved)) {

@@ -18,20 +18,11 @@ namespace UnityCore.State {
 		}
 
 		/// <summary>
-		/// Unless set or overridden, the class name without a leading "Base", starting lower case:
-		/// BaseSessions and Sessions both use "sessions".
+		/// Unless set or overridden there is no section: the handler works on the whole dictionary
+		/// it is set up on, as BaseUser does on the client's state.
 		/// </summary>
 		public virtual string Key {
-			get {
-				if (key == null) {
-					string name = GetType().Name;
-					if (name.StartsWith("Base")) {
-						name = name.Substring(4);
-					}
-					key = char.ToLowerInvariant(name[0]) + name.Substring(1);
-				}
-				return key;
-			}
+			get { return key; }
 			set { key = value; }
 		}
 
@@ -39,6 +30,10 @@ namespace UnityCore.State {
 		/// Takes the section under Key from topLevelState, adding an empty one when there is none.
 		/// </summary>
 		public virtual void Setup(IDictionary<string, object> topLevelState) {
+			if (Key == null) {
+				state = topLevelState;
+				return;
+			}
 			if (!topLevelState.ContainsKey(Key)) {
 				topLevelState[Key] = new Dictionary<string, object>();
 			}

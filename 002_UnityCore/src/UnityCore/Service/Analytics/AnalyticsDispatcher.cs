@@ -63,7 +63,7 @@ namespace UnityCore.Service.Analytics
 
             // The backend may not be ready on early events, so it is looked up again on each event
             // until found.
-            if (this.analytics == null)
+            if (this.analytics == null && GS.Api != null)
             {
                 this.analytics = GS.Api.Analytics;
             }

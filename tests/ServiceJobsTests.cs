@@ -1,0 +1,504 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using gs;
+using IronSourceSDK;
+using StoryCore.Component.Debuggers;
+using StoryCore.Component.UI.Layout;
+using StoryCore.Component.UI.Popup;
+using StoryCore.Enums;
+using StoryCore.Event;
+using StoryCore.State;
+using UnityCore;
+using UnityCore.Component;
+using UnityCore.Config;
+using UnityCore.Model;
+using UnityCore.Service;
+using UnityCore.Service.Analytics.Events;
+using UnityCore.Service.Blockade;
+using UnityCore.Service.Connection;
+using UnityCore.Service.Event;
+using UnityCore.Service.Facebook;
+using UnityCore.Service.Placement;
+using UnityCore.Service.Popup;
+using UnityCore.Service.Popup.Config;
+using UnityCore.Service.Popup.Events;
+using UnityCore.Service.Popup.Popups;
+using UnityCore.Service.Scene;
+using UnityCore.Service.Transform;
+using UnityCore.State;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using VeltaTor.Components.UI.Popup;
+using Xunit;
+using RatingPopup = StoryCore.Service.Popup.RatingPopup;
+using StoryPopupType = StoryCore.Service.Popup.PopupType;
+
+/// <summary>The shared setup of the service jobs' tests.</summary>
+public static class ServiceJobs
+{
+    private static Server.ContentServer probe;
+    private static GameObject prefabs;
+
+    /// <summary>
+    /// The connectivity probe's fixed address reaches the content-server stand-in through HTTP_PROXY, set
+    /// before any request of the test run (the HTTP client reads it once). Loopback addresses go direct.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void PointTheProbeAtTheContentServer()
+    {
+        probe = new Server.ContentServer();
+        System.Environment.SetEnvironmentVariable("HTTP_PROXY", probe.BaseUrl);
+        System.Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
+    }
+
+    /// <summary>The game's data folder, 001_VeltaTor/Assets.</summary>
+    public static readonly string Assets = Path.GetFullPath(Path.Combine(Server.ContentServer.DefaultFolder, "..", "..", "..", "001_VeltaTor", "Assets"));
+
+    private static string Data(string file) { return File.ReadAllText(Path.Combine(Assets, "Data", file)); }
+
+    public static void Reset()
+    {
+        Engine.Reset();
+        if (GlobalState.Instance != null) GlobalState.Destroy();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "service-jobs-" + System.Guid.NewGuid().ToString("N"));
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Application.platform = RuntimePlatform.Android;
+    }
+
+    /// <summary>The game's config from its data, with the given overrides.</summary>
+    public static TJGameConfig Config(string overrides = "{}")
+    {
+        TJGameConfig config = ScriptableObject.CreateInstance<TJGameConfig>();
+        JsonUtility.FromJsonOverwrite(Data("TJGameConfig.json"), config);
+        JsonUtility.FromJsonOverwrite(overrides, config);
+        return config;
+    }
+
+    /// <summary>Starts the game's services from its data against the server stand-ins and runs frames until ready.</summary>
+    public static void Start(UnityCoreConfig config)
+    {
+        Engine.ResourcesPath = Path.Combine(Assets, "Resources");
+        PlatformData platform = ScriptableObject.CreateInstance<PlatformData>();
+        JsonUtility.FromJsonOverwrite(Data("PlatformData/Android.json"), platform);
+        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
+        JsonUtility.FromJsonOverwrite(Data("EnvironmentData.json"), environment);
+        GlobalState.Create(Data("Services.json"), config, platform, environment);
+        Frames(5);
+        Assert.True(GlobalState.Ready);
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Engine.Tick(0.1f);
+    }
+
+    /// <summary>Sets a serialized field the way Unity's loading of a scene or asset would.</summary>
+    public static void Serialize(object target, string field, object value)
+    {
+        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
+        {
+            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (info != null) { info.SetValue(target, value); return; }
+        }
+        throw new System.MissingFieldException(target.GetType().Name, field);
+    }
+
+    /// <summary>
+    /// An object with component T whose unset object references (views, buttons, sub-objects) each get a
+    /// child holding that component, as the prefab would have them. A prefab is kept under an inactive
+    /// holder, so that it does not run while its copies do.
+    /// </summary>
+    public static T Build<T>(bool prefab = false) where T : Component
+    {
+        GameObject root = new GameObject(typeof(T).Name);
+        if (prefab)
+        {
+            if (prefabs == null) { prefabs = new GameObject("Prefabs"); prefabs.SetActive(false); Object.DontDestroyOnLoad(prefabs); }
+            root.transform.SetParent(prefabs.transform, false);
+        }
+        T component = root.AddComponent<T>();
+        for (System.Type type = typeof(T); type != typeof(MonoBehaviour); type = type.BaseType)
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                System.Type kind = field.FieldType;
+                bool reference = kind == typeof(GameObject) || typeof(Component).IsAssignableFrom(kind) && !kind.IsAbstract;
+                if (!reference || field.GetValue(component) as Object != null || field.IsDefined(typeof(System.NonSerializedAttribute))) continue;
+                if (!field.IsPublic && !field.IsDefined(typeof(SerializeField))) continue;
+                GameObject child = new GameObject(field.Name);
+                child.transform.SetParent(root.transform, false);
+                object value = kind == typeof(GameObject) ? child : kind == typeof(UnityEngine.Transform) ? child.transform : (object)child.AddComponent(kind);
+                field.SetValue(component, value);
+            }
+        return component;
+    }
+
+    /// <summary>The scene's popup container, with a definition per (type, prefab), flagged as in Data/PopupDefinitions.json.</summary>
+    public static PopupContainer Popups(params (int type, Component prefab)[] popups)
+    {
+        Newtonsoft.Json.Linq.JArray data = Newtonsoft.Json.Linq.JArray.Parse(Data("PopupDefinitions.json"));
+        List<PopupDefinition> definitions = new List<PopupDefinition>();
+        foreach (var popup in popups)
+        {
+            Newtonsoft.Json.Linq.JToken entry = data.First(d => (int)d["type"] == popup.type);
+            PopupDefinition definition = ScriptableObject.CreateInstance<PopupDefinition>();
+            Serialize(definition, "type", popup.type);
+            Serialize(definition, "prefab", popup.prefab.gameObject);
+            Serialize(definition, "requiresConnectivity", (bool?)entry["requiresConnectivity"] ?? false);
+            Serialize(definition, "toast", (bool?)entry["toast"] ?? false);
+            definitions.Add(definition);
+        }
+        PopupFactory factory = ScriptableObject.CreateInstance<PopupFactory>();
+        Serialize(factory, "definitions", definitions);
+        // The container lives on the app's root, which stays across scenes.
+        PopupContainer container = Build<PopupContainer>();
+        Object.DontDestroyOnLoad(container.gameObject);
+        container.gameObject.AddComponent<CanvasScaler>();
+        Serialize(container, "popupFactory", factory);
+        Serialize(container, "overlayColor", new Color(0, 0, 0, 0.5f));
+        Serialize(container, "popupOverlay", new GameObject("Overlay", typeof(Image)));
+        return container;
+    }
+
+    /// <summary>The texts of the popup shown now.</summary>
+    public static string[] Shown()
+    {
+        IPopup popup = GlobalState.Get<IPopupService>().CurrentPopup;
+        return popup == null ? new string[0] : popup.GameObject.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+    }
+}
+
+[Collection("Engine")]
+public class ServiceJobsTests : System.IDisposable
+{
+    public ServiceJobsTests() { ServiceJobs.Reset(); }
+
+    public void Dispose() { ServiceJobs.Reset(); }
+
+    /// <summary>Records each state a ToggleOnStateChange shows, through its serialized events.</summary>
+    private static void Follow(UnityCore.Component.ToggleOnStateChange toggle, List<bool> states)
+    {
+        FieldInfo[] events = typeof(UnityCore.Component.ToggleOnStateChange).GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
+        ((UnityEngine.Events.UnityEvent)events.First(f => f.Name == "onEnable").GetValue(toggle)).AddListener(() => states.Add(true));
+        ((UnityEngine.Events.UnityEvent)events.First(f => f.Name == "onDisable").GetValue(toggle)).AddListener(() => states.Add(false));
+    }
+
+    [Fact]
+    public void PopupsQueueInFrontAndConnectivityRequiringPopupsFallBackWhileTheConnectionBlockadeFollowsThePing()
+    {
+        PopupContainer container = ServiceJobs.Popups(
+            (PopupType.GENERIC, ServiceJobs.Build<GenericPopup>(true)),
+            (PopupType.NO_CONNECTION, ServiceJobs.Build<GenericPopup>(true)),
+            (PopupType.WEB_VIEW, ServiceJobs.Build<WebViewPopup>(true)));
+        GameObject app = new GameObject("App");
+        ServiceJobs.Serialize(app.AddComponent<Blocker>(), "blockadeType", BlockadeType.Connection);
+        app.AddComponent<RegisteredTransform>();
+        ConnectionBlocker debugBlocker = ServiceJobs.Build<ConnectionBlocker>();
+        ConnectionUpdater updater = new GameObject("Online").AddComponent<ConnectionUpdater>();
+        List<bool> online = new List<bool>();
+        Follow(updater, online);
+        ServiceJobs.Start(ServiceJobs.Config());
+        IPopupService popups = GlobalState.Get<IPopupService>();
+        IBlockadeService blockades = GlobalState.Get<IBlockadeService>();
+        IConnectionService connection = GlobalState.Get<IConnectionService>();
+        Assert.True(connection.Connected);
+
+        List<string> displayed = new List<string>();
+        GlobalState.Get<IEventService>().AddEventHandler<PopupDisplayedEvent>(e => displayed.Add(e.PopupConfig.title));
+
+        // One popup at a time behind the overlay, by priority; a config queued in front goes first and
+        // the popup it hid comes back after it.
+        popups.Enqueue(new GenericPopupConfig { title = "A" });
+        popups.Enqueue(new GenericPopupConfig { title = "Low", Priority = PopupPriority.Low });
+        popups.Enqueue(new GenericPopupConfig { title = "High", Priority = PopupPriority.High });
+        Assert.True(container.IsActive && popups.Showing && blockades.IsBlocked(BlockadeType.Input));
+        popups.EnqueueInFront(new GenericPopupConfig { title = "Front" });
+        for (int i = 0; i < 3; i++)
+        {
+            ServiceJobs.Frames(1);
+            popups.CurrentPopup.Close();
+        }
+        ServiceJobs.Frames(1);
+        Assert.Equal(new[] { "A", "Front", "High", "A", "Low" }, displayed);
+        popups.CurrentPopup.Close();
+        ServiceJobs.Frames(2);
+        Assert.False(container.IsActive || popups.Showing || blockades.IsBlocked(BlockadeType.Input));
+
+        // The debug blocker blocks the connection through the app root's Blocker; the updater follows.
+        Assert.Equal(new[] { true }, online);
+        Assert.False(debugBlocker.GetComponentInChildren<Toggle>().isOn);
+        debugBlocker.Block();
+        Assert.False(connection.Connected);
+        debugBlocker.Unblock();
+        Assert.Equal(new[] { true, false, true }, online);
+
+        // Offline, a popup that requires connectivity becomes the no-connection popup.
+        Application.internetReachability = NetworkReachability.NotReachable;
+        popups.Enqueue(new WebViewPopupConfig { URL = "https://veltator.example" });
+        ServiceJobs.Frames(1);
+        Assert.Equal(new[] { "Not Connected", "Please check your connection and try again." }, ServiceJobs.Shown().Take(2));
+        Assert.True(blockades.IsBlocked(BlockadeType.Connection));
+        Assert.Equal(new[] { true, false, true, false }, online);
+
+        // Back online, a ping clears the blockade.
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        List<bool> pings = new List<bool>();
+        connection.Ping(pings.Add);
+        ServiceJobs.Frames(1);
+        Assert.Equal(new[] { true }, pings);
+        Assert.False(blockades.IsBlocked(BlockadeType.Connection));
+        Assert.Equal(new[] { true, false, true, false, true }, online);
+    }
+
+    [Fact]
+    public void SettingsToastExitSubscriptionSearchCategoryDebugAndSyncedPopupsShowWhatTheirLaunchersAsk()
+    {
+        SearchPopup search = ServiceJobs.Build<SearchPopup>(true);
+        ServiceJobs.Serialize(search, "iconButton", ServiceJobs.Build<CategoryButtonInitializer>(true).gameObject);
+        CategoryPopup category = ServiceJobs.Build<CategoryPopup>(true);
+        EntryInitializer row = ServiceJobs.Build<EntryInitializer>(true);
+        ServiceJobs.Serialize(row, "isRow", true);
+        ServiceJobs.Serialize(category, "rowEntry", row.gameObject);
+        ServiceJobs.Popups(
+            (PopupType.GENERIC, ServiceJobs.Build<GenericPopup>(true)),
+            (PopupType.SETTINGS, ServiceJobs.Build<SettingsPopup>(true)),
+            (PopupType.GENERIC_TOAST, ServiceJobs.Build<GenericToast>(true)),
+            (StoryPopupType.GENERIC_VARIANT, ServiceJobs.Build<GenericVariantPopup>(true)),
+            (StoryPopupType.SEARCH, search),
+            (StoryPopupType.CATEGORY, category),
+            (StoryPopupType.DEBUG, ServiceJobs.Build<BasicPopup>(true)),
+            (VeltaTor.Service.Popup.PopupType.SUBSCRIPTION_ANDROID_INFO, ServiceJobs.Build<BasicPopup>(true)));
+        GameObject menu = new GameObject("Menu");
+        LaunchSettings settings = menu.AddComponent<LaunchSettings>();
+        LaunchToast toast = menu.AddComponent<LaunchToast>();
+        TransitionToHub exit = menu.AddComponent<TransitionToHub>();
+        // The catalogue's content stands in for the downloaded catalogue bundle.
+        ServiceJobs.Start(ServiceJobs.Config());
+        Engine.ResourcesPath = Path.Combine(Server.ContentServer.DefaultFolder, "bundles", "catalogue");
+        int hubLoads = 0;
+        Engine.RegisterScene("Hub", () => { hubLoads++; ServiceJobs.Build<StateSyncObserver>(); });
+        IPopupService popups = GlobalState.Get<IPopupService>();
+        System.Func<string[]> next = () =>
+        {
+            ServiceJobs.Frames(1);
+            string[] shown = ServiceJobs.Shown();
+            popups.CurrentPopup.Close();
+            return shown;
+        };
+
+        settings.Launch();
+        Assert.Equal(new[] { "Settings Hub", "User ID: " + GS.Api.ClientId, "App Version: v" + Application.version, "Social ID: " }, next());
+        toast.Launch("Saved");
+        ServiceJobs.Frames(1);
+        Assert.False(popups.Showing);
+        Assert.Equal(new[] { "Saved" }, next());
+        menu.AddComponent<LaunchSubscriptionPolicy>().Launch();
+        ServiceJobs.Frames(1);
+        Assert.Equal(VeltaTor.Service.Popup.PopupType.SUBSCRIPTION_ANDROID_INFO, popups.CurrentPopup.PopupConfig.Type);
+        next();
+        menu.AddComponent<LaunchDebug>().Launch();
+        ServiceJobs.Frames(1);
+        Assert.Equal(StoryPopupType.DEBUG, popups.CurrentPopup.PopupConfig.Type);
+        next();
+
+        // The search popup offers every category; picking one lists its stories.
+        menu.AddComponent<LaunchSearch>().Launch();
+        ServiceJobs.Frames(1);
+        Text[] labels = popups.CurrentPopup.GameObject.GetComponentsInChildren<Text>();
+        Assert.Equal(System.Enum.GetValues(typeof(HubCategories)).Length, labels.Length);
+        labels.First(l => l.text == "MYSTERY").transform.parent.GetComponentInChildren<Button>().onClick.Invoke();
+        ServiceJobs.Frames(2);
+        Assert.Equal(new[] { "THE NIGHT CAF\u00c9", "MYSTERY" }, next());
+        Assert.IsType<SearchPopup>(popups.CurrentPopup);
+        next();
+
+        // Exit: continue reading closes the popup; home goes to the hub, where a finished sync is announced.
+        exit.SpawnPopup();
+        Assert.Equal(new[] { "Exit?", "Return to Home or continue reading?" }, next().Take(2));
+        exit.SpawnPopup();
+        ServiceJobs.Frames(1);
+        GenericVariantPopup variant = (GenericVariantPopup)popups.CurrentPopup;
+        Assert.Equal(new[] { true, false }, variant.GetComponentsInChildren<Transform>(true).Where(t => t.name.EndsWith("Button")).Select(t => t.gameObject.activeSelf));
+        variant.Transition();
+        ServiceJobs.Frames(3);
+        Assert.Equal("Hub", SceneManager.GetActiveScene().name);
+        SCUser.Get().stateSynced = true;
+        GlobalState.Get<IEventService>().Dispatch(new FinishUserStateChangeEvent());
+        ServiceJobs.Frames(3);
+        Assert.Equal(new[] { "Data Synced", "Your data has been syncronized with other devices." }, ServiceJobs.Shown().Take(2));
+        Assert.False(SCUser.Get().stateSynced);
+        Assert.Equal(2, hubLoads);
+    }
+
+    [Fact]
+    public void WebPagesOpenInTheWebViewPopupOrThroughTheEngine()
+    {
+        WebViewPopup web = ServiceJobs.Build<WebViewPopup>(true);
+        ServiceJobs.Serialize(web, "webViewObject", web.GetComponent<WebViewObject>());
+        SettingsPopup settingsPopup = ServiceJobs.Build<SettingsPopup>(true);
+        ShowCSWebView support = new GameObject("Support").AddComponent<ShowCSWebView>();
+        support.transform.SetParent(settingsPopup.transform, false);
+        ServiceJobs.Serialize(support, "BaseURL", "https://support.example/help");
+        ServiceJobs.Popups(
+            (PopupType.SETTINGS, settingsPopup),
+            (PopupType.WEB_VIEW, web));
+        GameObject menu = new GameObject("Menu");
+        ShowWebView terms = menu.AddComponent<ShowWebView>();
+        ServiceJobs.Serialize(terms, "targetURL", "https://veltator.example/terms of use");
+        OpenURL site = menu.AddComponent<OpenURL>();
+        ServiceJobs.Serialize(site, "url", "https://veltator.example");
+        ServiceJobs.Start(ServiceJobs.Config());
+        IPopupService popups = GlobalState.Get<IPopupService>();
+
+        terms.ShowPage();
+        ServiceJobs.Frames(1);
+        WebViewObject view = popups.CurrentPopup.GameObject.GetComponent<WebViewObject>();
+        Assert.Equal("https://veltator.example/terms%20of%20use", view.url);
+        popups.CurrentPopup.Close();
+
+        // Support opens from the settings popup, which closes behind it.
+        menu.AddComponent<LaunchSettings>().Launch();
+        ServiceJobs.Frames(1);
+        popups.CurrentPopup.GameObject.GetComponentInChildren<ShowCSWebView>().ShowPage();
+        ServiceJobs.Frames(2);
+        view = popups.CurrentPopup.GameObject.GetComponent<WebViewObject>();
+        Assert.Equal(("https://support.example/help?version=1.0&fbid=Guest&clientId=" + GS.Api.ClientId + "&device=" +
+            SystemInfo.deviceModel + "&os=" + SystemInfo.operatingSystem).Replace(" ", "%20"), view.url);
+        popups.CurrentPopup.Close();
+        ServiceJobs.Frames(1);
+        Assert.Null(popups.CurrentPopup);
+
+        site.Open();
+        Assert.Equal(new[] { "https://veltator.example" }, Engine.OpenedURLs);
+    }
+
+    /// <summary>A generic popup whose button affirms, as the game's prefab has it.</summary>
+    private static GenericPopup GenericWithButton()
+    {
+        GenericPopup popup = ServiceJobs.Build<GenericPopup>(true);
+        GameObject button = new GameObject("Affirmative", typeof(Button));
+        button.transform.SetParent(popup.transform, false);
+        button.GetComponent<Button>().onClick.AddListener(popup.Affirmative);
+        return popup;
+    }
+
+    [Fact]
+    public void FacebookButtonPingsThenTheCancelledLoginSetsNothingAndOffersARetry()
+    {
+        ServiceJobs.Popups(
+            (PopupType.GENERIC, GenericWithButton()),
+            (PopupType.NO_CONNECTION, ServiceJobs.Build<GenericPopup>(true)));
+        LoginOrLogoutOfFacebook button = ServiceJobs.Build<LoginOrLogoutOfFacebook>();
+        List<bool> loggedIn = new List<bool>();
+        Follow(button, loggedIn);
+        ServiceJobs.Start(ServiceJobs.Config());
+        IPopupService popups = GlobalState.Get<IPopupService>();
+        List<string> heard = new List<string>();
+        GlobalState.Get<IEventService>().AddEventHandler<SocialClickEvent>(() => heard.Add("click"));
+        GlobalState.Get<IEventService>().AddEventHandler<BeginLoginEvent>(() => heard.Add("begin login"));
+
+        button.LoginOrLogout();
+        ServiceJobs.Frames(1);
+
+        // The sign-in stand-in cancels: no id, social id, token or connection reward, and a retry is offered.
+        Assert.Equal(new[] { "click", "begin login" }, heard);
+        Assert.Null(GlobalState.Get<IFacebookProfileService>().ID);
+        Assert.Null(GS.Api.SocialId);
+        Assert.Null(GS.Api.GetIdentifier("fbAccessToken"));
+        Assert.False(GlobalState.Get<IUserStateService>().hasConnectedFacebook);
+        Assert.Equal(new[] { false }, loggedIn);
+        Assert.Equal(new[] { "Connection Failed", "Unable to connect.", "Try Again" }, ServiceJobs.Shown());
+        popups.CurrentPopup.GameObject.GetComponentInChildren<Button>().onClick.Invoke();
+        ServiceJobs.Frames(1);
+        Assert.Equal(new[] { "click", "begin login", "begin login" }, heard);
+        Assert.Equal("Connection Failed", ServiceJobs.Shown()[0]);
+        popups.CurrentPopup.Close();
+
+        // Offline, the button only says so.
+        Application.internetReachability = NetworkReachability.NotReachable;
+        button.LoginOrLogout();
+        ServiceJobs.Frames(1);
+        Assert.Equal(new[] { "click", "begin login", "begin login", "click" }, heard);
+        Assert.Equal("Not Connected", ServiceJobs.Shown()[0]);
+    }
+
+    [Fact]
+    public void PlacementsOfferNoVideoAndAVideoPopupCompletesThroughTheShowFailure()
+    {
+        TJVideoAdPopup video = ServiceJobs.Build<TJVideoAdPopup>(true);
+        ServiceJobs.Popups((StoryPopupType.VIDEO_AD, video));
+        ServiceJobs.Build<IronSourceController>();
+        ServiceJobs.Start(ServiceJobs.Config());
+        IPopupService popups = GlobalState.Get<IPopupService>();
+        IBlockadeService blockades = GlobalState.Get<IBlockadeService>();
+        List<IPopup> displayed = new List<IPopup>();
+        List<IPopup> closed = new List<IPopup>();
+        GlobalState.Get<IEventService>().AddEventHandler<PopupDisplayedEvent>(e => displayed.Add(e.Popup));
+        GlobalState.Get<IEventService>().AddEventHandler<PopupClosedEvent>(e => closed.Add(e.Popup));
+
+        // The config's placement 1 always offers a video, but the ad stand-in never has one.
+        GlobalState.Get<IPlacementService>().Request(new PlacementRequest(PlacementType.ENTER_HUB));
+        ServiceJobs.Frames(1);
+        Assert.Empty(displayed);
+
+        // Shown anyway, the popup finishes at once through the show failure and releases the placements.
+        BlockingPopupConfig config = new BlockingPopupConfig(BlockadeType.Placements) { Type = StoryPopupType.VIDEO_AD };
+        Assert.True(blockades.IsBlocked(BlockadeType.Placements));
+        popups.Enqueue(config);
+        ServiceJobs.Frames(2);
+        Assert.Single(displayed);
+        Assert.Equal(displayed, closed);
+        Assert.True(displayed[0].GameObject == null);
+        Assert.False(popups.Showing || blockades.IsBlocked(BlockadeType.Placements));
+    }
+
+    [Fact]
+    public void RatingIsOfferedAfterAChapterEndOnceSpendAndCooldownAllowAndEachAnswerHasItsPopup()
+    {
+        RatingPopup prompt = ServiceJobs.Build<RatingPopup>(true);
+        RatingPopup positive = ServiceJobs.Build<RatingPopup>(true);
+        ServiceJobs.Popups(
+            (StoryPopupType.RATING_PROMPT, prompt),
+            (StoryPopupType.RATING_POSITIVE, positive),
+            (StoryPopupType.RATING_NEGATIVE, ServiceJobs.Build<BasicPopup>(true)));
+        ServiceJobs.Build<StoryCore.Component.RequestRating>();
+        // The shipped config offers the rating on placement 1; the issue places it at 2, after a chapter.
+        ServiceJobs.Start(ServiceJobs.Config("{\"appRating\":{\"placements\":[{\"type\":2,\"percentage\":1}]}}"));
+        UnityCoreConfig.AppRatingConfig rating = UnityCoreConfig.Get().appRating;
+        IPopupService popups = GlobalState.Get<IPopupService>();
+        SCUser user = SCUser.Get();
+        System.Func<bool> request = () =>
+        {
+            bool offered = false;
+            GlobalState.Get<IPlacementService>().Request(new PlacementRequest(PlacementType.LEVEL_UNLOCK) { OnSuccess = () => offered = true });
+            ServiceJobs.Frames(1);
+            return offered;
+        };
+
+        user.statistics.gemsSpent = rating.minimumSoftCurrencySpent;
+        user.statistics.ticketsSpent = rating.minimumHardCurrencySpent - 1;
+        Assert.False(request());
+        GlobalState.Get<IEventService>().Dispatch(new ChapterEndEvent());
+        Assert.False(request());
+        user.statistics.ticketsSpent = rating.minimumHardCurrencySpent;
+        Assert.True(request());
+        Assert.IsType<RatingPopup>(popups.CurrentPopup);
+        ((RatingPopup)popups.CurrentPopup).GoNegative();
+        ServiceJobs.Frames(1);
+        Assert.Equal(StoryPopupType.RATING_NEGATIVE, popups.CurrentPopup.PopupConfig.Type);
+        popups.CurrentPopup.Close();
+
+        // The prompt's showing starts the cooldown; once it has passed, a positive answer leads to the store.
+        Assert.False(request());
+        user.sessions.lastRateRequestDate -= (rating.requestCooldownDays + 1) * 86400L;
+        Assert.True(request());
+        ((RatingPopup)popups.CurrentPopup).GoPositive();
+        ServiceJobs.Frames(1);
+        Assert.Equal(StoryPopupType.RATING_POSITIVE, popups.CurrentPopup.PopupConfig.Type);
+        ((RatingPopup)popups.CurrentPopup).RelayToAppStore("market://details?id=com.veltator.stories");
+        Assert.Equal(new[] { "market://details?id=com.veltator.stories" }, Engine.OpenedURLs);
+        Assert.Equal(Application.version, user.sessions.lastRatedVersion);
+    }
+}
