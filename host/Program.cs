@@ -2,7 +2,8 @@
 // server is built by the game itself, from its environment data), sets up the scenes (GameScenes) and runs
 // frames, printing what the screen shows and taking the player's taps:
 //   a number picks a story or a choice, a button name presses it on the open popup, "tap" goes on,
-//   "hub" asks to return home, "quit" ends; any other text is typed into the popup's input field.
+//   "hub" asks to return home, a button's name presses it on the screen (gems, tickets, inbox), "quit" ends;
+//   any other text is typed into the popup's input field.
 // --auto plays by itself and ends back at the hub after a chapter; --fresh starts a new save.
 using System;
 using System.Collections.Generic;
@@ -58,7 +59,7 @@ namespace Host
 
 		readonly bool auto;
 		readonly Queue<string> lines = new Queue<string>();
-		string scene, balances, hub, choices, speaker;
+		string scene, balances, hub, choices, speaker, popupText;
 		IPopup popup;
 		bool listening, pickedStory;
 
@@ -80,9 +81,9 @@ namespace Host
 				quiet = Show() ? 0 : quiet + 1;
 				if (quiet >= QUIET_FRAMES && Waiting())
 				{
-					// The hub is listed once its rows have settled.
+					// The hub and the open popup are listed once they have settled.
 					quiet = 0;
-					if (Changed(ref hub, HubText()))
+					if (Changed(ref hub, HubText()) || ShowPopup())
 					{
 						continue;
 					}
@@ -118,17 +119,24 @@ namespace Host
 
 			string gems = Find<GemsTextUpdater>().Select(t => t.GetComponent<Text>().text).FirstOrDefault();
 			string tickets = Find<TicketsTextUpdater>().Select(t => t.GetComponent<Text>().text).FirstOrDefault();
-			shown |= Changed(ref balances, string.IsNullOrEmpty(gems) ? null : "[gems " + gems + " | tickets " + tickets + "]");
+			string hud = string.Join(", ", Find<Button>().Where(b => b.transform.parent != null && b.transform.parent.name == "TopHUD").Select(b => b.name));
+			shown |= Changed(ref balances, string.IsNullOrEmpty(gems) ? null : "[gems " + gems + " | tickets " + tickets + "]  buttons: " + hud);
 
-			shown |= Changed(ref choices, ChoicesText());
+			return Changed(ref choices, ChoicesText()) || shown;
+		}
 
-			IPopup current = GlobalState.Get<IPopupService>().CurrentPopup;
-			if (current != null && current != popup && current.GameObject.activeInHierarchy)
+		/// <summary>Prints the open popup when it opens and again when what it shows changes.</summary>
+		bool ShowPopup()
+		{
+			IPopup open = OpenPopup();
+			string text = open == null ? null : PopupText(open);
+			if (open == popup && text == popupText)
 			{
-				popup = current;
-				shown = Print(PopupText(current));
+				return false;
 			}
-			return shown;
+			popup = open;
+			popupText = text;
+			return text != null && Print(text);
 		}
 
 		/// <summary>The dialogue as it reaches the stage: who speaks, then each line.</summary>
@@ -243,7 +251,7 @@ namespace Host
 			int number;
 			if (open != null)
 			{
-				Button button = Buttons(open).FirstOrDefault(b => b.name == input);
+				Button button = Buttons(open).FirstOrDefault(b => b.name == input).button;
 				InputField field = open.GameObject.GetComponentInChildren<InputField>();
 				if (button != null)
 				{
@@ -272,6 +280,10 @@ namespace Host
 			{
 				Find<TransitionToHub>().FirstOrDefault()?.GetComponent<Button>().onClick.Invoke();
 			}
+			else
+			{
+				Find<Button>().FirstOrDefault(b => b.name == input)?.onClick.Invoke();
+			}
 			return true;
 		}
 
@@ -294,9 +306,14 @@ namespace Host
 			return open != null && open.GameObject && open.GameObject.activeInHierarchy && !open.Hiding ? open : null;
 		}
 
-		static Button[] Buttons(IPopup popup)
+		/// <summary>The popup's buttons by the name the player types; a name that several share is numbered.</summary>
+		static (string name, Button button)[] Buttons(IPopup popup)
 		{
-			return popup.GameObject.GetComponentsInChildren<Button>();
+			Button[] buttons = popup.GameObject.GetComponentsInChildren<Button>();
+			return buttons.Select(b => {
+				Button[] same = buttons.Where(other => other.name == b.name).ToArray();
+				return (same.Length > 1 ? b.name + " " + (Array.IndexOf(same, b) + 1) : b.name, b);
+			}).ToArray();
 		}
 
 		static ChoiceButton[] ChoiceButtons()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using gs;
 using gs.data;
 using Server;
@@ -22,67 +23,34 @@ using Xunit;
 [Collection("Engine")]
 public class BackendTests : System.IDisposable
 {
-    private const string Services =
-        "{\"$type\":\"UnityCore.Service.Event.EventService, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Blockade.BlockadeService, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Config.ConfigRetriever, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Connection.ConnectionMonitor, Assembly-CSharp\",\"seconds_before_retry\":0}," +
-        "{\"$type\":\"StoryCore.State.SCUser, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Inbox.InboxService, Assembly-CSharp\"}";
-
-    private const string StoreManager = ",{\"$type\":\"UnityCore.Service.Store.StoreManager, Assembly-CSharp\"}";
+    private static readonly string[] Services = { TestGame.Events, TestGame.Blockades, TestGame.Config, TestGame.Connection, TestGame.User,
+        "UnityCore.Service.Inbox.InboxService" };
 
     private UnityCoreConfig config;
 
-    public BackendTests()
-    {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "backend-tests-" + System.Guid.NewGuid().ToString("N"));
-        // The connectivity probe then fails at once instead of calling out.
-        Application.internetReachability = NetworkReachability.NotReachable;
-    }
+    public BackendTests() { TestGame.Fresh(); }
 
-    public void Dispose()
-    {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-        Directory.Delete(Application.persistentDataPath, true);
-    }
+    public void Dispose() { TestGame.End(); }
 
     /// <summary>Creates the global state as the game does and runs frames until it is ready.</summary>
-    private void StartGame(string services = Services)
+    private void StartGame(params string[] services)
     {
         config = ScriptableObject.CreateInstance<UnityCoreConfig>();
         JsonUtility.FromJsonOverwrite(
             "{\"asset\":{\"contentDownloadURL\":\"http://base.example\"}," +
             "\"stores\":{\"entries\":[{\"storeName\":\"gems\",\"skus\":[{\"sku\":\"gems_10\",\"type\":\"gems\",\"quantity\":10}]}]}}",
             config);
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        environment.gameId = "veltator";
-        environment.di = new List<EnvironmentData.DependencyObject>
-        {
-            new EnvironmentData.DependencyObject { gsInterface = "gs.Client", gsClass = "gs.GSClient" },
-            new EnvironmentData.DependencyObject { gsInterface = "gs.backend.Backend", gsClass = "Server.GameServer, Server" }
-        };
-
-        GlobalState.Create("{\"services\":[" + services + "]}", config, ScriptableObject.CreateInstance<PlatformData>(), environment);
+        TestGame.Create(TestGame.Services(services.Length > 0 ? services : Services), config);
         Assert.False(GlobalState.Ready);
-        Frames(3);
+        TestGame.Frames(3);
         Assert.True(GlobalState.Ready);
     }
 
     /// <summary>The app closes and starts again on the same device.</summary>
-    private void Restart(string services = Services)
+    private void Restart(params string[] services)
     {
-        GlobalState.Destroy();
-        Engine.Reset();
+        TestGame.Restart();
         StartGame(services);
-    }
-
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++) Engine.Tick(0.1f);
     }
 
     private static IDictionary<string, object> ServerVotes()
@@ -107,7 +75,7 @@ public class BackendTests : System.IDisposable
         chapter.AddUserInput("Ana");
         chapter.variables = new Dictionary<string, object> { { "name", "Ana" }, { "score", 5L } };
         chapter.complete = true;
-        Frames(3);
+        TestGame.Frames(3);
 
         Restart();
 
@@ -148,7 +116,7 @@ public class BackendTests : System.IDisposable
         GS.Api.OnConfigChange += (sender, args) => changed = true;
         File.WriteAllText(Path.Combine(GameServer.Folder, "config.json"), "{\"asset\":{\"contentDownloadURL\":\"http://next.example\"}}");
         SCUser.Get().hasConnectedFacebook = true;
-        Frames(2);
+        TestGame.Frames(2);
         Assert.True(changed);
         configService.UpdateConfig();
         Assert.Equal("http://next.example", configService.Config.asset.contentDownloadURL);
@@ -159,11 +127,11 @@ public class BackendTests : System.IDisposable
     {
         StartGame();
         new GameObject("Ratings").AddComponent<RatingQueueProcessor>();
-        Frames(1);
+        TestGame.Frames(1);
 
         SCUser.Get().stories[7].IncrementReadCount(1);
         GlobalState.Get<IEventService>().Dispatch(new EnqueueVoteEvent("7_LIKE"));
-        Frames(2);
+        TestGame.Frames(2);
 
         IDictionary<string, object> votes = ServerVotes();
         Assert.Equal(1L, votes["7_CH1_READ_COUNT"]);
@@ -173,14 +141,14 @@ public class BackendTests : System.IDisposable
 
         GameServer.Instance.Online = false;
         GlobalState.Get<IEventService>().Dispatch(new EnqueueVoteEvent("8_LIKE"));
-        Frames(2);
+        TestGame.Frames(2);
 
         Assert.False(ServerVotes().ContainsKey("8_LIKE"));
         Assert.Equal(new List<object> { "8_LIKE" }, SCUser.Get().ratings.ratingsQueue);
 
         // Back online, the connection blockade ends and the queued vote goes out.
         GameServer.Instance.Online = true;
-        Frames(2);
+        TestGame.Frames(2);
         Assert.Equal(1L, ServerVotes()["8_LIKE"]);
         Assert.Empty(SCUser.Get().ratings.ratingsQueue);
     }
@@ -192,12 +160,12 @@ public class BackendTests : System.IDisposable
         IInboxService inbox = GlobalState.Get<IInboxService>();
         bool sent = false;
         inbox.SendMessage(GS.Api.ClientId, Message.Create("gift", "Hello", "gems"), ok => sent = ok);
-        Frames(1);
+        TestGame.Frames(1);
         Assert.True(sent);
 
         List<object> listed = null;
         inbox.GetMessages(results => listed = results);
-        Frames(1);
+        TestGame.Frames(1);
 
         Assert.Single(listed);
         Message message = Assert.Single(inbox.Messages).Value;
@@ -207,12 +175,12 @@ public class BackendTests : System.IDisposable
 
         bool deleted = false;
         inbox.DeleteMessage(message.id, ok => deleted = ok);
-        Frames(1);
+        TestGame.Frames(1);
         Assert.True(deleted);
         Assert.Empty(inbox.Messages);
 
         inbox.GetMessages(results => listed = results);
-        Frames(1);
+        TestGame.Frames(1);
         Assert.Empty(listed);
     }
 
@@ -221,13 +189,13 @@ public class BackendTests : System.IDisposable
     {
         StartGame();
         SCUser.Get().subscribed = true;
-        Frames(2);
+        TestGame.Frames(2);
         Restart();
         Assert.True(SCUser.Get().subscribed);
 
         // With the store started, the subscription is checked against the store, which holds none.
-        Restart(Services + StoreManager);
-        Frames(2);
+        Restart(Services.Append("UnityCore.Service.Store.StoreManager").ToArray());
+        TestGame.Frames(2);
 
         Assert.False(SCUser.Get().subscribed);
     }

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using gs;
+using Host;
 using Server;
 using StoryCore.Component.Debuggers;
 using StoryCore.Component.UI;
@@ -37,16 +36,6 @@ using UnixTime = UnityCore.Utilities.DateTime;
 /// </summary>
 internal static class Economy
 {
-    private static string Assets([CallerFilePath] string testFile = null)
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(testFile), "..", "001_VeltaTor", "Assets"));
-    }
-
-    private static string Data(string file)
-    {
-        return File.ReadAllText(Path.Combine(Assets(), "Data", file));
-    }
-
     /// <summary>The shipped config's seconds per regen.</summary>
     public const long Period = 10800;
 
@@ -55,24 +44,21 @@ internal static class Economy
     public static Tickets Tickets { get { return SCUser.Get().purchasables.tickets; } }
     public static Gems Gems { get { return SCUser.Get().purchasables.gems; } }
 
-    /// <summary>A fresh device, or the same one again when <paramref name="folder"/> is given.</summary>
-    public static void Start(string folder = null)
+    /// <summary>A fresh device, or the same one again.</summary>
+    public static void Start(bool again = false)
     {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
+        if (again) TestGame.Restart(); else TestGame.Fresh();
         Log.Clear();
         Debug.isDebugBuild = false;
-        Application.persistentDataPath = folder ?? Path.Combine(Path.GetTempPath(), "economy-tests-" + System.Guid.NewGuid().ToString("N"));
-        Application.internetReachability = NetworkReachability.NotReachable;
-        Engine.ResourcesPath = Path.Combine(Assets(), "Resources");
+        Engine.ResourcesPath = Path.Combine(GameScenes.AssetsFolder, "Resources");
         PopupContainer();
 
         StoryCoreGame game = new GameObject("Game").AddComponent<StoryCoreGame>();
-        Serialize(game, "bundleName", Application.identifier);
-        Serialize(game, "config", Asset<TJGameConfig>("TJGameConfig.json"));
-        Serialize(game, "platformDataEntries", new[] { Asset<PlatformData>(Path.Combine("PlatformData", "Android.json")) });
-        Serialize(game, "environmentData", Asset<EnvironmentData>("EnvironmentData.json"));
-        Serialize(game, "servicesJSON", new TextAsset(Data("Services.json")));
+        TestGame.Serialize(game, "bundleName", Application.identifier);
+        TestGame.Serialize(game, "config", TestGame.GameConfig());
+        TestGame.Serialize(game, "platformDataEntries", new[] { TestGame.Android() });
+        TestGame.Serialize(game, "environmentData", TestGame.Asset<EnvironmentData>("EnvironmentData.json"));
+        TestGame.Serialize(game, "servicesJSON", new TextAsset(TestGame.Data("Services.json")));
         Engine.Tick(0.1f);
 
         var events = GlobalState.Get<IEventService>().Persistent;
@@ -86,38 +72,15 @@ internal static class Economy
         events.AddEventHandler<PurchaseSuccessEvent>(e => Log.Add("purchased " + e.storeItem.sku));
         events.AddEventHandler<StoreClickEvent>(e => Log.Add("clicked " + e.Identifier));
         events.AddEventHandler<PlaySoundEvent>(() => Log.Add("sound"));
-        Frames(3);
+        TestGame.Frames(3);
         Assert.True(GlobalState.Ready);
-    }
-
-    private static T Asset<T>(string file) where T : ScriptableObject
-    {
-        T asset = ScriptableObject.CreateInstance<T>();
-        JsonUtility.FromJsonOverwrite(Data(file), asset);
-        return asset;
-    }
-
-    public static void Frames(int count, float seconds = 0.1f)
-    {
-        for (int i = 0; i < count; i++) Engine.Tick(seconds);
     }
 
     /// <summary>Closes the popup on screen; the next one in the queue shows.</summary>
     public static void ClosePopup()
     {
         GlobalState.Get<IPopupService>().CurrentPopup.Close();
-        Frames(1);
-    }
-
-    /// <summary>Sets a serialized field the way Unity's loading of a scene or prefab would.</summary>
-    public static void Serialize(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
+        TestGame.Frames(1);
     }
 
     public static T Child<T>(GameObject parent, string name) where T : Component
@@ -130,74 +93,59 @@ internal static class Economy
     /// <summary>Store popups 2, 101 and 102 list the config's stores 0, 1 and 2; 111 is the inbox.</summary>
     private static void PopupContainer()
     {
-        GameObject prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        List<PopupDefinition> definitions = new List<PopupDefinition>();
-        foreach (int type in new[] { 0, 112, 114, 115, 116 })
-            definitions.Add(Definition(type, Child<BasicPopup>(prefabs, "Popup " + type).gameObject));
-        definitions.Add(Definition(2, StorePrefab(prefabs, 0)));
-        definitions.Add(Definition(101, StorePrefab(prefabs, 1)));
-        definitions.Add(Definition(102, StorePrefab(prefabs, 2)));
-        definitions.Add(Definition(111, InboxPrefab(prefabs)));
-
-        PopupFactory factory = ScriptableObject.CreateInstance<PopupFactory>();
-        Serialize(factory, "definitions", definitions);
-        PopupContainer container = new GameObject("Popups").AddComponent<PopupContainer>();
-        Serialize(container, "popupFactory", factory);
-        Serialize(container, "popupOverlay", Child<Image>(container.gameObject, "Overlay").gameObject);
+        TestGame.Popups(false, (0, TestGame.Build<BasicPopup>(true)), (112, TestGame.Build<BasicPopup>(true)), (114, TestGame.Build<BasicPopup>(true)),
+            (115, TestGame.Build<BasicPopup>(true)), (116, TestGame.Build<BasicPopup>(true)),
+            (2, StorePrefab(0)), (101, StorePrefab(1)), (102, StorePrefab(2)), (111, InboxPrefab()));
     }
 
-    private static PopupDefinition Definition(int type, GameObject prefab)
+    private static SCStorePopup StorePrefab(int storeIndex)
     {
-        PopupDefinition definition = ScriptableObject.CreateInstance<PopupDefinition>();
-        Serialize(definition, "type", type);
-        Serialize(definition, "prefab", prefab);
-        return definition;
+        return TestGame.Build<SCStorePopup>(true, popup =>
+        {
+            TestGame.Serialize(popup, "storeIndex", storeIndex);
+            TestGame.Serialize(popup, "scrollingContent", Child<RectTransform>(popup.gameObject, "Content"));
+            TestGame.Serialize(popup, "featuredContainer", Child<RectTransform>(popup.gameObject, "Featured"));
+            TestGame.Serialize(popup, "itemClickDispatcher", popup.gameObject.AddComponent<StoreClickEventDispatcher>());
+            TestGame.Serialize(popup, "storeEntryPrefab", EntryPrefab());
+            TestGame.Serialize(popup, "featuredEntryPrefab", EntryPrefab());
+        });
     }
 
-    private static GameObject StorePrefab(GameObject prefabs, int storeIndex)
+    private static GameObject EntryPrefab()
     {
-        SCStorePopup popup = Child<SCStorePopup>(prefabs, "Store " + storeIndex);
-        Serialize(popup, "storeIndex", storeIndex);
-        Serialize(popup, "scrollingContent", Child<RectTransform>(popup.gameObject, "Content"));
-        Serialize(popup, "featuredContainer", Child<RectTransform>(popup.gameObject, "Featured"));
-        Serialize(popup, "itemClickDispatcher", popup.gameObject.AddComponent<StoreClickEventDispatcher>());
-        Serialize(popup, "storeEntryPrefab", EntryPrefab(prefabs));
-        Serialize(popup, "featuredEntryPrefab", EntryPrefab(prefabs));
-        return popup.gameObject;
+        return TestGame.Build<SCStoreItemEntry>(true, entry =>
+        {
+            TestGame.Serialize(entry, "buyButton", entry.gameObject.AddComponent<Button>());
+            TestGame.Serialize(entry, "buyButtonText", Child<Text>(entry.gameObject, "Price"));
+            TestGame.Serialize(entry, "coinText", Child<Text>(entry.gameObject, "Amount"));
+            TestGame.Serialize(entry, "image", entry.gameObject.AddComponent<Image>());
+        }).gameObject;
     }
 
-    private static GameObject EntryPrefab(GameObject prefabs)
+    private static BasicPopup InboxPrefab()
     {
-        SCStoreItemEntry entry = Child<SCStoreItemEntry>(prefabs, "Entry");
-        Serialize(entry, "buyButton", entry.gameObject.AddComponent<Button>());
-        Serialize(entry, "buyButtonText", Child<Text>(entry.gameObject, "Price"));
-        Serialize(entry, "coinText", Child<Text>(entry.gameObject, "Amount"));
-        Serialize(entry, "image", entry.gameObject.AddComponent<Image>());
-        return entry.gameObject;
+        InboxMessage message = TestGame.Build<InboxMessage>(true, m =>
+        {
+            TestGame.Serialize(m, "messageText", Child<Text>(m.gameObject, "Subject"));
+            TestGame.Serialize(m, "profilePic", m.gameObject.AddComponent<Image>());
+            TestGame.Serialize(m, "acceptAndSendButton", m.gameObject.AddComponent<Button>());
+        });
+        return TestGame.Build<BasicPopup>(true, popup =>
+        {
+            InboxViewer viewer = popup.gameObject.AddComponent<InboxViewer>();
+            TestGame.Serialize(viewer, "maxMessages", 10);
+            TestGame.Serialize(viewer, "maxMessageDisplayText", Child<Text>(popup.gameObject, "Count"));
+            TestGame.Serialize(viewer, "inboxMessagePrefab", message.gameObject);
+            TestGame.Serialize(viewer, "inboxMessageParentTransform", Child<RectTransform>(popup.gameObject, "Messages"));
+        });
     }
 
-    private static GameObject InboxPrefab(GameObject prefabs)
+    /// <summary>A fresh device with these balances saved on it before the game starts.</summary>
+    public static void SaveTickets(long quantity, long lastTimeTicketAwarded)
     {
-        InboxMessage message = Child<InboxMessage>(prefabs, "Message");
-        Serialize(message, "messageText", Child<Text>(message.gameObject, "Subject"));
-        Serialize(message, "profilePic", message.gameObject.AddComponent<Image>());
-        Serialize(message, "acceptAndSendButton", message.gameObject.AddComponent<Button>());
-
-        BasicPopup popup = Child<BasicPopup>(prefabs, "Inbox");
-        InboxViewer viewer = popup.gameObject.AddComponent<InboxViewer>();
-        Serialize(viewer, "maxMessages", 10);
-        Serialize(viewer, "maxMessageDisplayText", Child<Text>(popup.gameObject, "Count"));
-        Serialize(viewer, "inboxMessagePrefab", message.gameObject);
-        Serialize(viewer, "inboxMessageParentTransform", Child<RectTransform>(popup.gameObject, "Messages"));
-        return popup.gameObject;
-    }
-
-    /// <summary>Saved balances on the device before the game starts.</summary>
-    public static void SaveTickets(string folder, long quantity, long lastTimeTicketAwarded)
-    {
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{\"purchasables\":\"{\\\"tickets\\\":{\\\"quantity\\\":" + quantity +
+        TestGame.Fresh();
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), "{\"purchasables\":\"{\\\"tickets\\\":{\\\"quantity\\\":" + quantity +
             ",\\\"lastTimeTicketAwarded\\\":" + lastTimeTicketAwarded + "}}\"}");
     }
 
@@ -227,13 +175,7 @@ internal static class Economy
 [Collection("Engine")]
 public class EconomyTests : System.IDisposable
 {
-    public void Dispose()
-    {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-        Debug.isDebugBuild = true;
-        Directory.Delete(Application.persistentDataPath, true);
-    }
+    public void Dispose() { TestGame.End(); }
 
     [Fact]
     public void BalancesStartAtTheConfigPersistOnTheDeviceAndShowInTheHud()
@@ -242,17 +184,17 @@ public class EconomyTests : System.IDisposable
         GameObject hud = new GameObject("HUD");
         Text gemsText = Economy.Child<Text>(hud, "Gems");
         GemsTextUpdater gemsUpdater = gemsText.gameObject.AddComponent<GemsTextUpdater>();
-        Economy.Serialize(gemsUpdater, "format", "{0}");
-        Economy.Serialize(gemsUpdater, "fields", new[] { "quantity" });
+        TestGame.Serialize(gemsUpdater, "format", "{0}");
+        TestGame.Serialize(gemsUpdater, "fields", new[] { "quantity" });
         Text ticketsText = Economy.Child<Text>(hud, "Tickets");
         TicketsTextUpdater ticketsUpdater = ticketsText.gameObject.AddComponent<TicketsTextUpdater>();
-        Economy.Serialize(ticketsUpdater, "format", "{0}");
-        Economy.Serialize(ticketsUpdater, "fields", new[] { "quantity" });
+        TestGame.Serialize(ticketsUpdater, "format", "{0}");
+        TestGame.Serialize(ticketsUpdater, "fields", new[] { "quantity" });
         DisableIfSubscribed subscriberView = hud.AddComponent<DisableIfSubscribed>();
-        Economy.Serialize(subscriberView, "textfield", ticketsText);
+        TestGame.Serialize(subscriberView, "textfield", ticketsText);
         Image infinity = Economy.Child<Image>(hud, "Infinity");
-        Economy.Serialize(subscriberView, "infinity", infinity);
-        Economy.Frames(1);
+        TestGame.Serialize(subscriberView, "infinity", infinity);
+        TestGame.Frames(1);
 
         Assert.Equal("10", gemsText.text);
         Assert.Equal("3", ticketsText.text);
@@ -261,7 +203,7 @@ public class EconomyTests : System.IDisposable
 
         Economy.Gems.quantity = 7;
         Economy.Tickets.quantity = 0;
-        Economy.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal("7", gemsText.text);
         Assert.Matches("^(3:00:00|2:59:5[89])$", ticketsText.text);
 
@@ -270,8 +212,8 @@ public class EconomyTests : System.IDisposable
         Assert.True(infinity.gameObject.activeSelf);
 
         Object.Destroy(hud);
-        Economy.Frames(1);
-        Economy.Start(Application.persistentDataPath);
+        TestGame.Frames(1);
+        Economy.Start(again: true);
         Assert.Equal(7L, Economy.Gems.quantity);
         Assert.Equal(0L, Economy.Tickets.quantity);
     }
@@ -310,10 +252,9 @@ public class EconomyTests : System.IDisposable
     [Fact]
     public void TicketsCatchUpAtStartToTheCapAndRegenerateWhileBelowIt()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "economy-tests-" + System.Guid.NewGuid().ToString("N"));
         long then = UnixTime.GetUnixTime() - 5 * Economy.Period - Economy.Period / 2;
-        Economy.SaveTickets(folder, 1, then);
-        Economy.Start(folder);
+        Economy.SaveTickets(1, then);
+        Economy.Start(again: true);
 
         // Five whole periods passed: the cap trims them to two tickets, the clock moves all five.
         Assert.Equal(3L, Economy.Tickets.quantity);
@@ -322,17 +263,17 @@ public class EconomyTests : System.IDisposable
         Assert.Equal(-1L, Economy.Tickets.secondsUntilNextRegen);
 
         Economy.Tickets.quantity = 2;
-        Economy.Frames(3, 1f);
+        TestGame.Frames(3, 1f);
         Assert.Equal(2L, Economy.Tickets.quantity);
         Economy.PassTime(Economy.Period);
-        Economy.Frames(2, 1f);
+        TestGame.Frames(2, 1f);
         Assert.Equal(3L, Economy.Tickets.quantity);
         Assert.Equal(new[] { "tickets 3->2", "tickets 2->3", "reward tickets_refill 1" },
             Economy.Log.Where(line => line.StartsWith("tickets") || line.StartsWith("reward")).Skip(1));
 
         // At the cap nothing more comes.
         Economy.PassTime(Economy.Period);
-        Economy.Frames(2, 1f);
+        TestGame.Frames(2, 1f);
         Assert.Equal(3L, Economy.Tickets.quantity);
     }
 
@@ -340,14 +281,13 @@ public class EconomyTests : System.IDisposable
     [Fact]
     public void RegenerationGoesOnTicketAfterTicket()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "economy-tests-" + System.Guid.NewGuid().ToString("N"));
-        Economy.SaveTickets(folder, 0, UnixTime.GetUnixTime());
-        Economy.Start(folder);
+        Economy.SaveTickets(0, UnixTime.GetUnixTime());
+        Economy.Start(again: true);
 
         for (long expected = 1; expected <= 3; expected++)
         {
             Economy.PassTime(Economy.Period);
-            Economy.Frames(2, 1f);
+            TestGame.Frames(2, 1f);
             Assert.Equal(expected, Economy.Tickets.quantity);
         }
     }
@@ -357,7 +297,7 @@ public class EconomyTests : System.IDisposable
     {
         Economy.Start();
         new GameObject("Buttons").AddComponent<PurchaseGems>().Buy();
-        Economy.Frames(1);
+        TestGame.Frames(1);
 
         Assert.Equal("popup 2 : ", Economy.Log.Last());
         GameObject store = GlobalState.Get<IPopupService>().CurrentPopup.GameObject;
@@ -369,7 +309,7 @@ public class EconomyTests : System.IDisposable
         Assert.Equal("60 Gems", featured.GetChild(0).Find("Amount").GetComponent<Text>().text);
 
         featured.GetChild(0).GetComponent<Button>().onClick.Invoke();
-        Economy.Frames(2);
+        TestGame.Frames(2);
 
         Assert.Contains("clicked com.veltator.stories.gems_60", Economy.Log);
         Assert.Contains("failed PurchasingUnavailable", Economy.Log);
@@ -387,18 +327,18 @@ public class EconomyTests : System.IDisposable
         new GameObject("Restore").AddComponent<PurchaseRestorer>().Restore();
         Economy.ClosePopup();
         new GameObject("Tickets").AddComponent<PurchaseTickets>().Buy();
-        Economy.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal("popup 101 : ", Economy.Log.Last());
         Assert.Equal(1, GlobalState.Get<IPopupService>().CurrentPopup.GameObject.transform.Find("Featured").childCount);
         Economy.ClosePopup();
         PurchaseSubscriptions subscriptions = new GameObject("Subscriptions").AddComponent<PurchaseSubscriptions>();
         subscriptions.Buy();
-        Economy.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal("popup 102 : ", Economy.Log.Last());
         Economy.ClosePopup();
         SCUser.Get().subscribed = true;
         subscriptions.Buy();
-        Economy.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal("popup 114 ", Economy.Log.Last());
     }
 
@@ -442,21 +382,21 @@ public class EconomyTests : System.IDisposable
         Economy.Start();
         InboxButton button = new GameObject("Inbox").AddComponent<InboxButton>();
         button.ShowInbox();
-        Economy.Frames(2);
+        TestGame.Frames(2);
         Assert.Equal("popup 112 INBOX", Economy.Log.Last());
         Economy.ClosePopup();
 
         Economy.AdminGift("Gems", 4);
         Economy.AdminGift("Tickets", 2);
         button.ShowInbox();
-        Economy.Frames(2);
+        TestGame.Frames(2);
         Assert.Equal("popup 111 INBOX", Economy.Log.Last());
         GameObject inbox = GlobalState.Get<IPopupService>().CurrentPopup.GameObject;
         Assert.Equal(2, inbox.transform.Find("Messages").childCount);
         Assert.Equal("2 / 10", inbox.transform.Find("Count").GetComponent<Text>().text);
 
         inbox.GetComponent<InboxViewer>().AcceptAll();
-        Economy.Frames(2);
+        TestGame.Frames(2);
 
         Assert.Equal(14L, Economy.Gems.quantity);
         Assert.Equal(5L, Economy.Tickets.quantity);
@@ -480,12 +420,12 @@ public class EconomyTests : System.IDisposable
 
         SubscriptionToggler subscription = tools.AddComponent<SubscriptionToggler>();
         Toggle subscribedToggle = Economy.Child<Toggle>(tools, "Subscribed");
-        Economy.Serialize(subscription, "toggle", subscribedToggle);
+        TestGame.Serialize(subscription, "toggle", subscribedToggle);
         FakeBuyToggler fakeBuy = tools.AddComponent<FakeBuyToggler>();
         Toggle fakeBuyToggle = Economy.Child<Toggle>(tools, "FakeBuy");
         fakeBuyToggle.isOn = true;
-        Economy.Serialize(fakeBuy, "toggle", fakeBuyToggle);
-        Economy.Frames(1);
+        TestGame.Serialize(fakeBuy, "toggle", fakeBuyToggle);
+        TestGame.Frames(1);
         Assert.False(subscribedToggle.isOn);
         Assert.False(fakeBuyToggle.isOn);
 
@@ -493,7 +433,7 @@ public class EconomyTests : System.IDisposable
         Assert.True(SCUser.Get().subscribed);
         fakeBuy.SetNewValue(true);
         GlobalState.Get<IStoreService>().BuySKU("com.veltator.stories.gems_20");
-        Economy.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(42L, Economy.Gems.quantity);
         Assert.Contains("failed PurchasingUnavailable", Economy.Log);
     }

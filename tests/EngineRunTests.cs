@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using UnityCore;
 using UnityCore.Component;
-using UnityCore.Config;
 using UnityCore.Model;
 using UnityEngine;
 using UnityEngine.Events;
@@ -16,38 +13,7 @@ using Xunit;
 [Collection("Engine")]
 public class EngineRunTests
 {
-    public EngineRunTests()
-    {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "engine-tests-" + System.Guid.NewGuid().ToString("N"));
-        Application.internetReachability = NetworkReachability.NotReachable;
-    }
-
-    private static void Serialize(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
-
-    private static void StartGame()
-    {
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        environment.gameId = "veltator";
-        environment.di = new List<EnvironmentData.DependencyObject>
-        {
-            new EnvironmentData.DependencyObject { gsInterface = "gs.Client", gsClass = "gs.GSClient" },
-            new EnvironmentData.DependencyObject { gsInterface = "gs.backend.Backend", gsClass = "Server.GameServer, Server" }
-        };
-        GlobalState.Create(
-            "{\"services\":[{\"$type\":\"UnityCore.Service.Event.EventService, Assembly-CSharp\"}," +
-            "{\"$type\":\"UnityCore.Config.ConfigRetriever, Assembly-CSharp\"}]}",
-            ScriptableObject.CreateInstance<UnityCoreConfig>(), ScriptableObject.CreateInstance<PlatformData>(), environment);
-    }
+    public EngineRunTests() { TestGame.Fresh(); }
 
     [Fact]
     public void AnInstantiatedDispatcherWaitsForTheGlobalStateAndItsDelaysAndCallsIntoItsOwnCopy()
@@ -66,17 +32,17 @@ public class EngineRunTests
         firstEvents.AddListener(second.Dispatch);
         UnityEvent secondEvents = new UnityEvent();
         secondEvents.AddListener(() => fired.Add(Time.time));
-        Serialize(first, "dispatchOnStart", true);
-        Serialize(first, "delay", 2f);
-        Serialize(first, "events", firstEvents);
-        Serialize(second, "delay", 1f);
-        Serialize(second, "events", secondEvents);
+        TestGame.Serialize(first, "dispatchOnStart", true);
+        TestGame.Serialize(first, "delay", 2f);
+        TestGame.Serialize(first, "events", firstEvents);
+        TestGame.Serialize(second, "delay", 1f);
+        TestGame.Serialize(second, "events", secondEvents);
 
         GameObject copy = Object.Instantiate(prefab, null, false);
-        for (int i = 0; i < 5; i++) Engine.Tick(0.5f);
+        TestGame.Frames(5, 0.5f);
         Assert.Empty(fired);
 
-        StartGame();
+        TestGame.Create(TestGame.Services(TestGame.Events, TestGame.Config), ScriptableObject.CreateInstance<UnityCoreConfig>());
         float ready = -1f;
         for (int i = 0; i < 20; i++)
         {

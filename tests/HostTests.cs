@@ -1,53 +1,36 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using Host;
-using Server;
 using StoryCore.Component.UI.Layout;
-using UnityCore;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
-public class HostTests
+public class HostTests : IDisposable
 {
-    public HostTests()
-    {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-    }
+    public HostTests() { TestGame.Fresh(online: true); }
+
+    public void Dispose() { TestGame.End(); }
 
     [Fact]
     public void TheGameStartsFromTheSplashAndListsTheSampleStoryInTheHub()
     {
-        string data = Path.Combine(Path.GetTempPath(), "veltator-host-test-" + Guid.NewGuid().ToString("N"));
-        using (ContentServer content = new ContentServer())
+        GameScenes.Setup(Application.persistentDataPath, TestGame.Content.BaseUrl);
+        GameScenes.LoadFirstScene();
+
+        string[] titles = new string[0];
+        for (int frame = 0; frame < 900 && titles.Length == 0; frame++)
         {
-            // The connectivity probe reaches the content server, as the host arranges it.
-            Environment.SetEnvironmentVariable("HTTP_PROXY", content.BaseUrl);
-            HttpClient.DefaultProxy = new WebProxy(content.BaseUrl);
-            GameScenes.Setup(data, content.BaseUrl);
-            GameScenes.LoadFirstScene();
-
-            string[] titles = new string[0];
-            for (int frame = 0; frame < 900 && titles.Length == 0; frame++)
-            {
-                Engine.Tick(1f / 30f);
-                titles = SceneManager.GetActiveScene().GetRootGameObjects()
-                    .SelectMany(root => root.GetComponentsInChildren<EntryInitializer>())
-                    .Select(entry => entry.transform.Find("title").GetComponent<Text>().text)
-                    .ToArray();
-            }
-
-            Assert.Equal("Hub", SceneManager.GetActiveScene().name);
-            Assert.Contains("THE NIGHT CAFÉ", titles);
+            Engine.Tick(1f / 30f);
+            titles = SceneManager.GetActiveScene().GetRootGameObjects()
+                .SelectMany(root => root.GetComponentsInChildren<EntryInitializer>())
+                .Select(entry => entry.transform.Find("title").GetComponent<Text>().text)
+                .ToArray();
         }
-        GlobalState.Destroy();
-        Engine.Reset();
-        Directory.Delete(data, true);
+
+        Assert.Equal("Hub", SceneManager.GetActiveScene().name);
+        Assert.Contains("THE NIGHT CAFÉ", titles);
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Ink.Runtime;
 using StoryCore.Component.Ink;
 using Xunit;
@@ -12,8 +11,8 @@ namespace Tests {
 	/// Reads the compiled test story (Stories/InkTest.ink) through the game's own ink helpers.
 	/// </summary>
 	public class InkTests {
-		static Story LoadStory([CallerFilePath] string testFile = null) {
-			return new Story(File.ReadAllText(Path.Combine(Path.GetDirectoryName(testFile), "Stories", "InkTest.json")));
+		static Story LoadStory() {
+			return new Story(File.ReadAllText(TestGame.StoryFile("InkTest.json")));
 		}
 
 		static List<string> ContinueToChoices(Story story) {

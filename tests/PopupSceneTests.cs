@@ -1,9 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 using StoryCore.Service;
 using UnityCore;
-using UnityCore.Config;
 using UnityCore.Service.Blockade;
 using UnityCore.Service.Event;
 using UnityCore.Service.Popup;
@@ -12,66 +11,20 @@ using UnityCore.Service.Popup.Events;
 using UnityCore.Service.Popup.Popups;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
 public class PopupSceneTests
 {
-    private const string EventsAndBlockades =
-        "{\"$type\":\"UnityCore.Service.Event.EventService, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Blockade.BlockadeService, Assembly-CSharp\"}," +
-        "{\"$type\":\"StoryCore.Service.SCSceneHandler, Assembly-CSharp\"}";
+    private static readonly string[] EventsAndBlockades = { TestGame.Events, TestGame.Blockades, TestGame.SceneHandler };
 
-    public PopupSceneTests()
-    {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-    }
-
-    private static void Start(string services)
-    {
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        environment.gameId = "test";
-        GlobalState.Create("{\"services\":[" + services + "]}", null, null, environment);
-    }
-
-    /// <summary>Sets a serialized field the way Unity's loading of a scene or asset would.</summary>
-    private static void Serialize(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
-
-    /// <summary>The popup container of a scene, with one definition whose prefab is a BasicPopup.</summary>
-    private static void BuildPopupContainer(int type)
-    {
-        GameObject prefab = new GameObject("Popup");
-        prefab.AddComponent<BasicPopup>();
-        prefab.SetActive(false);
-
-        PopupDefinition definition = ScriptableObject.CreateInstance<PopupDefinition>();
-        Serialize(definition, "type", type);
-        Serialize(definition, "prefab", prefab);
-        PopupFactory factory = ScriptableObject.CreateInstance<PopupFactory>();
-        Serialize(factory, "definitions", new List<PopupDefinition> { definition });
-
-        GameObject overlay = new GameObject("Overlay");
-        overlay.AddComponent<Image>();
-        PopupContainer container = new GameObject("Popups").AddComponent<PopupContainer>();
-        Serialize(container, "popupFactory", factory);
-        Serialize(container, "popupOverlay", overlay);
-    }
+    public PopupSceneTests() { TestGame.Fresh(); }
 
     [Fact]
     public void PopupManagerShowsQueuedConfigsByPriorityAndAdvancesOnClose()
     {
-        BuildPopupContainer(7);
-        Start(EventsAndBlockades + ",{\"$type\":\"UnityCore.Service.Popup.PopupManager, Assembly-CSharp\"}");
+        TestGame.Popups(false, (7, TestGame.Build<BasicPopup>(true)));
+        TestGame.StartTest(TestGame.Services(EventsAndBlockades.Append("UnityCore.Service.Popup.PopupManager").ToArray()));
         IPopupService popups = GlobalState.Get<IPopupService>();
         List<string> shown = new List<string>();
         GlobalState.Get<IEventService>().AddEventHandler<PopupDisplayedEvent>(e => shown.Add(e.PopupConfig.title));
@@ -110,7 +63,7 @@ public class PopupSceneTests
     public void SceneTransitionWaitsForBlockadesAndAllowanceAndRaisesItsCallbacks()
     {
         Engine.RegisterScene("Hub", () => new GameObject("Hub Root"));
-        Start(EventsAndBlockades);
+        TestGame.StartTest(TestGame.Services(EventsAndBlockades));
         SCSceneHandler scenes = SCSceneHandler.Get();
         IBlockadeService blockades = GlobalState.Get<IBlockadeService>();
         string startScene = SceneManager.GetActiveScene().name;
@@ -128,13 +81,13 @@ public class PopupSceneTests
         Assert.Empty(calls);
 
         blockades.Remove(fade);
-        for (int i = 0; i < 6; i++) Engine.Tick(0.1f);
+        TestGame.Frames(6);
         Assert.Equal(new[] { "start", "load step", "ready" }, calls);
         Assert.True(blockades.IsBlocked(BlockadeType.SceneChange));
         Assert.Equal(startScene, SceneManager.GetActiveScene().name);
 
         scenes.AllowTransition();
-        for (int i = 0; i < 3; i++) Engine.Tick(0.1f);
+        TestGame.Frames(3);
         Assert.Equal(new[] { "start", "load step", "ready", "finished Hub" }, calls);
         Assert.False(blockades.IsBlocked(BlockadeType.SceneChange));
         Assert.Equal(1f, scenes.Progress);

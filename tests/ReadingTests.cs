@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
-using Components.UI;
+using Host;
 using Server;
 using StoryCore.Component;
 using StoryCore.Component.Debuggers;
@@ -31,51 +29,24 @@ using Xunit;
 /// </summary>
 public static class Reading
 {
-    private static readonly ContentServer content = new ContentServer();
-
-    /// <summary>The connectivity probe reaches a content server through HTTP_PROXY (read once per run).</summary>
-    [ModuleInitializer]
-    internal static void PointTheProbeAtAContentServer()
-    {
-        if (System.Environment.GetEnvironmentVariable("HTTP_PROXY") == null)
-        {
-            System.Environment.SetEnvironmentVariable("HTTP_PROXY", content.BaseUrl);
-            System.Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
-        }
-    }
-
     public static Story Story;
     public static Director Director;
-    public static Transform Bubbles;
-    public static ChoicesUpdater Choices;
-
-    private static string Assets([CallerFilePath] string file = null)
-    {
-        return Path.Combine(Path.GetDirectoryName(file), "..", "001_VeltaTor", "Assets");
-    }
+    public static Transform Bubbles { get { return Director.transform.Find("Dialogue/Bubbles"); } }
+    public static ChoicesUpdater Choices { get { return Director.transform.Find("Choices").GetComponent<ChoicesUpdater>(); } }
 
     /// <summary>Opens a one-chapter story of tests/Stories on the Stage, its ink given as a resource.</summary>
-    public static void OpenTestStory(long id, string json, [CallerFilePath] string file = null)
+    public static void OpenTestStory(long id, string json)
     {
-        Engine.ResourcesPath = Path.Combine(Application.persistentDataPath, "Resources");
-        Directory.CreateDirectory(Engine.ResourcesPath);
-        File.Copy(Path.Combine(Path.GetDirectoryName(file), "Stories", json), Path.Combine(Engine.ResourcesPath, json));
+        TestGame.Resource(json, File.ReadAllText(TestGame.StoryFile(json)));
         Chapter chapter = new Chapter { variants = new[] { new Chapter.Variant { inkJSONAsset = Path.GetFileNameWithoutExtension(json) } } };
         SCSceneHandler.Get().TransitionToStory(new Story { id = id, chapters = new List<Chapter> { chapter } }, 0);
-        Frames(40);
+        TestGame.Frames(40);
     }
-
-    private static string Data(string name) { return File.ReadAllText(Path.Combine(Assets(), "Data", name)); }
 
     /// <summary>Starts the game's services, adds the story manifest as the Splash does and loads the catalogue.</summary>
     public static void Start(bool online = true)
     {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "reading-tests-" + System.Guid.NewGuid().ToString("N"));
-        Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-        Application.platform = RuntimePlatform.Android;
-        Engine.ResourcesPath = Path.Combine(Assets(), "Resources");
+        TestGame.Fresh(online);
         Engine.RegisterScene("Hub", () => new GameObject("Hub"));
         Engine.RegisterScene("Stage", BuildStage);
         BuildPopupContainer();
@@ -83,178 +54,44 @@ public static class Reading
         ratings.AddComponent<RatingQueueProcessor>();
         Object.DontDestroyOnLoad(ratings);
 
-        TJGameConfig config = ScriptableObject.CreateInstance<TJGameConfig>();
-        JsonUtility.FromJsonOverwrite(Data("TJGameConfig.json"), config);
-        config.asset.contentDownloadURL = content.BaseUrl;
-        PlatformData platform = ScriptableObject.CreateInstance<PlatformData>();
-        JsonUtility.FromJsonOverwrite(Data("PlatformData/Android.json"), platform);
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        JsonUtility.FromJsonOverwrite(Data("EnvironmentData.json"), environment);
-        GlobalState.Create(Data("Services.json"), config, platform, environment);
-        Frames(5);
-        Assert.True(GlobalState.Ready);
+        TJGameConfig config = TestGame.GameConfig();
+        config.asset.contentDownloadURL = TestGame.Content.BaseUrl;
+        TestGame.StartShipped(config);
 
         IAssetService assets = GlobalState.Get<IAssetService>();
         assets.Aggregator.Add(JsonConvert.DeserializeObject<AssetManifest>(File.ReadAllText(Path.Combine(ContentServer.DefaultFolder, "StoryManifest-1.json"))));
         assets.Aggregator.Rebuild();
         assets.LoadBundleAsync("catalogue");
-        Frames(3);
+        TestGame.Frames(3);
         Story = StoryList.Get()[1];
-    }
-
-    public static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++) Engine.Tick(0.1f);
-    }
-
-    /// <summary>Sets a serialized field the way Unity's loading of a scene or prefab would.</summary>
-    public static void Serialize(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
-
-    /// <summary>
-    /// Adds a component and gives each of its unset serialized views a child of its own (a GameObject, a
-    /// Unity component, a Text for a Graphic), as a prefab's placeholders.
-    /// </summary>
-    public static T Add<T>(GameObject gameObject) where T : Component
-    {
-        T component = gameObject.AddComponent<T>();
-        Fill(component, 2);
-        return component;
-    }
-
-    private static void Fill(Component component, int depth)
-    {
-        for (System.Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
-        {
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-            {
-                System.Type fieldType = field.FieldType == typeof(Graphic) ? typeof(Text) : field.FieldType;
-                if (field.GetValue(component) != null || field.GetCustomAttribute<SerializeField>() == null && !field.IsPublic) continue;
-                GameObject child = new GameObject(field.Name, typeof(RectTransform));
-                child.transform.SetParent(component.transform, false);
-                if (fieldType == typeof(GameObject)) field.SetValue(component, child);
-                else if (typeof(Transform).IsAssignableFrom(fieldType)) field.SetValue(component, child.transform);
-                else if (typeof(Component).IsAssignableFrom(fieldType) && (fieldType.Namespace ?? "").StartsWith("UnityEngine") && !fieldType.IsAbstract && depth > 0)
-                {
-                    Component part = child.AddComponent(fieldType);
-                    field.SetValue(component, part);
-                    Fill(part, depth - 1);
-                }
-                else Object.DestroyImmediate(child);
-            }
-        }
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name, typeof(RectTransform));
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    private static PopupDefinition Definition(int type, GameObject prefab)
-    {
-        PopupDefinition definition = ScriptableObject.CreateInstance<PopupDefinition>();
-        Serialize(definition, "type", type);
-        Serialize(definition, "prefab", prefab);
-        return definition;
-    }
-
-    private static GameObject Prefab<T>(GameObject holder) where T : Component
-    {
-        GameObject prefab = Child(holder, typeof(T).Name);
-        Add<T>(prefab);
-        return prefab;
     }
 
     /// <summary>The popup container kept across scenes, with the popups that reading shows.</summary>
     private static void BuildPopupContainer()
     {
-        GameObject holder = new GameObject("Prefabs");
-        holder.SetActive(false);
-        Object.DontDestroyOnLoad(holder);
-        GameObject generic = Prefab<GenericPopup>(holder);
-        GameObject endOfStory = Prefab<EndOfStoryPopup>(holder);
-        LikeStory banner = Add<LikeStory>(Child(endOfStory, "Like"));
-        Serialize(banner, "rateBanner", banner);
-        Serialize(endOfStory.GetComponent<EndOfStoryPopup>(), "rateStoryBanner", banner);
-        GameObject avatars = Prefab<PlayerInputAvatarPopup>(holder);
-        Serialize(avatars.GetComponent<PlayerInputAvatarPopup>(), "avatarPrefab", Prefab<SelectableAvatar>(holder));
-        GameObject preStory = Prefab<PreStoryPopup>(holder);
-        Serialize(Add<JumpToChapter>(Child(preStory, "Debug")), "preStoryPopup", preStory.GetComponent<PreStoryPopup>());
-
-        PopupFactory factory = ScriptableObject.CreateInstance<PopupFactory>();
-        Serialize(factory, "definitions", new List<PopupDefinition>
-        {
-            Definition(0, generic), Definition(3, generic), Definition(115, generic), Definition(116, generic),
-            Definition(100, preStory), Definition(103, endOfStory), Definition(107, Prefab<PlayerInputTextPopup>(holder)),
-            Definition(109, avatars), Definition(113, Prefab<TollboothPopup>(holder))
-        });
-        PopupContainer container = new GameObject("Popups").AddComponent<PopupContainer>();
-        Serialize(container, "popupFactory", factory);
-        Serialize(container, "popupOverlay", Child(container.gameObject, "Overlay"));
-        container.transform.Find("Overlay").gameObject.AddComponent<Image>();
-        Object.DontDestroyOnLoad(container.gameObject);
+        GenericPopup generic = TestGame.Build<GenericPopup>(true);
+        PreStoryPopup preStory = TestGame.Build<PreStoryPopup>(true, popup =>
+            GameScenes.Build<JumpToChapter>("Debug", popup.transform, jump => TestGame.Serialize(jump, "preStoryPopup", popup)));
+        TestGame.Popups(false, (0, generic), (3, generic), (115, generic), (116, generic), (100, preStory),
+            (103, TestGame.Build<EndOfStoryPopup>(true, popup => TestGame.Serialize(popup, "rateStoryBanner",
+                GameScenes.Build<LikeStory>("Like", popup.transform, banner => TestGame.Serialize(banner, "rateBanner", banner))))),
+            (107, TestGame.Build<PlayerInputTextPopup>(true)),
+            (109, TestGame.Build<PlayerInputAvatarPopup>(true, popup => TestGame.Serialize(popup, "avatarPrefab", TestGame.Build<SelectableAvatar>(true).gameObject))),
+            (113, TestGame.Build<TollboothPopup>(true)));
     }
 
-    /// <summary>A dialogue bubble prefab: a row that aligns the bubble, its text and the layout finalizer.</summary>
-    private static GameObject BubblePrefab(GameObject prefabs, string name)
-    {
-        GameObject bubble = Child(prefabs, name);
-        HorizontalLayoutGroup row = bubble.AddComponent<HorizontalLayoutGroup>();
-        bubble.AddComponent<Image>();
-        bubble.AddComponent<LayoutElement>().enabled = false;
-        BubbleText text = Child(bubble, "Text").AddComponent<BubbleText>();
-        Serialize(text, "textToFill", text.gameObject.AddComponent<Text>());
-        Serialize(text, "layoutGroup", row);
-        FinalizeDialogueLayout finalizer = bubble.AddComponent<FinalizeDialogueLayout>();
-        Serialize(finalizer, "componentsToDestroy", new List<Component> { text });
-        Serialize(finalizer, "finalEvents", new UnityEngine.Events.UnityEvent());
-        return bubble;
-    }
-
-    /// <summary>The Stage scene: stage manager, dialogue, choices, director and the debug tools.</summary>
+    /// <summary>The Stage scene with the debug tools.</summary>
     private static void BuildStage()
     {
-        GameObject prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        GameObject actor = Child(prefabs, "Actor");
-        Add<TJInkActor>(actor);
-        GameObject scene = Child(prefabs, "Scene");
-        TJInkScene inkScene = scene.AddComponent<TJInkScene>();
-        Serialize(inkScene, "actorPrefab", actor);
-        GameObject background = Child(prefabs, "Background");
-        background.AddComponent<Image>();
-        Serialize(inkScene, "backgroundPrefab", background);
-        GameObject button = Child(prefabs, "Choice");
-        Add<ChoiceButton>(button);
-
-        GameObject stage = new GameObject("Stage");
-        TJDialogueHandler dialogue = Child(stage, "Dialogue").AddComponent<TJDialogueHandler>();
-        Bubbles = Child(dialogue.gameObject, "Bubbles").transform;
-        Serialize(dialogue, "bubbleContainer", Bubbles);
-        Serialize(dialogue, "speechBubblePrefab", BubblePrefab(prefabs, "Speech"));
-        Serialize(dialogue, "thoughtBubblePrefab", BubblePrefab(prefabs, "Thought"));
-        Serialize(dialogue, "narrationBubblePrefab", BubblePrefab(prefabs, "Narration"));
-        TJStageManager stageManager = stage.AddComponent<TJStageManager>();
-        Serialize(stageManager, "transitionOverlay", Child(stage, "Overlay").AddComponent<Image>());
-        Serialize(stageManager, "dialogueHandler", dialogue);
-        Serialize(stageManager, "scenePrefab", scene);
-        Choices = Child(stage, "Choices").AddComponent<ChoicesUpdater>();
-        Serialize(Choices, "choiceButtonPrefab", button);
-        Director = stage.AddComponent<Director>();
-
-        GameObject debug = Child(stage, "Debug");
-        Serialize(Add<ChoiceRecorder>(debug), "director", Director);
-        Serialize(Add<FastForward>(debug), "director", Director);
-        debug.AddComponent<CompleteChapterNow>();
+        Director = TestGame.BuildStage();
+        GameObject debug = GameScenes.Build<ChoiceRecorder>("Debug", Director.transform, recorder =>
+        {
+            TestGame.Serialize(recorder, "director", Director);
+            FastForward fastForward = recorder.gameObject.AddComponent<FastForward>();
+            TestGame.Serialize(fastForward, "director", Director);
+            TestGame.Serialize(fastForward, "toggle", GameScenes.Build<Toggle>("toggle", recorder.transform));
+            recorder.gameObject.AddComponent<CompleteChapterNow>();
+        }).gameObject;
     }
 
     public static IPopupService Popups { get { return GlobalState.Get<IPopupService>(); } }
@@ -278,9 +115,9 @@ public static class Reading
         for (int i = 0; i < 40 && !Choices.gameObject.activeSelf && Popups.CurrentPopup == null; i++)
         {
             Director.Click();
-            Frames(12);
+            TestGame.Frames(12);
         }
-        Frames(15);
+        TestGame.Frames(15);
     }
 
     /// <summary>The placeholder view that a popup or component keeps in its serialized field of this name.</summary>
@@ -294,7 +131,7 @@ public static class Reading
     {
         Popups.CurrentPopup.GameObject.GetComponentInChildren<InputField>(true).text = name;
         Popups.CurrentPopup.Close();
-        Frames(5);
+        TestGame.Frames(5);
     }
 
     /// <summary>Reads chapter 1 up to its toll: the name, then the given choices.</summary>
@@ -318,7 +155,7 @@ public static class Reading
     public static void Choose(int index)
     {
         Choices.GetComponentsInChildren<ChoiceButton>()[index].Select();
-        Frames(20);
+        TestGame.Frames(20);
     }
 
     /// <summary>Opens the pre-story popup of the sample story as a Hub story button does.</summary>
@@ -327,7 +164,7 @@ public static class Reading
         LaunchPreStory launch = new GameObject("Story Button").AddComponent<LaunchPreStory>();
         launch.SetStory(Story);
         launch.Launch();
-        Frames(3);
+        TestGame.Frames(3);
         return Popup<PreStoryPopup>();
     }
 
@@ -336,19 +173,14 @@ public static class Reading
     {
         PreStoryPopup popup = OpenStory();
         (button ?? (p => p.Unlock()))(popup);
-        Frames(40);
+        TestGame.Frames(40);
     }
 }
 
 [Collection("Engine")]
 public class ReadingTests : System.IDisposable
 {
-    public void Dispose()
-    {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-        Directory.Delete(Application.persistentDataPath, true);
-    }
+    public void Dispose() { TestGame.End(); }
 
     private static string Title { get { return Reading.Popups.CurrentPopup.PopupConfig.title; } }
 
@@ -374,7 +206,7 @@ public class ReadingTests : System.IDisposable
         Assert.True(popup.transform.Find("readButton").gameObject.activeSelf);
 
         popup.Unlock();
-        Reading.Frames(40);
+        TestGame.Frames(40);
         Assert.Equal("Stage", SceneManager.GetActiveScene().name);
         Assert.Equal(2L, SCUser.Get().purchasables.tickets.quantity);
         Assert.Equal(1L, SCUser.Get().stories[1].reads[0]);
@@ -405,11 +237,11 @@ public class ReadingTests : System.IDisposable
         Reading.Popups.CurrentPopup.Close();
 
         Reading.Popups.Enqueue(new StoryCore.Service.Popup.Config.PreStoryPopupConfig { Story = Reading.Story });
-        Reading.Frames(2);
+        TestGame.Frames(2);
         PreStoryPopup popup = Reading.Popup<PreStoryPopup>();
         Assert.False(popup.transform.Find("readButton").gameObject.activeSelf);
         popup.Restart();
-        Reading.Frames(40);
+        TestGame.Frames(40);
         Assert.Equal(1L, SCUser.Get().stories[1].reads[0]);
         Assert.Equal(0L, SCUser.Get().stories[1].reads[2]);
         Assert.False(Reading.Chapter(1).complete);
@@ -422,7 +254,7 @@ public class ReadingTests : System.IDisposable
         Reading.Start();
         Reading.Read();
         Reading.Director.Click();
-        Reading.Frames(20);
+        TestGame.Frames(20);
         Assert.Equal("A café that opens at midnight? Strange.", Reading.Line());
 
         Reading.TapUntilChoiceOrPopup();
@@ -460,7 +292,7 @@ public class ReadingTests : System.IDisposable
         Assert.Equal("More Gems?", Title);
         Assert.Equal(2, Reading.Chapter(0).inputs.Count);
         Reading.Popups.CurrentPopup.Close();
-        Reading.Frames(10);
+        TestGame.Frames(10);
         Assert.True(Reading.Choices.gameObject.activeSelf);
 
         SCUser.Get().purchasables.gems.quantity = 10;
@@ -476,13 +308,13 @@ public class ReadingTests : System.IDisposable
         Reading.Start();
         Reading.PlayToToll("Zoe", order: 1, door: 0);
         Reading.Popups.CurrentPopup.Close();
-        Reading.Frames(20);
+        TestGame.Frames(20);
         Assert.Equal(5L, SCUser.Get().purchasables.gems.quantity);
 
         PreStoryPopup popup = Reading.OpenStory();
         Assert.True(popup.transform.Find("continueButton").gameObject.activeSelf);
         popup.Continue();
-        Reading.Frames(40);
+        TestGame.Frames(40);
         Assert.Equal(5L, SCUser.Get().purchasables.gems.quantity);
         Assert.Equal(new List<object> { 0L, "Zoe", 1L, 0L, 0L }, Reading.Chapter(0).inputs.Select(i => i is int n ? (long)n : i).ToList());
         Assert.Contains("I'm Zoe.", Enumerable.Range(0, Reading.Bubbles.childCount).Select(i => Reading.Line(i)));
@@ -498,7 +330,7 @@ public class ReadingTests : System.IDisposable
         Reading.PlayToToll("Zoe");
         Assert.Equal("1", Reading.View<Text>(Reading.Popup<TollboothPopup>(), "ticketCost").text);
         Reading.Popups.CurrentPopup.Close();
-        Reading.Frames(20);
+        TestGame.Frames(20);
         Assert.Equal("Hub", SceneManager.GetActiveScene().name);
 
         SCUser.Get().subscribed = true;
@@ -529,7 +361,7 @@ public class ReadingTests : System.IDisposable
         Assert.True(popup.transform.Find("confirmButton").gameObject.activeSelf);
         avatars[1].Select();
         popup.Close();
-        Reading.Frames(30);
+        TestGame.Frames(30);
         Assert.Equal("That is me.", Reading.Line());
         Assert.Equal("alex_avatar", SCUser.Get().stories[90][0].inputs[1]);
         Assert.Equal("^alex_avatar", SCUser.Get().stories[90][0].variables["player_avatar"]);
@@ -541,7 +373,7 @@ public class ReadingTests : System.IDisposable
         Reading.Start();
         Reading.PlayToToll("Zoe");
         Reading.Popup<TollboothPopup>().Pay();
-        Reading.Frames(5);
+        TestGame.Frames(5);
         Assert.Equal(1L, SCUser.Get().purchasables.tickets.quantity);
         Assert.Equal(1L, Reading.Chapter(0).tollsPaid);
         Reading.TapUntilChoiceOrPopup();
@@ -554,11 +386,11 @@ public class ReadingTests : System.IDisposable
         int placement = -1;
         GlobalState.Get<UnityCore.Service.Event.IEventService>().AddEventHandler<UnityCore.Service.Placement.Events.PlacementRequestEvent>(e => placement = e.Type);
         end.Affirmative();
-        Reading.Frames(5);
+        TestGame.Frames(5);
         PreStoryPopup next = Reading.Popup<PreStoryPopup>();
         Assert.Equal("Chapter 2 of 2", Reading.View<Text>(next, "chapterText").text);
         next.Unlock();
-        Reading.Frames(40);
+        TestGame.Frames(40);
         Assert.Equal(2, placement);
         Assert.Equal(0L, SCUser.Get().purchasables.tickets.quantity);
         Assert.Equal("This is the back room, Zoe.", Reading.Line());
@@ -577,15 +409,15 @@ public class ReadingTests : System.IDisposable
         Reading.Start();
         Reading.Read();
         Reading.Director.CompleteStory();
-        Reading.Frames(3);
+        TestGame.Frames(3);
         GameServer.Instance.Online = false;
         Reading.Popup<EndOfStoryPopup>().GetComponentInChildren<LikeStory>().Like();
-        Reading.Frames(3);
+        TestGame.Frames(3);
         Assert.Equal(new List<object> { "1_LIKE_COUNT" }, SCUser.Get().ratings.ratingsQueue);
         Assert.Equal(0L, Votes("1_LIKE_COUNT"));
 
         GameServer.Instance.Online = true;
-        Reading.Frames(3);
+        TestGame.Frames(3);
         Assert.Empty(SCUser.Get().ratings.ratingsQueue);
         Assert.Equal(1L, Votes("1_LIKE_COUNT"));
     }
@@ -600,22 +432,22 @@ public class ReadingTests : System.IDisposable
         Toggle toggle = Reading.View<Toggle>(fastForward, "toggle");
         toggle.isOn = true;
         fastForward.ProcessToggle(true);
-        Reading.Frames(60);
+        TestGame.Frames(60);
         Assert.NotNull(Reading.Popup<PlayerInputTextPopup>());
         Reading.EnterName("Zoe");
-        Reading.Frames(60);
+        TestGame.Frames(60);
         Assert.True(Reading.Choices.gameObject.activeSelf);
         Assert.False(toggle.isOn);
 
         debug.GetComponent<CompleteChapterNow>().Complete();
-        Reading.Frames(3);
+        TestGame.Frames(3);
         Assert.True(Reading.Chapter(0).complete);
         Reading.Popup<EndOfStoryPopup>().Affirmative();
-        Reading.Frames(3);
+        TestGame.Frames(3);
         PreStoryPopup popup = Reading.Popup<PreStoryPopup>();
         Assert.Equal(new[] { "Chapter 1", "Chapter 2" }, Reading.View<Dropdown>(popup.GetComponentInChildren<JumpToChapter>(), "dropdown").options.Select(o => o.text));
         popup.Continue(1);
-        Reading.Frames(40);
+        TestGame.Frames(40);
         Assert.Equal("This is the back room, Zoe.", Reading.Line());
 
         // Stories/StageTest.ink: two taps, then a choice.
@@ -626,12 +458,12 @@ public class ReadingTests : System.IDisposable
         ChoiceRecorder recorder = Reading.Director.transform.Find("Debug").GetComponent<ChoiceRecorder>();
         Assert.Equal(new[] { "-- Jump To Previous Choice --", "Coffee or tea?" }, Reading.View<Dropdown>(recorder, "dropdown").options.Select(o => o.text));
         recorder.JumpToChoice(1);
-        Reading.Frames(40);
+        TestGame.Frames(40);
         Assert.Equal(new List<object> { 0, 0 }, SCUser.Get().stories[41][0].inputs);
         Assert.Equal(new[] { "Coffee", "Tea" }, Reading.ChoiceLabels());
 
         new GameObject("Debug Popup").AddComponent<ResetAllStories>().Reset();
-        Reading.Frames(20);
+        TestGame.Frames(20);
         Assert.False(SCUser.Get().stories.HasData(1, out StoryData data));
         Assert.Equal("Hub", SceneManager.GetActiveScene().name);
     }

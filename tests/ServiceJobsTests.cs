@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using gs;
+using Host;
 using IronSourceSDK;
 using StoryCore.Component.Debuggers;
 using StoryCore.Component.UI.Layout;
@@ -36,132 +37,8 @@ using Xunit;
 using RatingPopup = StoryCore.Service.Popup.RatingPopup;
 using StoryPopupType = StoryCore.Service.Popup.PopupType;
 
-/// <summary>The shared setup of the service jobs' tests.</summary>
 public static class ServiceJobs
 {
-    private static Server.ContentServer probe;
-    private static GameObject prefabs;
-
-    /// <summary>
-    /// The connectivity probe's fixed address reaches the content-server stand-in through HTTP_PROXY, set
-    /// before any request of the test run (the HTTP client reads it once). Loopback addresses go direct.
-    /// </summary>
-    [System.Runtime.CompilerServices.ModuleInitializer]
-    internal static void PointTheProbeAtTheContentServer()
-    {
-        probe = new Server.ContentServer();
-        System.Environment.SetEnvironmentVariable("HTTP_PROXY", probe.BaseUrl);
-        System.Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
-    }
-
-    /// <summary>The game's data folder, 001_VeltaTor/Assets.</summary>
-    public static readonly string Assets = Path.GetFullPath(Path.Combine(Server.ContentServer.DefaultFolder, "..", "..", "..", "001_VeltaTor", "Assets"));
-
-    private static string Data(string file) { return File.ReadAllText(Path.Combine(Assets, "Data", file)); }
-
-    public static void Reset()
-    {
-        Engine.Reset();
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "service-jobs-" + System.Guid.NewGuid().ToString("N"));
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Application.platform = RuntimePlatform.Android;
-    }
-
-    /// <summary>The game's config from its data, with the given overrides.</summary>
-    public static TJGameConfig Config(string overrides = "{}")
-    {
-        TJGameConfig config = ScriptableObject.CreateInstance<TJGameConfig>();
-        JsonUtility.FromJsonOverwrite(Data("TJGameConfig.json"), config);
-        JsonUtility.FromJsonOverwrite(overrides, config);
-        return config;
-    }
-
-    /// <summary>Starts the game's services from its data against the server stand-ins and runs frames until ready.</summary>
-    public static void Start(UnityCoreConfig config)
-    {
-        Engine.ResourcesPath = Path.Combine(Assets, "Resources");
-        PlatformData platform = ScriptableObject.CreateInstance<PlatformData>();
-        JsonUtility.FromJsonOverwrite(Data("PlatformData/Android.json"), platform);
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        JsonUtility.FromJsonOverwrite(Data("EnvironmentData.json"), environment);
-        GlobalState.Create(Data("Services.json"), config, platform, environment);
-        Frames(5);
-        Assert.True(GlobalState.Ready);
-    }
-
-    public static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++) Engine.Tick(0.1f);
-    }
-
-    /// <summary>Sets a serialized field the way Unity's loading of a scene or asset would.</summary>
-    public static void Serialize(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
-
-    /// <summary>
-    /// An object with component T whose unset object references (views, buttons, sub-objects) each get a
-    /// child holding that component, as the prefab would have them. A prefab is kept under an inactive
-    /// holder, so that it does not run while its copies do.
-    /// </summary>
-    public static T Build<T>(bool prefab = false) where T : Component
-    {
-        GameObject root = new GameObject(typeof(T).Name);
-        if (prefab)
-        {
-            if (prefabs == null) { prefabs = new GameObject("Prefabs"); prefabs.SetActive(false); Object.DontDestroyOnLoad(prefabs); }
-            root.transform.SetParent(prefabs.transform, false);
-        }
-        T component = root.AddComponent<T>();
-        for (System.Type type = typeof(T); type != typeof(MonoBehaviour); type = type.BaseType)
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                System.Type kind = field.FieldType;
-                bool reference = kind == typeof(GameObject) || typeof(Component).IsAssignableFrom(kind) && !kind.IsAbstract;
-                if (!reference || field.GetValue(component) as Object != null || field.IsDefined(typeof(System.NonSerializedAttribute))) continue;
-                if (!field.IsPublic && !field.IsDefined(typeof(SerializeField))) continue;
-                GameObject child = new GameObject(field.Name);
-                child.transform.SetParent(root.transform, false);
-                object value = kind == typeof(GameObject) ? child : kind == typeof(UnityEngine.Transform) ? child.transform : (object)child.AddComponent(kind);
-                field.SetValue(component, value);
-            }
-        return component;
-    }
-
-    /// <summary>The scene's popup container, with a definition per (type, prefab), flagged as in Data/PopupDefinitions.json.</summary>
-    public static PopupContainer Popups(params (int type, Component prefab)[] popups)
-    {
-        Newtonsoft.Json.Linq.JArray data = Newtonsoft.Json.Linq.JArray.Parse(Data("PopupDefinitions.json"));
-        List<PopupDefinition> definitions = new List<PopupDefinition>();
-        foreach (var popup in popups)
-        {
-            Newtonsoft.Json.Linq.JToken entry = data.First(d => (int)d["type"] == popup.type);
-            PopupDefinition definition = ScriptableObject.CreateInstance<PopupDefinition>();
-            Serialize(definition, "type", popup.type);
-            Serialize(definition, "prefab", popup.prefab.gameObject);
-            Serialize(definition, "requiresConnectivity", (bool?)entry["requiresConnectivity"] ?? false);
-            Serialize(definition, "toast", (bool?)entry["toast"] ?? false);
-            definitions.Add(definition);
-        }
-        PopupFactory factory = ScriptableObject.CreateInstance<PopupFactory>();
-        Serialize(factory, "definitions", definitions);
-        // The container lives on the app's root, which stays across scenes.
-        PopupContainer container = Build<PopupContainer>();
-        Object.DontDestroyOnLoad(container.gameObject);
-        container.gameObject.AddComponent<CanvasScaler>();
-        Serialize(container, "popupFactory", factory);
-        Serialize(container, "overlayColor", new Color(0, 0, 0, 0.5f));
-        Serialize(container, "popupOverlay", new GameObject("Overlay", typeof(Image)));
-        return container;
-    }
-
     /// <summary>The texts of the popup shown now.</summary>
     public static string[] Shown()
     {
@@ -173,9 +50,9 @@ public static class ServiceJobs
 [Collection("Engine")]
 public class ServiceJobsTests : System.IDisposable
 {
-    public ServiceJobsTests() { ServiceJobs.Reset(); }
+    public ServiceJobsTests() { TestGame.Fresh(online: true); }
 
-    public void Dispose() { ServiceJobs.Reset(); }
+    public void Dispose() { TestGame.End(); }
 
     /// <summary>Records each state a ToggleOnStateChange shows, through its serialized events.</summary>
     private static void Follow(UnityCore.Component.ToggleOnStateChange toggle, List<bool> states)
@@ -188,18 +65,18 @@ public class ServiceJobsTests : System.IDisposable
     [Fact]
     public void PopupsQueueInFrontAndConnectivityRequiringPopupsFallBackWhileTheConnectionBlockadeFollowsThePing()
     {
-        PopupContainer container = ServiceJobs.Popups(
-            (PopupType.GENERIC, ServiceJobs.Build<GenericPopup>(true)),
-            (PopupType.NO_CONNECTION, ServiceJobs.Build<GenericPopup>(true)),
-            (PopupType.WEB_VIEW, ServiceJobs.Build<WebViewPopup>(true)));
+        PopupContainer container = TestGame.Popups(true,
+            (PopupType.GENERIC, TestGame.Build<GenericPopup>(true)),
+            (PopupType.NO_CONNECTION, TestGame.Build<GenericPopup>(true)),
+            (PopupType.WEB_VIEW, TestGame.Build<WebViewPopup>(true)));
         GameObject app = new GameObject("App");
-        ServiceJobs.Serialize(app.AddComponent<Blocker>(), "blockadeType", BlockadeType.Connection);
+        TestGame.Serialize(app.AddComponent<Blocker>(), "blockadeType", BlockadeType.Connection);
         app.AddComponent<RegisteredTransform>();
-        ConnectionBlocker debugBlocker = ServiceJobs.Build<ConnectionBlocker>();
+        ConnectionBlocker debugBlocker = TestGame.Build<ConnectionBlocker>();
         ConnectionUpdater updater = new GameObject("Online").AddComponent<ConnectionUpdater>();
         List<bool> online = new List<bool>();
         Follow(updater, online);
-        ServiceJobs.Start(ServiceJobs.Config());
+        TestGame.StartShipped();
         IPopupService popups = GlobalState.Get<IPopupService>();
         IBlockadeService blockades = GlobalState.Get<IBlockadeService>();
         IConnectionService connection = GlobalState.Get<IConnectionService>();
@@ -217,13 +94,13 @@ public class ServiceJobsTests : System.IDisposable
         popups.EnqueueInFront(new GenericPopupConfig { title = "Front" });
         for (int i = 0; i < 3; i++)
         {
-            ServiceJobs.Frames(1);
+            TestGame.Frames(1);
             popups.CurrentPopup.Close();
         }
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(new[] { "A", "Front", "High", "A", "Low" }, displayed);
         popups.CurrentPopup.Close();
-        ServiceJobs.Frames(2);
+        TestGame.Frames(2);
         Assert.False(container.IsActive || popups.Showing || blockades.IsBlocked(BlockadeType.Input));
 
         // The debug blocker blocks the connection through the app root's Blocker; the updater follows.
@@ -237,7 +114,7 @@ public class ServiceJobsTests : System.IDisposable
         // Offline, a popup that requires connectivity becomes the no-connection popup.
         Application.internetReachability = NetworkReachability.NotReachable;
         popups.Enqueue(new WebViewPopupConfig { URL = "https://veltator.example" });
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(new[] { "Not Connected", "Please check your connection and try again." }, ServiceJobs.Shown().Take(2));
         Assert.True(blockades.IsBlocked(BlockadeType.Connection));
         Assert.Equal(new[] { true, false, true, false }, online);
@@ -246,7 +123,7 @@ public class ServiceJobsTests : System.IDisposable
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         List<bool> pings = new List<bool>();
         connection.Ping(pings.Add);
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(new[] { true }, pings);
         Assert.False(blockades.IsBlocked(BlockadeType.Connection));
         Assert.Equal(new[] { true, false, true, false, true }, online);
@@ -255,34 +132,35 @@ public class ServiceJobsTests : System.IDisposable
     [Fact]
     public void SettingsToastExitSubscriptionSearchCategoryDebugAndSyncedPopupsShowWhatTheirLaunchersAsk()
     {
-        SearchPopup search = ServiceJobs.Build<SearchPopup>(true);
-        ServiceJobs.Serialize(search, "iconButton", ServiceJobs.Build<CategoryButtonInitializer>(true).gameObject);
-        CategoryPopup category = ServiceJobs.Build<CategoryPopup>(true);
-        EntryInitializer row = ServiceJobs.Build<EntryInitializer>(true);
-        ServiceJobs.Serialize(row, "isRow", true);
-        ServiceJobs.Serialize(category, "rowEntry", row.gameObject);
-        ServiceJobs.Popups(
-            (PopupType.GENERIC, ServiceJobs.Build<GenericPopup>(true)),
-            (PopupType.SETTINGS, ServiceJobs.Build<SettingsPopup>(true)),
-            (PopupType.GENERIC_TOAST, ServiceJobs.Build<GenericToast>(true)),
-            (StoryPopupType.GENERIC_VARIANT, ServiceJobs.Build<GenericVariantPopup>(true)),
+        SearchPopup search = TestGame.Build<SearchPopup>(true);
+        TestGame.Serialize(search, "iconButton", TestGame.Build<CategoryButtonInitializer>(true, button =>
+            TestGame.Serialize(button, "launchResults", GameScenes.Build<LaunchCategory>("launchResults", button.transform))).gameObject);
+        CategoryPopup category = TestGame.Build<CategoryPopup>(true);
+        EntryInitializer row = TestGame.Build<EntryInitializer>(true);
+        TestGame.Serialize(row, "isRow", true);
+        TestGame.Serialize(category, "rowEntry", row.gameObject);
+        TestGame.Popups(true,
+            (PopupType.GENERIC, TestGame.Build<GenericPopup>(true)),
+            (PopupType.SETTINGS, TestGame.Build<SettingsPopup>(true)),
+            (PopupType.GENERIC_TOAST, TestGame.Build<GenericToast>(true)),
+            (StoryPopupType.GENERIC_VARIANT, TestGame.Build<GenericVariantPopup>(true)),
             (StoryPopupType.SEARCH, search),
             (StoryPopupType.CATEGORY, category),
-            (StoryPopupType.DEBUG, ServiceJobs.Build<BasicPopup>(true)),
-            (VeltaTor.Service.Popup.PopupType.SUBSCRIPTION_ANDROID_INFO, ServiceJobs.Build<BasicPopup>(true)));
+            (StoryPopupType.DEBUG, TestGame.Build<BasicPopup>(true)),
+            (VeltaTor.Service.Popup.PopupType.SUBSCRIPTION_ANDROID_INFO, TestGame.Build<BasicPopup>(true)));
         GameObject menu = new GameObject("Menu");
         LaunchSettings settings = menu.AddComponent<LaunchSettings>();
         LaunchToast toast = menu.AddComponent<LaunchToast>();
         TransitionToHub exit = menu.AddComponent<TransitionToHub>();
         // The catalogue's content stands in for the downloaded catalogue bundle.
-        ServiceJobs.Start(ServiceJobs.Config());
+        TestGame.StartShipped();
         Engine.ResourcesPath = Path.Combine(Server.ContentServer.DefaultFolder, "bundles", "catalogue");
         int hubLoads = 0;
-        Engine.RegisterScene("Hub", () => { hubLoads++; ServiceJobs.Build<StateSyncObserver>(); });
+        Engine.RegisterScene("Hub", () => { hubLoads++; TestGame.Build<StateSyncObserver>(); });
         IPopupService popups = GlobalState.Get<IPopupService>();
         System.Func<string[]> next = () =>
         {
-            ServiceJobs.Frames(1);
+            TestGame.Frames(1);
             string[] shown = ServiceJobs.Shown();
             popups.CurrentPopup.Close();
             return shown;
@@ -291,25 +169,25 @@ public class ServiceJobsTests : System.IDisposable
         settings.Launch();
         Assert.Equal(new[] { "Settings Hub", "User ID: " + GS.Api.ClientId, "App Version: v" + Application.version, "Social ID: " }, next());
         toast.Launch("Saved");
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.False(popups.Showing);
         Assert.Equal(new[] { "Saved" }, next());
         menu.AddComponent<LaunchSubscriptionPolicy>().Launch();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(VeltaTor.Service.Popup.PopupType.SUBSCRIPTION_ANDROID_INFO, popups.CurrentPopup.PopupConfig.Type);
         next();
         menu.AddComponent<LaunchDebug>().Launch();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(StoryPopupType.DEBUG, popups.CurrentPopup.PopupConfig.Type);
         next();
 
         // The search popup offers every category; picking one lists its stories.
         menu.AddComponent<LaunchSearch>().Launch();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Text[] labels = popups.CurrentPopup.GameObject.GetComponentsInChildren<Text>();
         Assert.Equal(System.Enum.GetValues(typeof(HubCategories)).Length, labels.Length);
         labels.First(l => l.text == "MYSTERY").transform.parent.GetComponentInChildren<Button>().onClick.Invoke();
-        ServiceJobs.Frames(2);
+        TestGame.Frames(2);
         Assert.Equal(new[] { "THE NIGHT CAF\u00c9", "MYSTERY" }, next());
         Assert.IsType<SearchPopup>(popups.CurrentPopup);
         next();
@@ -318,15 +196,15 @@ public class ServiceJobsTests : System.IDisposable
         exit.SpawnPopup();
         Assert.Equal(new[] { "Exit?", "Return to Home or continue reading?" }, next().Take(2));
         exit.SpawnPopup();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         GenericVariantPopup variant = (GenericVariantPopup)popups.CurrentPopup;
         Assert.Equal(new[] { true, false }, variant.GetComponentsInChildren<Transform>(true).Where(t => t.name.EndsWith("Button")).Select(t => t.gameObject.activeSelf));
         variant.Transition();
-        ServiceJobs.Frames(3);
+        TestGame.Frames(3);
         Assert.Equal("Hub", SceneManager.GetActiveScene().name);
         SCUser.Get().stateSynced = true;
         GlobalState.Get<IEventService>().Dispatch(new FinishUserStateChangeEvent());
-        ServiceJobs.Frames(3);
+        TestGame.Frames(3);
         Assert.Equal(new[] { "Data Synced", "Your data has been syncronized with other devices." }, ServiceJobs.Shown().Take(2));
         Assert.False(SCUser.Get().stateSynced);
         Assert.Equal(2, hubLoads);
@@ -335,39 +213,39 @@ public class ServiceJobsTests : System.IDisposable
     [Fact]
     public void WebPagesOpenInTheWebViewPopupOrThroughTheEngine()
     {
-        WebViewPopup web = ServiceJobs.Build<WebViewPopup>(true);
-        ServiceJobs.Serialize(web, "webViewObject", web.GetComponent<WebViewObject>());
-        SettingsPopup settingsPopup = ServiceJobs.Build<SettingsPopup>(true);
+        WebViewPopup web = TestGame.Build<WebViewPopup>(true);
+        TestGame.Serialize(web, "webViewObject", web.GetComponent<WebViewObject>());
+        SettingsPopup settingsPopup = TestGame.Build<SettingsPopup>(true);
         ShowCSWebView support = new GameObject("Support").AddComponent<ShowCSWebView>();
         support.transform.SetParent(settingsPopup.transform, false);
-        ServiceJobs.Serialize(support, "BaseURL", "https://support.example/help");
-        ServiceJobs.Popups(
+        TestGame.Serialize(support, "BaseURL", "https://support.example/help");
+        TestGame.Popups(true,
             (PopupType.SETTINGS, settingsPopup),
             (PopupType.WEB_VIEW, web));
         GameObject menu = new GameObject("Menu");
         ShowWebView terms = menu.AddComponent<ShowWebView>();
-        ServiceJobs.Serialize(terms, "targetURL", "https://veltator.example/terms of use");
+        TestGame.Serialize(terms, "targetURL", "https://veltator.example/terms of use");
         OpenURL site = menu.AddComponent<OpenURL>();
-        ServiceJobs.Serialize(site, "url", "https://veltator.example");
-        ServiceJobs.Start(ServiceJobs.Config());
+        TestGame.Serialize(site, "url", "https://veltator.example");
+        TestGame.StartShipped();
         IPopupService popups = GlobalState.Get<IPopupService>();
 
         terms.ShowPage();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         WebViewObject view = popups.CurrentPopup.GameObject.GetComponent<WebViewObject>();
         Assert.Equal("https://veltator.example/terms%20of%20use", view.url);
         popups.CurrentPopup.Close();
 
         // Support opens from the settings popup, which closes behind it.
         menu.AddComponent<LaunchSettings>().Launch();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         popups.CurrentPopup.GameObject.GetComponentInChildren<ShowCSWebView>().ShowPage();
-        ServiceJobs.Frames(2);
+        TestGame.Frames(2);
         view = popups.CurrentPopup.GameObject.GetComponent<WebViewObject>();
         Assert.Equal(("https://support.example/help?version=1.0&fbid=Guest&clientId=" + GS.Api.ClientId + "&device=" +
             SystemInfo.deviceModel + "&os=" + SystemInfo.operatingSystem).Replace(" ", "%20"), view.url);
         popups.CurrentPopup.Close();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Null(popups.CurrentPopup);
 
         site.Open();
@@ -377,7 +255,7 @@ public class ServiceJobsTests : System.IDisposable
     /// <summary>A generic popup whose button affirms, as the game's prefab has it.</summary>
     private static GenericPopup GenericWithButton()
     {
-        GenericPopup popup = ServiceJobs.Build<GenericPopup>(true);
+        GenericPopup popup = TestGame.Build<GenericPopup>(true);
         GameObject button = new GameObject("Affirmative", typeof(Button));
         button.transform.SetParent(popup.transform, false);
         button.GetComponent<Button>().onClick.AddListener(popup.Affirmative);
@@ -387,20 +265,20 @@ public class ServiceJobsTests : System.IDisposable
     [Fact]
     public void FacebookButtonPingsThenTheCancelledLoginSetsNothingAndOffersARetry()
     {
-        ServiceJobs.Popups(
+        TestGame.Popups(true,
             (PopupType.GENERIC, GenericWithButton()),
-            (PopupType.NO_CONNECTION, ServiceJobs.Build<GenericPopup>(true)));
-        LoginOrLogoutOfFacebook button = ServiceJobs.Build<LoginOrLogoutOfFacebook>();
+            (PopupType.NO_CONNECTION, TestGame.Build<GenericPopup>(true)));
+        LoginOrLogoutOfFacebook button = TestGame.Build<LoginOrLogoutOfFacebook>();
         List<bool> loggedIn = new List<bool>();
         Follow(button, loggedIn);
-        ServiceJobs.Start(ServiceJobs.Config());
+        TestGame.StartShipped();
         IPopupService popups = GlobalState.Get<IPopupService>();
         List<string> heard = new List<string>();
         GlobalState.Get<IEventService>().AddEventHandler<SocialClickEvent>(() => heard.Add("click"));
         GlobalState.Get<IEventService>().AddEventHandler<BeginLoginEvent>(() => heard.Add("begin login"));
 
         button.LoginOrLogout();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
 
         // The sign-in stand-in cancels: no id, social id, token or connection reward, and a retry is offered.
         Assert.Equal(new[] { "click", "begin login" }, heard);
@@ -411,7 +289,7 @@ public class ServiceJobsTests : System.IDisposable
         Assert.Equal(new[] { false }, loggedIn);
         Assert.Equal(new[] { "Connection Failed", "Unable to connect.", "Try Again" }, ServiceJobs.Shown());
         popups.CurrentPopup.GameObject.GetComponentInChildren<Button>().onClick.Invoke();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(new[] { "click", "begin login", "begin login" }, heard);
         Assert.Equal("Connection Failed", ServiceJobs.Shown()[0]);
         popups.CurrentPopup.Close();
@@ -419,7 +297,7 @@ public class ServiceJobsTests : System.IDisposable
         // Offline, the button only says so.
         Application.internetReachability = NetworkReachability.NotReachable;
         button.LoginOrLogout();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(new[] { "click", "begin login", "begin login", "click" }, heard);
         Assert.Equal("Not Connected", ServiceJobs.Shown()[0]);
     }
@@ -427,10 +305,10 @@ public class ServiceJobsTests : System.IDisposable
     [Fact]
     public void PlacementsOfferNoVideoAndAVideoPopupCompletesThroughTheShowFailure()
     {
-        TJVideoAdPopup video = ServiceJobs.Build<TJVideoAdPopup>(true);
-        ServiceJobs.Popups((StoryPopupType.VIDEO_AD, video));
-        ServiceJobs.Build<IronSourceController>();
-        ServiceJobs.Start(ServiceJobs.Config());
+        TJVideoAdPopup video = TestGame.Build<TJVideoAdPopup>(true);
+        TestGame.Popups(true, (StoryPopupType.VIDEO_AD, video));
+        TestGame.Build<IronSourceController>();
+        TestGame.StartShipped();
         IPopupService popups = GlobalState.Get<IPopupService>();
         IBlockadeService blockades = GlobalState.Get<IBlockadeService>();
         List<IPopup> displayed = new List<IPopup>();
@@ -440,14 +318,14 @@ public class ServiceJobsTests : System.IDisposable
 
         // The config's placement 1 always offers a video, but the ad stand-in never has one.
         GlobalState.Get<IPlacementService>().Request(new PlacementRequest(PlacementType.ENTER_HUB));
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Empty(displayed);
 
         // Shown anyway, the popup finishes at once through the show failure and releases the placements.
         BlockingPopupConfig config = new BlockingPopupConfig(BlockadeType.Placements) { Type = StoryPopupType.VIDEO_AD };
         Assert.True(blockades.IsBlocked(BlockadeType.Placements));
         popups.Enqueue(config);
-        ServiceJobs.Frames(2);
+        TestGame.Frames(2);
         Assert.Single(displayed);
         Assert.Equal(displayed, closed);
         Assert.True(displayed[0].GameObject == null);
@@ -457,15 +335,15 @@ public class ServiceJobsTests : System.IDisposable
     [Fact]
     public void RatingIsOfferedAfterAChapterEndOnceSpendAndCooldownAllowAndEachAnswerHasItsPopup()
     {
-        RatingPopup prompt = ServiceJobs.Build<RatingPopup>(true);
-        RatingPopup positive = ServiceJobs.Build<RatingPopup>(true);
-        ServiceJobs.Popups(
+        RatingPopup prompt = TestGame.Build<RatingPopup>(true);
+        RatingPopup positive = TestGame.Build<RatingPopup>(true);
+        TestGame.Popups(true,
             (StoryPopupType.RATING_PROMPT, prompt),
             (StoryPopupType.RATING_POSITIVE, positive),
-            (StoryPopupType.RATING_NEGATIVE, ServiceJobs.Build<BasicPopup>(true)));
-        ServiceJobs.Build<StoryCore.Component.RequestRating>();
+            (StoryPopupType.RATING_NEGATIVE, TestGame.Build<BasicPopup>(true)));
+        TestGame.Build<StoryCore.Component.RequestRating>();
         // The shipped config offers the rating on placement 1; the issue places it at 2, after a chapter.
-        ServiceJobs.Start(ServiceJobs.Config("{\"appRating\":{\"placements\":[{\"type\":2,\"percentage\":1}]}}"));
+        TestGame.StartShipped(TestGame.GameConfig("{\"appRating\":{\"placements\":[{\"type\":2,\"percentage\":1}]}}"));
         UnityCoreConfig.AppRatingConfig rating = UnityCoreConfig.Get().appRating;
         IPopupService popups = GlobalState.Get<IPopupService>();
         SCUser user = SCUser.Get();
@@ -473,7 +351,7 @@ public class ServiceJobsTests : System.IDisposable
         {
             bool offered = false;
             GlobalState.Get<IPlacementService>().Request(new PlacementRequest(PlacementType.LEVEL_UNLOCK) { OnSuccess = () => offered = true });
-            ServiceJobs.Frames(1);
+            TestGame.Frames(1);
             return offered;
         };
 
@@ -486,7 +364,7 @@ public class ServiceJobsTests : System.IDisposable
         Assert.True(request());
         Assert.IsType<RatingPopup>(popups.CurrentPopup);
         ((RatingPopup)popups.CurrentPopup).GoNegative();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(StoryPopupType.RATING_NEGATIVE, popups.CurrentPopup.PopupConfig.Type);
         popups.CurrentPopup.Close();
 
@@ -495,7 +373,7 @@ public class ServiceJobsTests : System.IDisposable
         user.sessions.lastRateRequestDate -= (rating.requestCooldownDays + 1) * 86400L;
         Assert.True(request());
         ((RatingPopup)popups.CurrentPopup).GoPositive();
-        ServiceJobs.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(StoryPopupType.RATING_POSITIVE, popups.CurrentPopup.PopupConfig.Type);
         ((RatingPopup)popups.CurrentPopup).RelayToAppStore("market://details?id=com.veltator.stories");
         Assert.Equal(new[] { "market://details?id=com.veltator.stories" }, Engine.OpenedURLs);

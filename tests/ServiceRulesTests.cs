@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using gs;
 using Server;
 using StoryCore.Service.Analytics;
@@ -20,107 +19,9 @@ using UnityCore.Service.Store;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Shared setup: a fresh data folder with its own Resources, the game started on the game server or in test mode.</summary>
+/// <summary>What the game server received, and analytics definitions.</summary>
 static class Svc
 {
-    public static string Folder;
-
-    /// <summary>One content server for the test run; the connectivity probe reaches one through HTTP_PROXY (read once).</summary>
-    public static readonly ContentServer Content = new ContentServer();
-
-    [System.Runtime.CompilerServices.ModuleInitializer]
-    internal static void PointTheProbeAtAContentServer()
-    {
-        if (System.Environment.GetEnvironmentVariable("HTTP_PROXY") == null)
-        {
-            System.Environment.SetEnvironmentVariable("HTTP_PROXY", Content.BaseUrl);
-            System.Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1,localhost");
-        }
-    }
-
-    public static void Reset()
-    {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-        Folder = Path.Combine(Path.GetTempPath(), "svc-tests-" + System.Guid.NewGuid().ToString("N"));
-        Application.persistentDataPath = Path.Combine(Folder, "data");
-        Engine.ResourcesPath = Path.Combine(Folder, "Resources");
-        Directory.CreateDirectory(Engine.ResourcesPath);
-        Application.internetReachability = NetworkReachability.NotReachable;
-    }
-
-    /// <summary>The game's data folder, 001_VeltaTor/Assets.</summary>
-    public static string Assets([System.Runtime.CompilerServices.CallerFilePath] string file = null)
-    {
-        return Path.Combine(Path.GetDirectoryName(file), "..", "001_VeltaTor", "Assets");
-    }
-
-    /// <summary>The game's own TJGameConfig values.</summary>
-    public static TJGameConfig GameConfig(string overrides = null)
-    {
-        TJGameConfig config = ScriptableObject.CreateInstance<TJGameConfig>();
-        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Assets(), "Data", "TJGameConfig.json")), config);
-        if (overrides != null) JsonUtility.FromJsonOverwrite(overrides, config);
-        return config;
-    }
-
-    public static void Resource(string name, string text) { File.WriteAllText(Path.Combine(Engine.ResourcesPath, name), text); }
-
-    /// <summary>Services JSON from type names, each optionally followed by its fields.</summary>
-    public static string Services(params string[] types)
-    {
-        return "{\"services\":[" + string.Join(",", types.Select(t =>
-        {
-            string[] parts = t.Split('|');
-            return "{\"$type\":\"" + parts[0] + ", Assembly-CSharp\"" + (parts.Length > 1 ? "," + parts[1] : "") + "}";
-        })) + "]}";
-    }
-
-    public static EnvironmentData Environment(string gameId)
-    {
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        environment.gameId = gameId;
-        environment.di = new List<EnvironmentData.DependencyObject>
-        {
-            new EnvironmentData.DependencyObject { gsInterface = "gs.Client", gsClass = "gs.GSClient" },
-            new EnvironmentData.DependencyObject { gsInterface = "gs.backend.Backend", gsClass = "Server.GameServer, Server" }
-        };
-        return environment;
-    }
-
-    /// <summary>As the game starts: services registered once the game server answers.</summary>
-    public static void StartGame(string services, UnityCoreConfig config = null)
-    {
-        GlobalState.Create(services, config ?? GameConfig(),
-            ScriptableObject.CreateInstance<PlatformData>(), Environment("veltator"));
-        Frames(3);
-        Assert.True(GlobalState.Ready);
-    }
-
-    /// <summary>Test mode: services registered at once, no backend client.</summary>
-    public static void StartTest(string services, UnityCoreConfig config = null)
-    {
-        typeof(GS).GetProperty("Api").SetValue(null, null);
-        config = config ?? GameConfig();
-        GlobalState.Create(services, config, null, Environment("test"));
-        ((ConfigRetriever)GlobalState.Get<IConfigService>()).RegisterBaseConfig(config);
-    }
-
-    public static void Frames(int count, float seconds = 0.1f)
-    {
-        for (int i = 0; i < count; i++) Engine.Tick(seconds);
-    }
-
-    public static T Serialize<T>(T target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return target; }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
-
     /// <summary>The events the game server received, as "id {values}".</summary>
     public static List<string> Tracked()
     {
@@ -143,26 +44,17 @@ static class Svc
 [Collection("Engine")]
 public class ServiceRulesTests : System.IDisposable
 {
-    const string Core = "UnityCore.Service.Event.EventService";
-    const string Blockade = "UnityCore.Service.Blockade.BlockadeService";
-    const string Config = "UnityCore.Config.ConfigRetriever";
-    const string Connection = "UnityCore.Service.Connection.ConnectionMonitor|\"seconds_before_retry\":0";
-    const string Assets = "UnityCore.Service.Asset.AssetLoader";
+    const string Core = TestGame.Events, Blockade = TestGame.Blockades, Config = TestGame.Config, Assets = TestGame.AssetLoader;
     const string Analytics = "UnityCore.Service.Analytics.AnalyticsDispatcher|\"definitions_asset\":\"Analytics\"";
 
-    public ServiceRulesTests() { Svc.Reset(); }
+    public ServiceRulesTests() { TestGame.Fresh(); }
 
-    public void Dispose()
-    {
-        Engine.Reset();
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Directory.Delete(Svc.Folder, true);
-    }
+    public void Dispose() { TestGame.End(); }
 
     [Fact]
     public void AnalyticsFillsEachEventFromItsDataSourcesAndSendsItToTheServer()
     {
-        Svc.Resource("Analytics.json", "[" + string.Join(",",
+        TestGame.Resource("Analytics.json", "[" + string.Join(",",
             Svc.Definition("UnityCore.Service.Analytics.Events.AndroidSessionDataEvent", "session", true, "session_type", "backend_id", "bundle_id", "online", "hc_bal", "sc_bal"),
             Svc.Definition("UnityCore.Service.Analytics.Events.AppInitStartEvent", "init", false, "connection_type"),
             Svc.Definition("UnityCore.Service.Analytics.Events.ItemLoadStartEvent", "load", false, "item_id"),
@@ -175,9 +67,9 @@ public class ServiceRulesTests : System.IDisposable
             Svc.Definition("UnityCore.Service.Analytics.Events.GameTutorialStepEvent", "tutorial", false, "step_num"),
             Svc.Definition("UnityCore.Service.Analytics.Events.SocialClickEvent", "social", false, "social_ref", "network_id", "facebook_id"),
             Svc.Definition("UnityCore.Service.Store.PurchaseSuccessEvent", "purchase", true, "item_sku", "store_transaction_id")) + "]");
-        Svc.Resource("Tip.txt", "tip");
+        TestGame.Resource("Tip.txt", "tip");
         Application.identifier = "com.example.veltator";
-        Svc.StartGame(Svc.Services(Core, Blockade, Config, Connection, Assets, Analytics, "StoryCore.State.SCUser",
+        TestGame.StartGame(TestGame.Services(Core, Blockade, Config, TestGame.Connection, Assets, Analytics, "StoryCore.State.SCUser",
             "StoryCore.Service.SCSceneHandler", "UnityCore.Service.Facebook.FacebookProfile"));
         new GameObject("Tracker").AddComponent<InitializationTracker>();
         GameObject popup = new GameObject("GenericPopup");
@@ -186,7 +78,7 @@ public class ServiceRulesTests : System.IDisposable
         GameObject store = new GameObject("GemStore");
         store.AddComponent<StorePopup>();
         StoreClickEventDispatcher storeClicks = store.AddComponent<StoreClickEventDispatcher>();
-        Svc.Frames(12, 0.2f);
+        TestGame.Frames(12, 0.2f);
 
         GlobalState.Get<IAssetService>().LoadAsset<TextAsset>("Tip");
         clicks.Dispatch("Close");
@@ -199,7 +91,7 @@ public class ServiceRulesTests : System.IDisposable
         events.Dispatch(new GameTutorialStepEvent { stepNumber = 4 });
         events.Dispatch(new SocialClickEvent());
         events.Dispatch(new PurchaseSuccessEvent(new UnityCoreConfig.StoreConfig.StoreItem { sku = "gems_10" }, "t1"));
-        Svc.Frames(2);
+        TestGame.Frames(2);
 
         Assert.Equal(new[]
         {
@@ -221,17 +113,19 @@ public class ServiceRulesTests : System.IDisposable
     [Fact]
     public void AnalyticsBuffersEventsUntilTheBackendClientExistsAndSendsThemFirst()
     {
-        Svc.Resource("Analytics.json", "[" +
+        TestGame.Resource("Analytics.json", "[" +
             Svc.Definition("UnityCore.Service.Analytics.Events.GameTutorialStepEvent", "tutorial", false, "step_num") + "," +
             Svc.Definition("UnityCore.Service.Analytics.Events.AndroidSessionDataEvent", "session", true, "backend_id") + "]");
-        Svc.StartTest(Svc.Services(Core, Blockade, Config, Assets, Analytics));
+        typeof(GS).GetProperty("Api").SetValue(null, null);
+        TestGame.StartTest(TestGame.Services(Core, Blockade, Config, Assets, Analytics));
+        ((ConfigRetriever)GlobalState.Get<IConfigService>()).RegisterBaseConfig(TestGame.GameConfig());
         GlobalState.Get<IEventService>().Dispatch(new GameTutorialStepEvent { stepNumber = 1 });
-        Svc.Frames(2);
+        TestGame.Frames(2);
         Assert.Empty(Svc.Tracked());
 
         // The backend client comes up; its session event goes out behind the buffered one.
-        new GSDescriptor(ScriptableObject.CreateInstance<PlatformData>(), Svc.Environment("veltator"));
-        Svc.Frames(3);
+        new GSDescriptor(ScriptableObject.CreateInstance<PlatformData>(), TestGame.Asset<EnvironmentData>("EnvironmentData.json"));
+        TestGame.Frames(3);
         Assert.Equal(new[] { "tutorial {\"step_num\":1}", "session {\"backend_id\":\"" + GS.Api.ClientId + "\"}" }, Svc.Tracked());
     }
 
@@ -239,41 +133,40 @@ public class ServiceRulesTests : System.IDisposable
     public void AssetsComeFromResourcesAndFromBundlesDownloadedOnceAndThenCached()
     {
         // The built-in manifest has both bundles on demand; the server's delta makes the catalogue download at start.
-        Svc.Resource("AssetManifest.json", File.ReadAllText(Path.Combine(ContentServer.DefaultFolder, "StoryManifest-1.json")).Replace("\"o\": false", "\"o\": true"));
-        Svc.Resource("Tip.txt", "tip");
+        TestGame.Resource("AssetManifest.json", File.ReadAllText(Path.Combine(ContentServer.DefaultFolder, "StoryManifest-1.json")).Replace("\"o\": false", "\"o\": true"));
+        TestGame.Resource("Tip.txt", "tip");
         Directory.CreateDirectory(GameServer.Folder);
         File.WriteAllText(Path.Combine(GameServer.Folder, "config.json"), "{\"assetManifest\":[{\"op\":\"set\",\"path\":\"b/catalogue/m/o\",\"value\":false}]}");
-        string services = Svc.Services(Core, Blockade, Config, Assets);
-        Svc.StartGame(services, Svc.GameConfig("{\"asset\":{\"contentDownloadURL\":\"" + Svc.Content.BaseUrl + "\"}}"));
-        Svc.Frames(3);
+        string services = TestGame.Services(Core, Blockade, Config, Assets);
+        TestGame.StartGame(services, TestGame.GameConfig("{\"asset\":{\"contentDownloadURL\":\"" + TestGame.Content.BaseUrl + "\"}}"));
+        TestGame.Frames(3);
         string cache = Path.Combine(Application.persistentDataPath, "AssetBundles");
-        string[] bundles = Svc.Content.BundleNames.OrderBy(n => n).ToArray();
+        string[] bundles = TestGame.Content.BundleNames.OrderBy(n => n).ToArray();
         Assert.Equal(new[] { bundles[0] }, Directory.GetFiles(cache).Select(Path.GetFileName));
 
         IAssetService assets = GlobalState.Get<IAssetService>();
         Assert.Equal("tip", assets.LoadAsset<TextAsset>("Tip").text);
         TextAsset chapter = null;
         assets.LoadAssetAsync<TextAsset>("story_1_ch1", asset => chapter = asset);
-        Svc.Frames(3);
+        TestGame.Frames(3);
         Assert.Contains("inkVersion", chapter.text);
         Assert.Equal(bundles, Directory.GetFiles(cache).Select(Path.GetFileName).OrderBy(n => n));
 
         // A scene's bundle loader holds the catalogue while it lives; unused bundles are released one a second.
         GameObject holder = new GameObject("Bundles");
         holder.SetActive(false);
-        Svc.Serialize(holder.AddComponent<AssetBundleLoader>(), "bundles", new[] { "catalogue" });
-        Svc.Serialize(holder.GetComponent<AssetBundleLoader>(), "loadOnAwake", true);
-        Svc.Serialize(holder.GetComponent<AssetBundleLoader>(), "unloadOnDestroy", true);
+        TestGame.Serialize(holder.AddComponent<AssetBundleLoader>(), "bundles", new[] { "catalogue" });
+        TestGame.Serialize(holder.GetComponent<AssetBundleLoader>(), "loadOnAwake", true);
+        TestGame.Serialize(holder.GetComponent<AssetBundleLoader>(), "unloadOnDestroy", true);
         holder.SetActive(true);
         Assert.NotNull(assets.GetBundle("catalogue"));
         Object.Destroy(holder);
-        Svc.Frames(3, 1f);
+        TestGame.Frames(3, 1f);
         Assert.Null(assets.GetBundle("catalogue"));
 
         // Next launch, with the content server out of reach, the chapter loads from the cache.
-        Engine.Reset();
-        GlobalState.Destroy();
-        Svc.StartGame(services, Svc.GameConfig("{\"asset\":{\"contentDownloadURL\":\"http://127.0.0.1:9\"}}"));
+        TestGame.Restart();
+        TestGame.StartGame(services, TestGame.GameConfig("{\"asset\":{\"contentDownloadURL\":\"http://127.0.0.1:9\"}}"));
         Assert.Contains("inkVersion", GlobalState.Get<IAssetService>().LoadAsset<TextAsset>("story_1_ch1").text);
     }
 
@@ -287,28 +180,28 @@ public class ServiceRulesTests : System.IDisposable
         bool hub = false;
         Engine.RegisterScene("Hub", () => hub = true);
         // Content version 2 has no manifest on the content server.
-        Svc.StartGame(Svc.Services(Core, Blockade, Config, Assets, "StoryCore.Service.SCSceneHandler"),
-            Svc.GameConfig("{\"content\":{\"version\":2},\"asset\":{\"contentDownloadURL\":\"" + Svc.Content.BaseUrl + "\"}}"));
+        TestGame.StartGame(TestGame.Services(Core, Blockade, Config, Assets, "StoryCore.Service.SCSceneHandler"),
+            TestGame.GameConfig("{\"content\":{\"version\":2},\"asset\":{\"contentDownloadURL\":\"" + TestGame.Content.BaseUrl + "\"}}"));
         GameObject splash = new GameObject("Splash");
         splash.SetActive(false);
-        foreach (string e in new[] { "onStartLoading", "onReady", "onComplete" }) Svc.Serialize(splash.AddComponent<StoryCore.Component.UI.SplashSceneLoader>(), e, new UnityEngine.Events.UnityEvent());
+        foreach (string e in new[] { "onStartLoading", "onReady", "onComplete" }) TestGame.Serialize(splash.AddComponent<StoryCore.Component.UI.SplashSceneLoader>(), e, new UnityEngine.Events.UnityEvent());
         splash.SetActive(true);
-        Svc.Frames(5);
+        TestGame.Frames(5);
 
         Assert.NotNull(GlobalState.Get<IAssetService>().Aggregator.FindBundle("story_1"));
         Assert.Equal(cached, File.ReadAllText(Path.Combine(Application.persistentDataPath, "StoryManifest.json")));
         splash.GetComponent<StoryCore.Component.UI.SplashSceneLoader>().Play();
-        Svc.Frames(5);
+        TestGame.Frames(5);
         Assert.True(hub);
     }
 
     [Fact]
     public void LocalNotificationsAreQueuedInsideTheConfiguredHoursOnPauseAndClearedOnResume()
     {
-        Svc.StartGame(Svc.Services(Core, Blockade, Config, "StoryCore.State.SCUser"));
+        TestGame.StartGame(TestGame.Services(Core, Blockade, Config, "StoryCore.State.SCUser"));
         StoryCore.State.SCUser.Get().purchasables.tickets.quantity = 1;
         UnityCore.Notifier.SCLocalNotificationController controller = new GameObject("Notifications").AddComponent<UnityCore.Notifier.SCLocalNotificationController>();
-        Svc.Serialize(controller, "notificationJson", new TextAsset(
+        TestGame.Serialize(controller, "notificationJson", new TextAsset(
             "{\"tickets_refilled\":{\"type\":\"Refill\",\"android\":{\"title\":\"Tickets\",\"message\":\"Refilled\"}}," +
             "\"come_back\":{\"type\":\"Delay\",\"seconds\":86400,\"android\":{\"title\":\"Back\",\"message\":\"Come back\"}}," +
             "\"late\":{\"type\":\"LocalTime\",\"time\":\"23:30\",\"android\":{\"title\":\"Late\",\"message\":\"Late\"}}}"));
@@ -334,12 +227,12 @@ public class ServiceRulesTests : System.IDisposable
     [Fact]
     public void BackButtonIdleHintTutorialEventsAndTranslationsWorkInAScene()
     {
-        Svc.Resource("TextConfig.json", "{\"hello\":{\"langid\":\"1\",\"en-US\":\"Hello\",\"fr-FR\":\"Bonjour\"},\"bye\":{\"langid\":\"2\",\"en-US\":\"Bye\"}}");
+        TestGame.Resource("TextConfig.json", "{\"hello\":{\"langid\":\"1\",\"en-US\":\"Hello\",\"fr-FR\":\"Bonjour\"},\"bye\":{\"langid\":\"2\",\"en-US\":\"Bye\"}}");
         System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
         System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-CA");
         try
         {
-            Svc.StartGame(Svc.Services(Core, Blockade, "UnityCore.Service.Update.UpdateDispatcher", Config, Assets, "StoryCore.Service.SCSceneHandler",
+            TestGame.StartGame(TestGame.Services(Core, Blockade, "UnityCore.Service.Update.UpdateDispatcher", Config, Assets, "StoryCore.Service.SCSceneHandler",
                 "UnityCore.Service.Popup.PopupManager", "UnityCore.Service.Translation.TranslationService",
                 "UnityCore.Service.Input.InputService|\"handlers\":[\"UnityCore.Service.Input.Handlers.AndroidBackButton, Assembly-CSharp\"]"));
         }
@@ -362,36 +255,36 @@ public class ServiceRulesTests : System.IDisposable
             go.transform.SetParent(scene.transform);
             UnityEngine.Events.UnityEvent onInput = new UnityEngine.Events.UnityEvent();
             onInput.AddListener(() => seen.Add("back " + name));
-            Svc.Serialize(go.AddComponent<UnityCore.Service.Input.Notification.AndroidBackButtonListener>(), "onInput", onInput);
+            TestGame.Serialize(go.AddComponent<UnityCore.Service.Input.Notification.AndroidBackButtonListener>(), "onInput", onInput);
             return go;
         }).ToArray();
-        Svc.Serialize(scene.AddComponent<UnityCore.Service.Tutorial.TutorialProgressController>(), "mappings", new List<UnityCore.Service.Tutorial.TutorialProgressController.EventTriggerMapping>
+        TestGame.Serialize(scene.AddComponent<UnityCore.Service.Tutorial.TutorialProgressController>(), "mappings", new List<UnityCore.Service.Tutorial.TutorialProgressController.EventTriggerMapping>
         {
             new UnityCore.Service.Tutorial.TutorialProgressController.EventTriggerMapping { eventName = "StoryCore.Event.Stage.Actor.DialogueEvent", trigger = UnityCore.Service.Tutorial.TutorialTrigger.SagaMap }
         });
         scene.AddComponent<UnityCore.Service.Tutorial.DispatchTutorialActiveEvent>();
-        Svc.Serialize(scene.AddComponent<UnityCore.Component.IdleDetector>(), "idleTimeout", 5f);
+        TestGame.Serialize(scene.AddComponent<UnityCore.Component.IdleDetector>(), "idleTimeout", 5f);
         GameObject hint = new GameObject("IdleHint");
         hint.transform.SetParent(scene.transform);
         hint.AddComponent<StoryCore.Component.UI.Dialogue.IdlePrompt>();
         scene.SetActive(true);
-        Svc.Frames(2);
+        TestGame.Frames(2);
         Assert.False(hint.activeSelf);
 
         // The story waits for a tap after its first line; five seconds without input show the hint.
-        events.Dispatch(new StoryCore.Event.InkStoryInitializedEvent(new Ink.Runtime.Story(File.ReadAllText(Path.Combine(Svc.Assets(), "..", "..", "tests", "Stories", "InkTest.json"))), null));
+        events.Dispatch(new StoryCore.Event.InkStoryInitializedEvent(new Ink.Runtime.Story(File.ReadAllText(TestGame.StoryFile("InkTest.json"))), null));
         events.Dispatch(new StoryCore.Event.Stage.Actor.DialogueEvent("Hi"));
-        Svc.Frames(6, 1f);
+        TestGame.Frames(6, 1f);
         Assert.True(hint.activeSelf);
         Engine.PressKey(KeyCode.Escape);
-        Svc.Frames(1);
+        TestGame.Frames(1);
         Assert.False(hint.activeSelf);
         back[1].SetActive(false);
         Engine.PressKey(KeyCode.Escape);
-        Svc.Frames(1);
+        TestGame.Frames(1);
         scene.GetComponent<UnityCore.Service.Tutorial.DispatchTutorialActiveEvent>().gameObject.AddComponent<UnityCore.Service.Tutorial.DispatchTutorialCompleteEvent>().Dispatch();
         Object.Destroy(scene);
-        Svc.Frames(1);
+        TestGame.Frames(1);
 
         Assert.Equal(new[] { "active True", "progress SagaMap", "idle True", "back Second", "idle False", "back First", "complete", "active False" }, seen);
     }
@@ -399,19 +292,19 @@ public class ServiceRulesTests : System.IDisposable
     private static UnityCore.Service.Sound.SoundDefinition Sound(int type, string resource)
     {
         var definition = ScriptableObject.CreateInstance<UnityCore.Service.Sound.SoundDefinition>();
-        Svc.Serialize(definition, "type", type);
-        return Svc.Serialize(definition, "resources", new[] { resource });
+        TestGame.Serialize(definition, "type", type);
+        return TestGame.Serialize(definition, "resources", new[] { resource });
     }
 
     [Fact]
     public void SoundServicePlaysWhatTheSceneAsksWithTheSoundManagersDefinitions()
     {
-        foreach (string file in new[] { "click.wav", "theme.ogg", "chime.wav" }) Svc.Resource(file, "");
-        Svc.Serialize(new GameObject("Sounds").AddComponent<TJSoundManager>(), "definitions", new List<UnityCore.Service.Sound.SoundDefinition>
+        foreach (string file in new[] { "click.wav", "theme.ogg", "chime.wav" }) TestGame.Resource(file, "");
+        TestGame.Serialize(new GameObject("Sounds").AddComponent<TJSoundManager>(), "definitions", new List<UnityCore.Service.Sound.SoundDefinition>
         {
             Sound(UnityCore.Service.Sound.SoundType.UI_CLICK, "click"), Sound(100, "theme"), Sound(5, "chime")
         });
-        Svc.StartGame(Svc.Services(Core, Blockade, Config, Assets, "StoryCore.State.SCUser", "UnityCore.Service.Sound.SoundService"));
+        TestGame.StartGame(TestGame.Services(Core, Blockade, Config, Assets, "StoryCore.State.SCUser", "UnityCore.Service.Sound.SoundService"));
 
         GameObject menu = new GameObject("Menu");
         menu.SetActive(false);
@@ -419,10 +312,10 @@ public class ServiceRulesTests : System.IDisposable
         UnityEngine.UI.Button button = new GameObject("Button").AddComponent<UnityEngine.UI.Button>();
         button.transform.SetParent(menu.transform);
         UnityCore.Service.Sound.MusicPlayer music = menu.AddComponent<UnityCore.Service.Sound.MusicPlayer>();
-        Svc.Serialize(Svc.Serialize(Svc.Serialize(music, "type", 100), "playOnAwake", true), "loop", true);
-        Svc.Serialize(Svc.Serialize(menu.AddComponent<UnityCore.Service.Sound.PlaySoundClip>(), "type", 5), "playOnAwake", true);
+        TestGame.Serialize(TestGame.Serialize(TestGame.Serialize(music, "type", 100), "playOnAwake", true), "loop", true);
+        TestGame.Serialize(TestGame.Serialize(menu.AddComponent<UnityCore.Service.Sound.PlaySoundClip>(), "type", 5), "playOnAwake", true);
         menu.SetActive(true);
-        Svc.Frames(3);
+        TestGame.Frames(3);
         button.onClick.Invoke();
         StoryCore.State.SCUser.Get().settings.sfxOn = false;
         button.onClick.Invoke();
@@ -439,7 +332,7 @@ public class ServiceRulesTests : System.IDisposable
         GameObject go = new GameObject(name);
         go.SetActive(false);
         T component = go.AddComponent<T>();
-        foreach (var f in fields) Svc.Serialize(component, f.field, f.value);
+        foreach (var f in fields) TestGame.Serialize(component, f.field, f.value);
         go.SetActive(true);
         return component;
     }
@@ -447,7 +340,7 @@ public class ServiceRulesTests : System.IDisposable
     [Fact]
     public void SceneComponentsDropKeepDelayAndCycleAsTheirSettingsSay()
     {
-        Svc.StartGame(Svc.Services(Core, Blockade, Config));
+        TestGame.StartGame(TestGame.Services(Core, Blockade, Config));
         Debug.isDebugBuild = false;
         Application.platform = RuntimePlatform.Android;
         var held = new Dictionary<string, Component>();
@@ -467,16 +360,16 @@ public class ServiceRulesTests : System.IDisposable
             held["tips"] = Held<UnityCore.UI.Text.CyclingText>("Tips", ("strings", new List<string> { "one", "two" }), ("cycleTime", 1f), ("textElement", tip), ("playOnAwake", true));
         });
         UnityEngine.SceneManagement.SceneManager.LoadScene("Hub");
-        Svc.Frames(2, 0.5f);
+        TestGame.Frames(2, 0.5f);
         Assert.Equal(new[] { "delay", "hub", "kept", "tips" }, held.Where(h => h.Value != null).Select(h => h.Key).OrderBy(k => k));
         List<string> texts = new List<string>();
-        for (int i = 0; i < 5; i++) { Svc.Frames(1, 0.5f); texts.Add(tip.text); }
+        for (int i = 0; i < 5; i++) { TestGame.Frames(1, 0.5f); texts.Add(tip.text); }
 
         Assert.Equal(new[] { "two", "two", "one", "one", "two" }, texts);
         Assert.Single(dispatched);
         Engine.RegisterScene("Stage", () => { });
         UnityEngine.SceneManagement.SceneManager.LoadScene("Stage");
-        Svc.Frames(1);
+        TestGame.Frames(1);
         Assert.Equal(new[] { "kept" }, held.Where(h => h.Value != null).Select(h => h.Key));
     }
 }

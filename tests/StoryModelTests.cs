@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using StoryCore.Enums;
 using StoryCore.Model;
 using StoryCore.State;
 using UnityCore;
-using UnityCore.Config;
 using UnityCore.Model;
 using UnityEngine;
 using Xunit;
@@ -17,13 +15,6 @@ using Xunit;
 [Collection("Engine")]
 public class StoryModelTests
 {
-    private const string Services =
-        "{\"$type\":\"UnityCore.Service.Event.EventService, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Blockade.BlockadeService, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Asset.AssetLoader, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Config.ConfigRetriever, Assembly-CSharp\"}," +
-        "{\"$type\":\"StoryCore.State.SCUser, Assembly-CSharp\"}";
-
     private const string Catalogue = @"{
         ""stories"": [
             { ""id"": 1, ""title"": ""Ghost Train"", ""tags"": [""new""], ""sortOrder"": 2,
@@ -41,25 +32,10 @@ public class StoryModelTests
 
     public StoryModelTests()
     {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "story-model-tests-" + System.Guid.NewGuid().ToString("N"));
-        Application.internetReachability = NetworkReachability.NotReachable;
-        Engine.ResourcesPath = Path.Combine(Application.persistentDataPath, "Resources");
-        Directory.CreateDirectory(Engine.ResourcesPath);
-        File.WriteAllText(Path.Combine(Engine.ResourcesPath, StoryList.ASSET_NAME + ".json"), Catalogue);
-
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        environment.gameId = "veltator";
-        environment.di = new List<EnvironmentData.DependencyObject>
-        {
-            new EnvironmentData.DependencyObject { gsInterface = "gs.Client", gsClass = "gs.GSClient" },
-            new EnvironmentData.DependencyObject { gsInterface = "gs.backend.Backend", gsClass = "Server.GameServer, Server" }
-        };
-        GlobalState.Create("{\"services\":[" + Services + "]}", ScriptableObject.CreateInstance<SCGameConfig>(),
-            ScriptableObject.CreateInstance<PlatformData>(), environment);
-        for (int i = 0; i < 3; i++) Engine.Tick(0.1f);
-        Assert.True(GlobalState.Ready);
+        TestGame.Fresh();
+        TestGame.Resource(StoryList.ASSET_NAME + ".json", Catalogue);
+        TestGame.StartGame(TestGame.Services(TestGame.Events, TestGame.Blockades, TestGame.AssetLoader, TestGame.Config, TestGame.User),
+            ScriptableObject.CreateInstance<SCGameConfig>());
     }
 
     private static string[] Titles(IEnumerable<Story> stories)

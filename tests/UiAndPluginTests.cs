@@ -1,11 +1,8 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using storekit.api;
 using storekit.providers.unity;
 using UnityCore;
-using UnityCore.Config;
 using UnityCore.Model;
 using UnityCore.Notifier;
 using UnityCore.UI;
@@ -22,29 +19,14 @@ using Xunit;
 [Collection("Engine")]
 public class UiAndPluginTests
 {
-    public UiAndPluginTests()
-    {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-    }
-
-    /// <summary>Sets a serialized field the way Unity's loading of a scene or asset would.</summary>
-    private static void Serialize(object target, string field, object value)
-    {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
+    public UiAndPluginTests() { TestGame.Fresh(); }
 
     [Fact]
     public void HeldButtonClicksOnlyWhenPressedForItsSeconds()
     {
         EventSystem events = new GameObject("EventSystem").AddComponent<EventSystem>();
         HeldButton button = new GameObject("Hold").AddComponent<HeldButton>();
-        Serialize(button, "requiredSeconds", 1f);
+        TestGame.Serialize(button, "requiredSeconds", 1f);
         int clicks = 0;
         button.onClick.AddListener(() => clicks++);
         PointerEventData pointer = new PointerEventData(events);
@@ -91,25 +73,8 @@ public class UiAndPluginTests
     public void UnityIAPProviderListsTheProductsButNoPurchaseEverSucceeds()
     {
         // The provider's analytics needs the GS client, so the game starts against the game server.
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "iap-tests-" + System.Guid.NewGuid().ToString("N"));
-        Application.internetReachability = NetworkReachability.NotReachable;
-        UnityCoreConfig config = ScriptableObject.CreateInstance<UnityCoreConfig>();
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        environment.gameId = "veltator";
-        environment.di = new List<EnvironmentData.DependencyObject>
-        {
-            new EnvironmentData.DependencyObject { gsInterface = "gs.Client", gsClass = "gs.GSClient" },
-            new EnvironmentData.DependencyObject { gsInterface = "gs.backend.Backend", gsClass = "Server.GameServer, Server" }
-        };
-        GlobalState.Create("{\"services\":[" +
-            "{\"$type\":\"UnityCore.Service.Event.EventService, Assembly-CSharp\"}," +
-            "{\"$type\":\"UnityCore.Service.Blockade.BlockadeService, Assembly-CSharp\"}," +
-            "{\"$type\":\"UnityCore.Config.ConfigRetriever, Assembly-CSharp\"}," +
-            "{\"$type\":\"UnityCore.Service.Connection.ConnectionMonitor, Assembly-CSharp\",\"seconds_before_retry\":0}," +
-            "{\"$type\":\"StoryCore.State.SCUser, Assembly-CSharp\"}]}",
-            config, ScriptableObject.CreateInstance<PlatformData>(), environment);
-        for (int i = 0; i < 3; i++) Engine.Tick(0.1f);
-        Assert.True(GlobalState.Ready);
+        TestGame.StartGame(TestGame.Services(TestGame.Events, TestGame.Blockades, TestGame.Config, TestGame.Connection, TestGame.User),
+            ScriptableObject.CreateInstance<UnityCoreConfig>());
 
         ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         builder.AddProduct("gems_10", UnityIAPStorekitProvider.StorekitProductTypeEnumToUnity(StorekitProductType.Consumable));

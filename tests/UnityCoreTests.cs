@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
 using StoryCore.State;
 using UnityCore;
-using UnityCore.Config;
 using UnityCore.Service.Blockade;
 using UnityCore.Service.Event;
 using UnityCore.Service.Reward;
@@ -17,19 +15,10 @@ using Xunit;
 [Collection("Engine")]
 public class UnityCoreTests
 {
-    private const string Services =
-        "{\"$type\":\"UnityCore.Service.Event.EventService, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Blockade.BlockadeService, Assembly-CSharp\"}," +
-        "{\"$type\":\"UnityCore.Service.Reward.RewardFactory, Assembly-CSharp\"}";
-
     public UnityCoreTests()
     {
-        if (GlobalState.Instance != null) GlobalState.Destroy();
-        Engine.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "unitycore-tests-" + System.Guid.NewGuid().ToString("N"));
-        EnvironmentData environment = ScriptableObject.CreateInstance<EnvironmentData>();
-        environment.gameId = "test";
-        GlobalState.Create("{\"services\":[" + Services + "]}", null, null, environment);
+        TestGame.Fresh();
+        TestGame.StartTest(TestGame.Services(TestGame.Events, TestGame.Blockades, "UnityCore.Service.Reward.RewardFactory"));
     }
 
     [Fact]
@@ -114,8 +103,7 @@ public class UnityCoreTests
         long installDate = sessions.installDate;
 
         // A restart: PlayerPrefs are read again from the device.
-        GlobalState.Destroy();
-        Engine.Reset();
+        TestGame.Restart();
         purchasables = new BasePurchasables();
         purchasables.Setup(new Dictionary<string, object>());
         ratings = new Ratings();
