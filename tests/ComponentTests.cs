@@ -261,6 +261,12 @@ public class ComponentTests : System.IDisposable
         Frames(8);
         Assert.Equal((false, 0.5f), (blockedWhileDragging, scroll.horizontalNormalizedPosition));
 
+        // Left on the hub it goes on scrolling, each scroll ending an input blockade: twenty more take moments.
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        int scrolls = 0;
+        while (scrolls < 20 && clock.ElapsedMilliseconds < 5000) { Frames(31); scrolls++; }
+        Assert.Equal(20, scrolls);
+
         RectTransform rect = (RectTransform)carousel.transform;
         rect.offsetMax = new Vector2(600, 0);
         LayoutElement size = carousel.GetComponentsInChildren<LayoutElement>().First(e => !entries.Contains(e));

@@ -20,8 +20,6 @@ public class TJAutoScrollCarousel : AutoScrollCarousel
 
 		void OnStopBlockade(StopBlockadeEvent gameEvent)
 		{
-			GlobalState.Get<IEventService>().AddEventHandler<StopBlockadeEvent>(OnStopBlockade);
-
 			if (gameEvent.Type == BlockadeType.StoryCore)
 			{
 				// Waits for end of frame so the rect offsets reflect layout once the blockade has
