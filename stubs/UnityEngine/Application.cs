@@ -154,7 +154,8 @@ namespace UnityEngine
         private static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
-            string stackTrace = type == LogType.Log ? "" : Environment.StackTrace;
+            // The trace starts at the caller of Debug, as Unity's does.
+            string stackTrace = type == LogType.Log ? "" : new System.Diagnostics.StackTrace(2, true).ToString();
             Console.Error.WriteLine(type == LogType.Log ? text : "[" + type + "] " + text);
             Application.RaiseLog(text, stackTrace, type);
         }
