@@ -342,8 +342,7 @@ public class ServiceJobsTests : System.IDisposable
             (StoryPopupType.RATING_POSITIVE, positive),
             (StoryPopupType.RATING_NEGATIVE, TestGame.Build<BasicPopup>(true)));
         TestGame.Build<StoryCore.Component.RequestRating>();
-        // The shipped config offers the rating on placement 1; the issue places it at 2, after a chapter.
-        TestGame.StartShipped(TestGame.GameConfig("{\"appRating\":{\"placements\":[{\"type\":2,\"percentage\":1}]}}"));
+        TestGame.StartShipped();
         UnityCoreConfig.AppRatingConfig rating = UnityCoreConfig.Get().appRating;
         IPopupService popups = GlobalState.Get<IPopupService>();
         SCUser user = SCUser.Get();
