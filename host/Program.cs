@@ -1,9 +1,11 @@
 // The host example: plays Unity's part for the game at the console. It starts the content server (the game
 // server is built by the game itself, from its environment data), sets up the scenes (GameScenes) and runs
-// frames, printing what the screen shows and taking the player's taps:
-//   a number picks a story or a choice, a button name presses it on the open popup, "tap" goes on,
-//   "hub" asks to return home, a button's name presses it on the screen (gems, tickets, inbox), "quit" ends;
-//   any other text is typed into the popup's input field.
+// frames, printing what the screen shows and what the device was asked to do, and taking the player's taps:
+//   a number or the text an entry shows picks it (a story, a category link, a choice, a popup's entry), a
+//   button name presses it on the open popup, "tap" goes on, "hub" asks to return home, a button's name
+//   presses it on the screen (gems, tickets, inbox, settings...), "back" presses the back key, "wait N" lets
+//   N seconds pass, "offline"/"online" turn the network off and on, "quit" leaves; any other text is typed
+//   into the popup's input field.
 // --auto plays by itself and ends back at the hub after a chapter; --fresh starts a new save.
 using System;
 using System.Collections.Generic;
@@ -13,15 +15,19 @@ using Server;
 using StoryCore.Component;
 using StoryCore.Component.Ink;
 using StoryCore.Component.UI.Choices;
+using StoryCore.Component.UI.Inbox;
 using StoryCore.Component.UI.Layout;
 using StoryCore.Component.UI.Popup;
 using StoryCore.Component.UI.TextUpdater;
+using StoryCore.Event;
 using StoryCore.Event.Stage.Actor;
+using StoryCore.State;
 using UnityCore;
 using UnityCore.Service.Blockade;
 using UnityCore.Service.Event;
 using UnityCore.Service.Popup;
 using UnityCore.Service.Popup.Popups;
+using UnityCore.Service.Store;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -45,7 +51,7 @@ namespace Host
 				Environment.SetEnvironmentVariable("HTTP_PROXY", content.BaseUrl);
 				GameScenes.Setup(data, content.BaseUrl);
 				GameScenes.LoadFirstScene();
-				new PlayerScreen(auto).Run();
+				new PlayerScreen(auto, content).Run();
 			}
 		}
 	}
@@ -58,14 +64,18 @@ namespace Host
 		static readonly string[] AutoButtons = { "pay", "read", "continue", "ok", "yes", "close" };
 
 		readonly bool auto;
+		readonly ContentServer content;
 		readonly Queue<string> lines = new Queue<string>();
-		string scene, balances, hub, choices, speaker, popupText;
+		string scene, balances, hub, choices, speaker, popupText, webPage;
+		string likes = Likes(0);
 		IPopup popup;
 		bool listening, pickedStory;
+		int waitFrames, bridgeCalls, sounds, urls;
 
-		public PlayerScreen(bool auto)
+		public PlayerScreen(bool auto, ContentServer content)
 		{
 			this.auto = auto;
+			this.content = content;
 		}
 
 		public void Run()
@@ -79,7 +89,11 @@ namespace Host
 					return;
 				}
 				quiet = Show() ? 0 : quiet + 1;
-				if (quiet >= QUIET_FRAMES && Waiting())
+				if (waitFrames > 0)
+				{
+					waitFrames--;
+				}
+				else if (quiet >= QUIET_FRAMES && Waiting())
 				{
 					// The hub and the open popup are listed once they have settled.
 					quiet = 0;
@@ -89,10 +103,13 @@ namespace Host
 					}
 					if (!(auto ? Play() : Ask()))
 					{
-						return;
+						break;
 					}
 				}
 			}
+			// The player leaves: Android pauses the app first.
+			Engine.Pause(true);
+			ShowDevice();
 		}
 
 		// -- Showing ----
@@ -116,6 +133,7 @@ namespace Host
 			{
 				shown = Print(lines.Dequeue());
 			}
+			shown |= ShowDevice() | Changed(ref likes, Likes(SCUser.Get().ratings.ratingsQueue.Count));
 
 			string gems = Find<GemsTextUpdater>().Select(t => t.GetComponent<Text>().text).FirstOrDefault();
 			string tickets = Find<TicketsTextUpdater>().Select(t => t.GetComponent<Text>().text).FirstOrDefault();
@@ -153,6 +171,36 @@ namespace Host
 				speaker = actor != null ? Convert.ToString(actor.Data[InkActorMetaTagTypes.ACTOR_NAME]) : gameEvent.ActorName;
 			});
 			events.Persistent.AddEventHandler<DialogueEvent>(gameEvent => lines.Enqueue("  " + speaker + ": " + gameEvent.Text));
+			events.Persistent.AddEventHandler<IdlePromptActivateEvent>(() => lines.Enqueue("  (idle hint: tap to go on)"));
+		}
+
+		/// <summary>What the device stand-ins were asked to do since the last look, a line each.</summary>
+		bool ShowDevice()
+		{
+			bool shown = false;
+			for (; bridgeCalls < AndroidJavaObject.calls.Count; bridgeCalls++)
+			{
+				AndroidJavaObject.Record call = AndroidJavaObject.calls[bridgeCalls];
+				if (call.methodName == "SetNotification")
+				{
+					shown = Print("  [device] notification in " + TimeSpan.FromMilliseconds(Convert.ToDouble(call.args[1])) + ": " + call.args[2] + " - " + call.args[3]);
+				}
+			}
+			for (; sounds < Engine.PlayedSounds.Count; sounds++)
+			{
+				shown = Print("  [device] sound: " + Engine.PlayedSounds[sounds]);
+			}
+			for (; urls < Engine.OpenedURLs.Count; urls++)
+			{
+				shown = Print("  [device] opens URL: " + Engine.OpenedURLs[urls]);
+			}
+			WebViewObject view = GlobalState.Ready ? OpenPopup()?.GameObject.GetComponent<WebViewObject>() : null;
+			return Changed(ref webPage, view?.url == null ? null : "  [device] web view loads: " + view.url) || shown;
+		}
+
+		static string Likes(int queued)
+		{
+			return "  (likes waiting for the server: " + queued + ")";
 		}
 
 		string HubText()
@@ -162,9 +210,8 @@ namespace Host
 			foreach (LayoutElementInitializer element in Find<LayoutElementInitializer>())
 			{
 				Text label = element.transform.Find("bannerText")?.GetComponent<Text>();
-				IEnumerable<string> stories = element.GetComponentsInChildren<EntryInitializer>()
-					.Select(entry => "    " + ++number + ". " + entry.transform.Find("title").GetComponent<Text>().text);
-				rows.Add("  " + (label != null ? label.text : "FEATURED BANNER") + "\n" + string.Join("\n", stories));
+				IEnumerable<string> entries = HubEntries(element).Select(entry => "    " + ++number + ". " + string.Join(" ", Texts(entry)));
+				rows.Add("  " + (label != null ? label.text : "FEATURED BANNER") + "\n" + string.Join("\n", entries));
 			}
 			return rows.Count == 0 ? null : "Stories:\n" + string.Join("\n", rows);
 		}
@@ -179,12 +226,16 @@ namespace Host
 			}));
 		}
 
+		/// <summary>The popup's texts, then its entries numbered, then its buttons.</summary>
 		static string PopupText(IPopup popup)
 		{
+			Component[] entries = Listed(popup.GameObject);
+			HashSet<Text> inEntries = new HashSet<Text>(entries.SelectMany(entry => entry.GetComponentsInChildren<Text>()));
 			IEnumerable<string> texts = popup.GameObject.GetComponentsInChildren<Text>()
-				.Where(text => !string.IsNullOrEmpty(text.text))
-				.Select(text => "  | " + text.name + ": " + text.text);
-			return "  +-- " + popup.GetType().Name + " --\n" + string.Join("\n", texts) + "\n  | buttons: " + string.Join(", ", Buttons(popup).Select(b => b.name));
+				.Where(text => !string.IsNullOrEmpty(text.text) && !inEntries.Contains(text))
+				.Select(text => "  | " + text.name + ": " + text.text)
+				.Concat(entries.Select((entry, i) => "  | " + (i + 1) + ". " + string.Join(" · ", Texts(entry))));
+			return "  +-- " + popup.GetType().Name + " (" + popup.PopupConfig.Type + ") --\n" + string.Join("\n", texts) + "\n  | buttons: " + string.Join(", ", Buttons(popup).Select(b => b.name));
 		}
 
 		// -- Acting ----
@@ -247,11 +298,30 @@ namespace Host
 			{
 				Console.WriteLine("> " + input);
 			}
+			string[] words = input.Split(' ');
+			int seconds;
+			if (input == "back")
+			{
+				Engine.PressKey(KeyCode.Escape);
+				return true;
+			}
+			if (words.Length == 2 && words[0] == "wait" && int.TryParse(words[1], out seconds))
+			{
+				waitFrames = (int)(seconds / FRAME);
+				return true;
+			}
+			if (input == "offline" || input == "online")
+			{
+				Network(input == "online");
+				return true;
+			}
+
+			Engine.Touch();
 			IPopup open = OpenPopup();
-			int number;
+			Button entry = Entry(input);
 			if (open != null)
 			{
-				Button button = Buttons(open).FirstOrDefault(b => b.name == input).button;
+				Button button = Buttons(open).FirstOrDefault(b => b.name == input).button ?? entry;
 				InputField field = open.GameObject.GetComponentInChildren<InputField>();
 				if (button != null)
 				{
@@ -262,15 +332,9 @@ namespace Host
 					TypeInto(input, field);
 				}
 			}
-			else if (int.TryParse(input, out number))
+			else if (entry != null)
 			{
-				Button[] targets = ChoiceButtons().Length > 0
-					? ChoiceButtons().Select(b => b.GetComponent<Button>()).ToArray()
-					: Find<EntryInitializer>().Select(e => e.GetComponent<Button>()).ToArray();
-				if (number >= 1 && number <= targets.Length)
-				{
-					targets[number - 1].onClick.Invoke();
-				}
+				entry.onClick.Invoke();
 			}
 			else if (input == "tap")
 			{
@@ -285,6 +349,15 @@ namespace Host
 				Find<Button>().FirstOrDefault(b => b.name == input)?.onClick.Invoke();
 			}
 			return true;
+		}
+
+		/// <summary>Turns the device's network off or on: what the device reports, and both servers' reach.</summary>
+		void Network(bool on)
+		{
+			Application.internetReachability = on ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+			content.Online = on;
+			GameServer.Instance.Online = on;
+			Print(on ? "  (network on)" : "  (network off)");
 		}
 
 		static void TypeInto(string text, InputField field)
@@ -306,14 +379,53 @@ namespace Host
 			return open != null && open.GameObject && open.GameObject.activeInHierarchy && !open.Hiding ? open : null;
 		}
 
-		/// <summary>The popup's buttons by the name the player types; a name that several share is numbered.</summary>
+		/// <summary>The popup's buttons outside its entries, by the name the player types; a name that several share is numbered.</summary>
 		static (string name, Button button)[] Buttons(IPopup popup)
 		{
-			Button[] buttons = popup.GameObject.GetComponentsInChildren<Button>();
+			Button[] buttons = popup.GameObject.GetComponentsInChildren<Button>()
+				.Except(Listed(popup.GameObject).SelectMany(entry => entry.GetComponentsInChildren<Button>())).ToArray();
 			return buttons.Select(b => {
 				Button[] same = buttons.Where(other => other.name == b.name).ToArray();
 				return (same.Length > 1 ? b.name + " " + (Array.IndexOf(same, b) + 1) : b.name, b);
 			}).ToArray();
+		}
+
+		/// <summary>The listed entry that the input names by its number or by a text it shows.</summary>
+		static Button Entry(string input)
+		{
+			Component[] entries = OpenPopup() != null ? Listed(OpenPopup().GameObject)
+				: ChoiceButtons().Length > 0 ? ChoiceButtons()
+				: Find<LayoutElementInitializer>().SelectMany(HubEntries).ToArray();
+			int number;
+			Component entry = int.TryParse(input, out number)
+				? entries.ElementAtOrDefault(number - 1)
+				: entries.FirstOrDefault(e => Texts(e).Contains(input, StringComparer.OrdinalIgnoreCase));
+			return entry == null ? null : entry.GetComponent<Button>() ?? entry.GetComponentInChildren<Button>();
+		}
+
+		/// <summary>What a popup lists: stories, categories, inbox messages, store items, avatars.</summary>
+		static Component[] Listed(GameObject popup)
+		{
+			return popup.GetComponentsInChildren<Component>()
+				.Where(c => c is EntryInitializer || c is CategoryButtonInitializer || c is InboxMessage || c is StoreItemEntry || c is SelectableAvatar)
+				.ToArray();
+		}
+
+		/// <summary>A hub row's stories, then its category link.</summary>
+		static IEnumerable<Component> HubEntries(LayoutElementInitializer row)
+		{
+			return row.GetComponentsInChildren<Component>().Where(c => c is EntryInitializer || c is LaunchCategory);
+		}
+
+		/// <summary>What an entry shows: its texts, else the names of its pictures, else its own name.</summary>
+		static string[] Texts(Component entry)
+		{
+			string[] texts = entry.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
+			if (texts.Length == 0)
+			{
+				texts = entry.GetComponentsInChildren<Image>().Where(image => image.sprite != null).Select(image => image.sprite.name).ToArray();
+			}
+			return texts.Length > 0 ? texts : new[] { entry.name.Replace("(Clone)", "") };
 		}
 
 		static ChoiceButton[] ChoiceButtons()

@@ -52,6 +52,7 @@ public static class Reading
         BuildPopupContainer();
         GameObject ratings = new GameObject("Ratings");
         ratings.AddComponent<RatingQueueProcessor>();
+        ratings.AddComponent<RequestRating>();
         Object.DontDestroyOnLoad(ratings);
 
         TJGameConfig config = TestGame.GameConfig();
@@ -77,7 +78,8 @@ public static class Reading
                 GameScenes.Build<LikeStory>("Like", popup.transform, banner => TestGame.Serialize(banner, "rateBanner", banner))))),
             (107, TestGame.Build<PlayerInputTextPopup>(true)),
             (109, TestGame.Build<PlayerInputAvatarPopup>(true, popup => TestGame.Serialize(popup, "avatarPrefab", TestGame.Build<SelectableAvatar>(true).gameObject))),
-            (113, TestGame.Build<TollboothPopup>(true)));
+            (113, TestGame.Build<TollboothPopup>(true)),
+            (117, TestGame.Build<StoryCore.Service.Popup.RatingPopup>(true)), (119, TestGame.Build<BasicPopup>(true)));
     }
 
     /// <summary>The Stage scene with the debug tools.</summary>
@@ -342,7 +344,7 @@ public class ReadingTests : System.IDisposable
     }
 
     [Fact]
-    public void PlayerInputKeepsTheInkValueForAnEmptyNameAndTheAvatarPopupStoresThePickedAvatar()
+    public void PlayerInputKeepsTheInkValueForAnEmptyName()
     {
         Reading.Start();
         Reading.Read();
@@ -352,23 +354,10 @@ public class ReadingTests : System.IDisposable
         Reading.TapUntilChoiceOrPopup();
         Assert.Equal("Nice to meet you, Sam. What can I get you?", Reading.Line());
         Assert.Equal("Sam", Reading.Chapter(0).inputs[1]);
-
-        Reading.OpenTestStory(90, "AvatarTest.json");
-        Reading.TapUntilChoiceOrPopup();
-        PlayerInputAvatarPopup popup = Reading.Popup<PlayerInputAvatarPopup>();
-        SelectableAvatar[] avatars = popup.GetComponentsInChildren<SelectableAvatar>();
-        Assert.Equal(new[] { "me_avatar", "alex_avatar" }, avatars.Select(a => a.Avatar.sprite.name));
-        Assert.True(popup.transform.Find("confirmButton").gameObject.activeSelf);
-        avatars[1].Select();
-        popup.Close();
-        TestGame.Frames(30);
-        Assert.Equal("That is me.", Reading.Line());
-        Assert.Equal("alex_avatar", SCUser.Get().stories[90][0].inputs[1]);
-        Assert.Equal("^alex_avatar", SCUser.Get().stories[90][0].variables["player_avatar"]);
     }
 
     [Fact]
-    public void TheChapterEndShowsTheEndPopupWhoseContinueOpensTheNextChapterWhichReadsTheSavedName()
+    public void TheChapterEndLeadsThroughTheRatingPromptToTheNextChapterWhichReadsTheSavedNameAndAsksForAPortrait()
     {
         Reading.Start();
         Reading.PlayToToll("Zoe");
@@ -389,14 +378,35 @@ public class ReadingTests : System.IDisposable
         TestGame.Frames(5);
         PreStoryPopup next = Reading.Popup<PreStoryPopup>();
         Assert.Equal("Chapter 2 of 2", Reading.View<Text>(next, "chapterText").text);
+
+        // With the spend the config asks for, the unlock's placement shows the rating prompt over the
+        // pre-story popup; once it is answered, the chapter opens.
+        SCUser.Get().statistics.gemsSpent = UnityCore.Model.UnityCoreConfig.Get().appRating.minimumSoftCurrencySpent;
+        SCUser.Get().statistics.ticketsSpent = UnityCore.Model.UnityCoreConfig.Get().appRating.minimumHardCurrencySpent;
         next.Unlock();
+        TestGame.Frames(5);
+        Reading.Popup<StoryCore.Service.Popup.RatingPopup>().GoNegative();
+        TestGame.Frames(5);
+        Assert.Equal(119, Reading.Popups.CurrentPopup.PopupConfig.Type);
+        Reading.Popups.CurrentPopup.Close();
         TestGame.Frames(40);
         Assert.Equal(2, placement);
         Assert.Equal(0L, SCUser.Get().purchasables.tickets.quantity);
         Assert.Equal("This is the back room, Zoe.", Reading.Line());
 
+        // It asks for a portrait among the avatars that its tags name, and keeps the one picked.
         Reading.TapUntilChoiceOrPopup();
         Reading.Choose(1);
+        Reading.TapUntilChoiceOrPopup();
+        PlayerInputAvatarPopup portrait = Reading.Popup<PlayerInputAvatarPopup>();
+        SelectableAvatar[] avatars = portrait.GetComponentsInChildren<SelectableAvatar>();
+        Assert.Equal(new[] { "me_avatar", "alex_avatar" }, avatars.Select(a => a.Avatar.sprite.name));
+        Assert.True(portrait.transform.Find("confirmButton").gameObject.activeSelf);
+        avatars[1].Select();
+        portrait.Close();
+        TestGame.Frames(30);
+        Assert.Equal("alex_avatar", Reading.Chapter(1).inputs[2]);
+        Assert.Equal("^alex_avatar", Reading.Chapter(1).variables["player_avatar"]);
         Reading.TapUntilChoiceOrPopup();
         end = Reading.Popup<EndOfStoryPopup>();
         Assert.False(end.transform.Find("continueButton").gameObject.activeSelf);

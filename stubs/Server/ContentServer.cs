@@ -49,6 +49,9 @@ namespace Server
         /// <summary>http://127.0.0.1:port, for asset.contentDownloadURL and for HTTP_PROXY.</summary>
         public string BaseUrl { get; }
 
+        /// <summary>While false, as when the device's network is off, every connection is closed unanswered.</summary>
+        public bool Online { get; set; } = true;
+
         /// <summary>The served bundle file names ("name_hash"), as the story manifest must list them.</summary>
         public IEnumerable<string> BundleNames => bundles.Keys;
 
@@ -103,6 +106,10 @@ namespace Server
             using (client)
             using (NetworkStream stream = client.GetStream())
             {
+                if (!Online)
+                {
+                    return;
+                }
                 try
                 {
                     var reader = new StreamReader(stream, Encoding.ASCII);

@@ -75,10 +75,16 @@ namespace UnityEngine
 
         public static void Quit() { Engine.QuitRequested = true; }
 
+        /// <summary>A listener's exception does not reach the code that logged; it is written out, as Unity does.</summary>
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             LogCallback handlers = logMessageReceived;
-            if (handlers != null) handlers(condition, stackTrace, type);
+            if (handlers == null) return;
+            foreach (LogCallback handler in handlers.GetInvocationList())
+            {
+                try { handler(condition, stackTrace, type); }
+                catch (Exception e) { Console.Error.WriteLine("[Exception in a log listener] " + e); }
+            }
         }
     }
 
@@ -106,28 +112,34 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        private static bool touchPressed, touching;
 
         public static bool multiTouchEnabled { get; set; } = true;
-        public static int touchCount { get { return 0; } }
+        public static int touchCount { get { return touching ? 1 : 0; } }
         public static bool anyKey { get { return down.Count > 0; } }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
         internal static void Press(KeyCode key) { pressed.Add(key); }
 
+        internal static void Touch() { touchPressed = true; }
+
         internal static void BeginFrame()
         {
             down.Clear();
             down.UnionWith(pressed);
             pressed.Clear();
+            touching = touchPressed;
+            touchPressed = false;
         }
 
-        internal static void EndFrame() { down.Clear(); }
+        internal static void EndFrame() { down.Clear(); touching = false; }
 
         internal static void Reset()
         {
             pressed.Clear();
             down.Clear();
+            touchPressed = touching = false;
         }
     }
 

@@ -75,7 +75,7 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; }
+        public void Play() { isPlaying = clip != null; if (isPlaying) Engine.PlayedSounds.Add(clip.name); }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { }
     }

@@ -29,8 +29,14 @@ namespace UnityEngine
         /// <summary>Every URL given to Application.OpenURL.</summary>
         public static List<string> OpenedURLs { get; } = new List<string>();
 
+        /// <summary>Every AudioClip name an AudioSource was asked to play.</summary>
+        public static List<string> PlayedSounds { get; } = new List<string>();
+
         /// <summary>Makes Input.GetKeyDown(key) true during the next frame.</summary>
         public static void PressKey(KeyCode key) { Input.Press(key); }
+
+        /// <summary>Makes Input.touchCount 1 during the next frame: the player touches the screen.</summary>
+        public static void Touch() { Input.Touch(); }
 
         public static void RegisterScene(string name, Action build) { SceneManager.builders[name] = build; }
 
@@ -62,7 +68,7 @@ namespace UnityEngine
         }
 
         /// <summary>For tests: destroys every object and clears scenes, coroutines, time, the quit flag,
-        /// PlayerPrefs' cache and the recorded URLs.</summary>
+        /// PlayerPrefs' cache and the recorded URLs and sounds.</summary>
         public static void Reset()
         {
             foreach (GameObject go in AllGameObjects())
@@ -78,6 +84,7 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             QuitRequested = false;
             OpenedURLs.Clear();
+            PlayedSounds.Clear();
         }
 
         internal static void Register(GameObject go) { objects.Add(go); }

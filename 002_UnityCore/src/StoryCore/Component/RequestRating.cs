@@ -45,7 +45,7 @@ namespace StoryCore.Component {
         protected override void RateAndroid() {
             IPopupService popupService = GlobalState.Get<IPopupService>();
             PopupConfig popup = new PopupConfig() { Type = StoryCore.Service.Popup.PopupType.RATING_PROMPT };
-            popupService.Enqueue(popup);
+            popupService.EnqueueInFront(popup);
         }
 
         protected override void RateApple() {

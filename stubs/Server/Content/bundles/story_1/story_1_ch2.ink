@@ -4,9 +4,11 @@
 
 EXTERNAL InitializeSavedVariable(variableName, savedVariable)
 EXTERNAL BroadcastChoicePresented(choiceGroupID)
+EXTERNAL RequestPlayerAvatar(variableName, promptText)
 EXTERNAL CompleteStory()
 
 VAR player_name = "Sam"
+VAR player_avatar = "me_avatar"
 
 -> MAIN
 
@@ -27,6 +29,11 @@ It is full of old clocks, all stopped at midnight.
 * [Leave them alone]
     ME
     I had better not touch anything.
+- ALEX
+Every regular has a portrait on the wall. Which one will be yours?
+* [>]
+- ~ RequestPlayerAvatar("player_avatar", "Pick your portrait")
+* [>>]
 - ALEX
 Come back tomorrow night, {player_name}. There is more to see.
 * [>]
@@ -53,4 +60,8 @@ Come back tomorrow night, {player_name}. There is more to see.
 # bubble_text_color: 1, 1, 1, 1
 # bubble_fill_rate: 40
 # bubble_type: Speech
+-> DONE
+
+=== player_avatar_DATA ===
+# avatar_options: me_avatar, alex_avatar
 -> DONE
