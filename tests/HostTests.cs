@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using Host;
+using Newtonsoft.Json.Linq;
+using Server;
 using StoryCore.Component.UI.Layout;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,5 +35,13 @@ public class HostTests : IDisposable
 
         Assert.Equal("Hub", SceneManager.GetActiveScene().name);
         Assert.Contains("THE NIGHT CAFÉ", titles);
+
+        // The cover fades out once the hub has loaded, which ends app init for the game server.
+        for (int frame = 0; frame < 60; frame++)
+        {
+            Engine.Tick(1f / 30f);
+        }
+        Assert.Equal(new[] { "app_init_start", "app_init_end" }, File.ReadAllLines(Path.Combine(GameServer.Folder, "analytics.jsonl"))
+            .Select(line => (string)JObject.Parse(line)["event"]["id"]).Where(id => id.StartsWith("app_init")));
     }
 }

@@ -336,7 +336,8 @@ public class ServiceJobsTests : System.IDisposable
     public void RatingIsOfferedAfterAChapterEndOnceSpendAndCooldownAllowAndEachAnswerHasItsPopup()
     {
         RatingPopup prompt = TestGame.Build<RatingPopup>(true);
-        RatingPopup positive = TestGame.Build<RatingPopup>(true);
+        RatingPopup positive = TestGame.Build<RatingPopup>(true, popup => GameScenes.AddDefinedButtons(popup,
+            Newtonsoft.Json.Linq.JArray.Parse(TestGame.Data("PopupDefinitions.json")).First(d => (int)d["type"] == StoryPopupType.RATING_POSITIVE)["buttons"]));
         TestGame.Popups(true,
             (StoryPopupType.RATING_PROMPT, prompt),
             (StoryPopupType.RATING_POSITIVE, positive),
@@ -374,8 +375,10 @@ public class ServiceJobsTests : System.IDisposable
         ((RatingPopup)popups.CurrentPopup).GoPositive();
         TestGame.Frames(1);
         Assert.Equal(StoryPopupType.RATING_POSITIVE, popups.CurrentPopup.PopupConfig.Type);
-        ((RatingPopup)popups.CurrentPopup).RelayToAppStore("market://details?id=com.veltator.stories");
+        popups.CurrentPopup.GameObject.transform.Find("rate").GetComponent<Button>().onClick.Invoke();
+        TestGame.Frames(1);
         Assert.Equal(new[] { "market://details?id=com.veltator.stories" }, Engine.OpenedURLs);
         Assert.Equal(Application.version, user.sessions.lastRatedVersion);
+        Assert.False(popups.Showing);
     }
 }
