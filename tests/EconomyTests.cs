@@ -211,8 +211,13 @@ public class EconomyTests : System.IDisposable
         Assert.False(ticketsText.gameObject.activeSelf);
         Assert.True(infinity.gameObject.activeSelf);
 
+        // A destroyed tickets text no longer follows the tickets.
         Object.Destroy(hud);
         TestGame.Frames(1);
+        string shown = ticketsText.text;
+        Economy.Tickets.quantity = 1;
+        Assert.Equal(shown, ticketsText.text);
+        Economy.Tickets.quantity = 0;
         Economy.Start(again: true);
         Assert.Equal(7L, Economy.Gems.quantity);
         Assert.Equal(0L, Economy.Tickets.quantity);
@@ -247,6 +252,11 @@ public class EconomyTests : System.IDisposable
         Assert.Equal(7L, Economy.Gems.quantity);
         Assert.Equal(2L, Economy.Tickets.quantity);
         Assert.Equal(1L, SCUser.Get().statistics.ticketsSpent);
+
+        // A subscriber short of gems, and of tickets too, is offered gems.
+        Economy.ClosePopup();
+        purchasables.SpendOrShowStore(5, 20, () => successes++);
+        Assert.Equal("popup 116 More Gems?: 20 Gems are required to continue!", Economy.Log.Last());
     }
 
     [Fact]

@@ -35,6 +35,9 @@ public class HostTests : IDisposable
 
         Assert.Equal("Hub", SceneManager.GetActiveScene().name);
         Assert.Contains("THE NIGHT CAFÉ", titles);
+        // The layout's rows set no colors of their own, so their banners take the default dark blue.
+        RowInitializer row = SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<RowInitializer>()).First();
+        Assert.Equal(new Color(26 / 255f, 70 / 255f, 94 / 255f), row.transform.Find("bannerImage").GetComponent<Image>().color);
 
         // The cover fades out once the hub has loaded, which ends app init for the game server.
         for (int frame = 0; frame < 60; frame++)

@@ -147,9 +147,12 @@ public class ServiceRulesTests : System.IDisposable
         IAssetService assets = GlobalState.Get<IAssetService>();
         Assert.Equal("tip", assets.LoadAsset<TextAsset>("Tip").text);
         TextAsset chapter = null;
+        List<float> progress = new List<float>();
+        assets.OnProgress += progress.Add;
         assets.LoadAssetAsync<TextAsset>("story_1_ch1", asset => chapter = asset);
         TestGame.Frames(3);
         Assert.Contains("inkVersion", chapter.text);
+        Assert.Equal(1f, progress.Last());
         Assert.Equal(bundles, Directory.GetFiles(cache).Select(Path.GetFileName).OrderBy(n => n));
 
         // A scene's bundle loader holds the catalogue while it lives; unused bundles are released one a second.
@@ -168,6 +171,61 @@ public class ServiceRulesTests : System.IDisposable
         TestGame.Restart();
         TestGame.StartGame(services, TestGame.GameConfig("{\"asset\":{\"contentDownloadURL\":\"http://127.0.0.1:9\"}}"));
         Assert.Contains("inkVersion", GlobalState.Get<IAssetService>().LoadAsset<TextAsset>("story_1_ch1").text);
+    }
+
+    [Fact]
+    public void BundlesCountEveryReferenceWhileLoadingOrQueuedAndWaitForTheirDependency()
+    {
+        // The chapters' bundle depends on the catalogue, which loads on demand; two old copies of a bundle lie in the cache.
+        Newtonsoft.Json.Linq.JObject manifest = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(ContentServer.DefaultFolder, "StoryManifest-1.json")));
+        manifest["b"]["catalogue"]["m"]["o"] = true;
+        manifest["b"]["story_1"]["m"]["o"] = false;
+        manifest["b"]["story_1"]["d"] = new Newtonsoft.Json.Linq.JArray("catalogue");
+        TestGame.Resource("AssetManifest.json", manifest.ToString());
+        string cache = Path.Combine(Application.persistentDataPath, "AssetBundles");
+        Directory.CreateDirectory(cache);
+        foreach (char hash in "01") File.WriteAllText(Path.Combine(cache, "old_" + new string(hash, 32)), "");
+        TestGame.StartGame(TestGame.Services(Core, Blockade, Config, Assets), TestGame.GameConfig("{\"asset\":{\"contentDownloadURL\":\"" + TestGame.Content.BaseUrl + "\"}}"));
+        TestGame.Frames(3);
+        IAssetService assets = GlobalState.Get<IAssetService>();
+
+        // Asked for twice while it downloads, the catalogue loads before the chapter that needs it.
+        assets.LoadBundleAsync("catalogue");
+        assets.LoadBundleAsync("catalogue");
+        TextAsset chapter = null;
+        bool chapterFirst = false;
+        assets.LoadAssetAsync<TextAsset>("story_1_ch1", asset => chapter = asset);
+        for (int i = 0; i < 5; i++)
+        {
+            TestGame.Frames(1);
+            chapterFirst |= assets.GetBundle("story_1") != null && assets.GetBundle("catalogue") == null;
+        }
+        Assert.False(chapterFirst);
+        Assert.NotNull(chapter);
+
+        // One release leaves the second reference; a load while queued for unloading keeps it.
+        assets.UnloadBundle("catalogue");
+        TestGame.Frames(3, 1f);
+        Assert.NotNull(assets.GetBundle("catalogue"));
+        assets.UnloadBundle("catalogue");
+        assets.LoadBundle("catalogue");
+        TestGame.Frames(3, 1f);
+        Assert.NotNull(assets.GetBundle("catalogue"));
+
+        // A load while an async one is pending keeps the pending one's reference too.
+        Assert.Null(assets.GetBundle("story_1"));
+        assets.LoadAssetAsync<TextAsset>("story_1_ch2", chapter => { });
+        assets.LoadBundle("story_1");
+        TestGame.Frames(3, 1f);
+        Assert.NotNull(assets.GetBundle("story_1"));
+
+        // A download canceled with its prerequisite before it started still reports.
+        bool reported = false;
+        UnityCore.Service.Asset.Operation.DownloadAssetBundleOperation download = new UnityCore.Service.Asset.Operation.DownloadAssetBundleOperation(
+            TestGame.Content.BaseUrl + "/none", Path.Combine(cache, "none"), operation => reported = !operation.Successful);
+        download.Cancel();
+        download.Complete();
+        Assert.True(reported);
     }
 
     [Fact]
@@ -287,6 +345,48 @@ public class ServiceRulesTests : System.IDisposable
         TestGame.Frames(1);
 
         Assert.Equal(new[] { "active True", "progress SagaMap", "idle True", "back Second", "idle False", "back First", "complete", "active False" }, seen);
+
+        // The destroyed controller reports nothing more: not the mapped event, nor the Map scene.
+        events.Persistent.AddEventHandler<UnityCore.Service.Tutorial.TutorialProgressEvent>(e => seen.Add("after " + e.trigger));
+        events.Dispatch(new StoryCore.Event.Stage.Actor.DialogueEvent("Again"));
+        Engine.RegisterScene("Map", () => { });
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Map");
+        TestGame.Frames(1);
+        Assert.DoesNotContain(seen, e => e.StartsWith("after"));
+    }
+
+    private sealed class Receiver : UnityCore.Service.Update.IUpdateReceiver
+    {
+        public System.Action OnFrame;
+
+        public void OnUpdate() { OnFrame(); }
+    }
+
+    [Fact]
+    public void UpdateReceiversMayLeaveTogetherAndQueuedActionsKeepTheirInterval()
+    {
+        TestGame.StartGame(TestGame.Services(Core, Blockade, TestGame.Updates, Config));
+        UnityCore.Service.Update.IUpdateReceiverList<UnityCore.Service.Update.IUpdateReceiver> updates = GlobalState.Get<UnityCore.Service.Update.IUpdateService>().Updates;
+        List<string> ran = new List<string>();
+        Receiver first = new Receiver(), second = new Receiver(), last = new Receiver();
+        first.OnFrame = () => ran.Add("first");
+        second.OnFrame = () => ran.Add("second");
+        // The last one, called first, takes itself and the first one out.
+        last.OnFrame = () => { ran.Add("last"); updates.Remove(last); updates.Remove(first); };
+        foreach (Receiver receiver in new[] { first, second, last }) updates.Add(receiver);
+        TestGame.Frames(2);
+        Assert.Equal(new[] { "last", "second", "second" }, ran);
+
+        // Items added while the queue waits out the interval after its last item still go one an interval.
+        List<float> times = new List<float>();
+        UnityCore.Utilities.ActionQueue<string> queue = new UnityCore.Utilities.ActionQueue<string>(item => times.Add(Time.time), 1f);
+        queue.Add("one");
+        TestGame.Frames(12);
+        queue.Add("two");
+        queue.Add("three");
+        TestGame.Frames(30);
+        Assert.Equal(3, times.Count);
+        Assert.All(times.Skip(1).Zip(times, (later, earlier) => later - earlier), gap => Assert.True(gap > 0.95f));
     }
 
     private static UnityCore.Service.Sound.SoundDefinition Sound(int type, string resource)
@@ -324,6 +424,14 @@ public class ServiceRulesTests : System.IDisposable
         Assert.Equal(new[] { "theme", "chime", "click" }, sources.Select(a => a.clip.name));
         Assert.True(sources.All(a => a.isPlaying));
         Assert.True(sources[0].loop);
+
+        // A sound manager of a scene that starts once the game is ready adds its definitions and goes.
+        TestGame.Resource("bell.wav", "");
+        TJSoundManager later = TestGame.Serialize(new GameObject("Later Sounds").AddComponent<TJSoundManager>(), "definitions",
+            new List<UnityCore.Service.Sound.SoundDefinition> { Sound(7, "bell") });
+        TestGame.Frames(2);
+        Assert.Equal("bell", GlobalState.Get<UnityCore.Service.Sound.ISoundService>().GetSoundByType(7).name);
+        Assert.True(later == null);
     }
 
     /// <summary>An object of the scene being built, with one component whose serialized fields are set before Awake.</summary>
@@ -367,6 +475,20 @@ public class ServiceRulesTests : System.IDisposable
 
         Assert.Equal(new[] { "two", "two", "one", "one", "two" }, texts);
         Assert.Single(dispatched);
+
+        // Asked again after it fired, or after being hidden while it waited, the dispatcher fires again; the tips,
+        // hidden and shown, cycle again when played.
+        ((UnityCore.Component.DispatchAfterDelay)held["delay"]).Dispatch();
+        held["delay"].gameObject.SetActive(false);
+        held["delay"].gameObject.SetActive(true);
+        ((UnityCore.Component.DispatchAfterDelay)held["delay"]).Dispatch();
+        held["tips"].gameObject.SetActive(false);
+        held["tips"].gameObject.SetActive(true);
+        ((UnityCore.UI.Text.CyclingText)held["tips"]).Play();
+        texts.Clear();
+        for (int i = 0; i < 5; i++) { TestGame.Frames(1, 0.5f); texts.Add(tip.text); }
+        Assert.Equal(2, dispatched.Count);
+        Assert.Equal(new[] { "one", "two" }, texts.Distinct().OrderBy(t => t));
         Engine.RegisterScene("Stage", () => { });
         UnityEngine.SceneManagement.SceneManager.LoadScene("Stage");
         TestGame.Frames(1);

@@ -1,13 +1,20 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using StoryCore.Component;
+using StoryCore.Component.Ink;
+using StoryCore.Event;
+using StoryCore.Event.Stage.Actor;
 using StoryCore.Component.UI.Choices;
 using StoryCore.Component.UI.Dialogue;
 using StoryCore.Model;
 using StoryCore.State;
 using UnityCore;
 using UnityCore.Config;
+using UnityCore.Service.Blockade;
+using UnityCore.Service.Event;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -107,5 +114,73 @@ public class StageTests
         Assert.True(choices.gameObject.activeSelf);
         ChoiceButton[] buttons = choices.GetComponentsInChildren<ChoiceButton>();
         Assert.Equal(new[] { "Coffee", "Tea" }, buttons.Select(b => b.GetComponentInChildren<Text>().text).ToArray());
+    }
+
+    [Fact]
+    public void AnActorReadsDecimalsWithAPointOnAnyDeviceAndTagsWithSpacesAround()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            BuildStage(new Story
+            {
+                id = 40,
+                chapters = new List<Chapter> { new Chapter { variants = new[] { new Chapter.Variant { inkJSONAsset = "StageTest" } } } }
+            });
+            TestGame.Frames(5);
+            TJInkActor ann = director.transform.Find("MAIN/ANN").GetComponent<TJInkActor>();
+            Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 1), ann.Data[InkActorMetaTagTypes.BUBBLE_BACKGROUND_COLOR]);
+
+            // A speaker line's tags: a bubble type with spaces around it, a fill rate and a pause with decimals.
+            List<float> pauses = new List<float>();
+            GlobalState.Get<IEventService>().AddEventHandler<DramaticPauseEvent>(e => pauses.Add(e.DurationInSeconds));
+            GlobalState.Get<IEventService>().Dispatch(new SpeakerChangeEvent("ANN", new List<string> { " speech ", "fillRate: 0.5", "pause: 1.5" }));
+            Assert.Equal(new[] { 1.5f }, pauses);
+            Assert.Equal(0.5f, ann.GetCurrentFillRatePerSecond());
+            Assert.Equal(DialogueBubbleType.Speech, ann.GetCurrentBubbleType());
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
+    [Fact]
+    public void AFadeEndsBeforeItsCallbackSoTheCallbackMayStartTheNextFade()
+    {
+        TJStageManager stage = new GameObject("Stage").AddComponent<TJStageManager>();
+        Image overlay = new GameObject("Overlay").AddComponent<Image>();
+        overlay.color = new Color(0, 0, 0, 0);
+        TestGame.Serialize(stage, "transitionOverlay", overlay);
+        MethodInfo fade = typeof(StageManager).GetMethod("FadeTransitionOverlay", BindingFlags.Instance | BindingFlags.NonPublic);
+        System.Action fadeBackIn = () => fade.Invoke(stage, new object[] { 0.5f, 0f, null });
+
+        fade.Invoke(stage, new object[] { 0.5f, 1f, fadeBackIn });
+        TestGame.Frames(15);
+        Assert.Equal(0f, overlay.color.a);
+        Assert.False(GlobalState.Get<IBlockadeService>().IsBlocked(BlockadeType.SceneChange));
+    }
+
+    private sealed class Tolls : IInkbound
+    {
+        public readonly List<string> Tiers = new List<string>();
+
+        public void OnInkStoryInitialized(InkStoryInitializedEvent gameEvent) { }
+
+        [InkExternalFunction("ChargeToll")]
+        public void ChargeToll(string[] tiers) { Tiers.AddRange(tiers); }
+    }
+
+    [Fact]
+    public void AnExternalFunctionWhoseLastParameterIsAnArrayTakesTheRemainingArgumentsAsStrings()
+    {
+        Ink.Runtime.Story story = new Ink.Runtime.Story(File.ReadAllText(TestGame.StoryFile("InkTest.json")));
+        story.BindExternalFunctionGeneral("Transition", args => null);
+        story.BindExternalFunctionGeneral("CompleteStory", args => null);
+        Tolls tolls = new Tolls();
+        new InkExternalFunctionHandler(story).RegisterExternalFunctions(tolls);
+
+        while (story.canContinue) story.Continue();
+        story.ChooseChoiceIndex(0);
+        while (story.canContinue) story.Continue();
+        Assert.Equal(new[] { "Low" }, tolls.Tiers);
     }
 }

@@ -132,4 +132,16 @@ public class UnityCoreTests
         Assert.IsType<TicketsReward>(rewards.Create("Tickets"));
         Assert.Null(rewards.Create("Hearts"));
     }
+
+    private sealed class Names
+    {
+        public const int First = 1, Second = 2;
+    }
+
+    [Fact]
+    public void AStaticFieldIsNamedByItsValueOrNotAtAll()
+    {
+        Assert.Equal("Second", UnityCore.Utilities.Reflection.GetStringFromProperty<Names, int>(2));
+        Assert.Null(UnityCore.Utilities.Reflection.GetStringFromProperty<Names, int>(3));
+    }
 }

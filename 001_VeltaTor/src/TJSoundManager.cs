@@ -12,13 +12,10 @@ public class TJSoundManager : UnityCore.UnityCoreBehaviour
     /// </summary>
     void Start()
 	{
-        if (!GlobalState.Ready)
-        {
-            WhenGlobalStateIsReady(() => {
-                var soundService = GlobalState.Get<ISoundService>() as SoundService;
-                soundService.LoadSoundsFromDefinitions(definitions);
-                Destroy(this);
-            });
-        }
+        WhenGlobalStateIsReady(() => {
+            var soundService = GlobalState.Get<ISoundService>() as SoundService;
+            soundService.LoadSoundsFromDefinitions(definitions);
+            Destroy(this);
+        });
 	}
 }

@@ -72,6 +72,11 @@ namespace UnityEngine.EventSystems
 		void OnPointerExit(PointerEventData eventData);
 	}
 
+	public interface IInitializePotentialDragHandler : IEventSystemHandler
+	{
+		void OnInitializePotentialDrag(PointerEventData eventData);
+	}
+
 	public interface IBeginDragHandler : IEventSystemHandler
 	{
 		void OnBeginDrag(PointerEventData eventData);

@@ -27,7 +27,7 @@ public class IronSourceController : UnityCoreBehaviour
     private string AppKey {
         get {
             string appKey = string.Empty;
-            appKey = androidAppKey;
+            appKey = Application.platform == RuntimePlatform.IPhonePlayer ? iOSAppKey : androidAppKey;
             return appKey;
         }
     }

@@ -64,8 +64,9 @@ namespace StoryCore.Component {
             fading = true;
 
             Block(BlockadeType.SceneChange | BlockadeType.Input);
-            // Scene change and input stay blocked until the fade ends.
-            callback += OnFadeEnd;
+            // Scene change and input stay blocked until the fade ends, which is over before the
+            // callback runs, so the callback may start the next fade.
+            callback = (Action)OnFadeEnd + callback;
 
             StoryCore.Utilities.Mutate.OverTime(duration, new UnityCore.Utilities.Mutation.LerpColor(transitionOverlay, targetAlpha, callback));
         }

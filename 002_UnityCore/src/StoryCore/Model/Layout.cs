@@ -32,11 +32,11 @@ namespace StoryCore.Model
 			public string name;
 
 			// Background colors
-			private static readonly Color DEFAULT_BANNER_BACKGROUND_COLOR = new Color(26, 70, 94);
+			private static readonly Color DEFAULT_BANNER_BACKGROUND_COLOR = new Color(26 / 255f, 70 / 255f, 94 / 255f);
 			/// <summary>
-			/// Color takes 0 to 1 floats, so values this large are above 1.
+			/// Color takes 0 to 1 floats, so the 0-255 values are divided by 255.
 			/// </summary>
-			private static readonly Color DEFAULT_CONTENT_BACKGROUND_COLOR = new Color(12, 32, 43);
+			private static readonly Color DEFAULT_CONTENT_BACKGROUND_COLOR = new Color(12 / 255f, 32 / 255f, 43 / 255f);
 			public Color bannerBackgroundColor = DEFAULT_BANNER_BACKGROUND_COLOR;
 			public Color contentBackgroundColor = DEFAULT_CONTENT_BACKGROUND_COLOR;
 

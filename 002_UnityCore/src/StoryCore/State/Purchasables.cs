@@ -65,7 +65,7 @@ namespace StoryCore.State {
 					if (!string.IsNullOrEmpty(item))
 					{
 						SendAnalytics(gems.Key, gemCost, item);
-						SendAnalytics(tickets.Key, ticketCost, item);
+						SendAnalytics(tickets.Key, isSubscribed ? 0 : ticketCost, item);
 					}
 
 					// Success runs only after balances are updated.
@@ -74,9 +74,9 @@ namespace StoryCore.State {
 				}
 			}
 
-			// If there are enough tickets, gems were the shortfall; else tickets are shown first,
-			// even when both are short or the player is subscribed.
-			if (enoughTickets)
+			// If there are enough tickets, or the player is subscribed, gems were the shortfall;
+			// else tickets are shown first, even when both are short.
+			if (enoughTickets || isSubscribed)
 			{
 				SpawnOutOfCurrencyPopup(116, "Gems", gemCost);
 			}

@@ -127,8 +127,9 @@ namespace StoryCore.State {
                 if (quantity < Softcap) {
                     // Goes through the setter, which resets the clock, dispatches the change
                     // event and starts the next loop.
-                    quantity += GetClampedTicketValue(TicketsPerRegen);
-                    SendRegenAnalytics(TicketsPerRegen);
+                    long regenerated = GetClampedTicketValue(TicketsPerRegen);
+                    quantity += regenerated;
+                    SendRegenAnalytics(regenerated);
                 }
             }
         }

@@ -13,10 +13,11 @@ namespace UnityCore.Component
 
         public void Dispatch()
         {
-            // Only one pending dispatch at a time; calls while one is waiting are ignored.
+            // Only one pending dispatch at a time; calls while one is waiting are ignored. The
+            // field is cleared when the events fire, so a later call dispatches again.
             if(coroutine == null)
             {
-                coroutine = StartCoroutine(Frame.RunAfterDelay(delay, events.Invoke));
+                coroutine = StartCoroutine(Frame.RunAfterDelay(delay, () => { coroutine = null; events.Invoke(); }));
             }
         }
 
@@ -27,6 +28,14 @@ namespace UnityCore.Component
                 StopCoroutine(coroutine);
                 coroutine = null;
             }
+        }
+
+        /// <summary>
+        /// Deactivation stops the coroutine, so the handle goes too and Dispatch works again.
+        /// </summary>
+        private void OnDisable()
+        {
+            CancelDispatch();
         }
 
         protected override void OnDestroy()

@@ -10,6 +10,7 @@ namespace UnityCore.Utilities
         private readonly Action<ItemType> action = null;
         private readonly List<ItemType> queue = new List<ItemType>();
         private readonly float interval;
+        private bool processing;
 
         public ActionQueue(Action<ItemType> action, float interval)
         {
@@ -20,10 +21,11 @@ namespace UnityCore.Utilities
         public void Add(ItemType item)
         {
             queue.Add(item);
-            // Only the Add that makes the queue non-empty starts processing; later items join the
-            // running loop.
-            if (1 == queue.Count)
+            // Only an Add while no loop runs starts processing; later items join the running
+            // loop, even one that has just taken the last item and is waiting out its interval.
+            if (!processing)
             {
+                processing = true;
                 GlobalState.RunCoroutine(ProcessItems());
             }
         }
@@ -46,6 +48,7 @@ namespace UnityCore.Utilities
                 action.Invoke(item);
                 yield return delay;
             }
+            processing = false;
         }
     }
 }

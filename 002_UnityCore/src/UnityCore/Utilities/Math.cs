@@ -6,7 +6,7 @@ namespace UnityCore.Utilities {
 		public const Single COS_30_DEGREES = 0.8660254f;
 
 		public static Int32 CompareInts(Int32 val1, Int32 val2) {
-			return val1 - val2;
+			return val1.CompareTo(val2);
 		}
 
 		public static IEnumerable<Int32> Range(Int32 maxValue) {

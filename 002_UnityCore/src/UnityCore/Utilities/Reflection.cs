@@ -34,17 +34,17 @@ namespace UnityCore.Utilities {
 		}
 
 		/// <summary>
-		/// Returns the name of the first public static field of T whose value equals item;
-		/// properties are not searched.
+		/// Returns the name of the first public static field of T, of type U, whose value equals
+		/// item, or null when none does; properties are not searched.
 		/// </summary>
 		public static String GetStringFromProperty<T, U>(U item) {
 			var props = typeof(T).GetFields(BindingFlags.Static | BindingFlags.Public);
 			var prop = props.FirstOrDefault((p) => {
-				var propValue = (U)p.GetValue(null);
-				return EqualityComparer<U>.Default.Equals(propValue, item);
+				var propValue = p.GetValue(null);
+				return propValue is U && EqualityComparer<U>.Default.Equals((U)propValue, item);
 			});
 
-			return prop.Name;
+			return prop == null ? null : prop.Name;
 		}
 	}
 

@@ -21,7 +21,8 @@ namespace StoryCore.Component.Debuggers
     /// <summary>
     /// Without this the event service would keep a handler on a destroyed component.
     /// </summary>
-    void OnDestroy() {
+    protected override void OnDestroy() {
+      base.OnDestroy();
       GlobalState.Get<UnityCore.Service.Event.IEventService>().RemoveEventHandler<ChoiceReachedEvent>(Stop);
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityCore;
 using Ink.Runtime;
@@ -50,9 +51,8 @@ namespace StoryCore.Component.Ink
         var currentTag = currentTags.FirstOrDefault(
           tag => dialogueHandler.BubbleTypesByTag.ContainsKey(tag.Trim())
         );
-        // Matching trims the tag but lookup uses it untrimmed, so a tag with extra spaces matches
-        // here and then fails the lookup.
-        bubbleType = !string.IsNullOrEmpty(currentTag) ? dialogueHandler.BubbleTypesByTag[currentTag] : bubbleType;
+        // Tags are trimmed for both the match and the lookup.
+        bubbleType = !string.IsNullOrEmpty(currentTag) ? dialogueHandler.BubbleTypesByTag[currentTag.Trim()] : bubbleType;
       }
 
       return bubbleType;
@@ -68,7 +68,7 @@ namespace StoryCore.Component.Ink
       else if (currentTags.Count > 0) {
         string result = string.Empty;
         if (TagIsValid("fillRate", out result)) {
-          fillRate = float.Parse(result);
+          fillRate = float.Parse(result, CultureInfo.InvariantCulture);
         }
       }
 
@@ -129,8 +129,8 @@ namespace StoryCore.Component.Ink
     void ProcessCurrentTags() {
       string pauseValue = string.Empty;
       if (TagIsValid("pause", out pauseValue)) {
-        // The value must parse as a float or this throws.
-        GlobalState.Get<IEventService>().Dispatch(new DramaticPauseEvent(float.Parse(pauseValue)));
+        // The value must parse as a float, with a point for decimals on any device, or this throws.
+        GlobalState.Get<IEventService>().Dispatch(new DramaticPauseEvent(float.Parse(pauseValue, CultureInfo.InvariantCulture)));
       }
     }
   }

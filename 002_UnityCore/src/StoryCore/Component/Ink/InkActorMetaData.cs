@@ -6,6 +6,7 @@ using StoryCore.Event.Stage.Actor;
 using StoryCore.Utilities;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityCore;
@@ -82,7 +83,7 @@ namespace StoryCore.Component.Ink {
             // Bubble type is matched ignoring case, so "thought" and "Thought" give the same enum
             // value.
             data[InkActorMetaTagTypes.BUBBLE_TYPE] = (DialogueBubbleType) Enum.Parse(typeof(DialogueBubbleType), metaData[InkActorMetaTagTypes.BUBBLE_TYPE].Single(), true);
-            data[InkActorMetaTagTypes.BUBBLE_FILL_RATE] = float.Parse(metaData[InkActorMetaTagTypes.BUBBLE_FILL_RATE].Single());
+            data[InkActorMetaTagTypes.BUBBLE_FILL_RATE] = float.Parse(metaData[InkActorMetaTagTypes.BUBBLE_FILL_RATE].Single(), CultureInfo.InvariantCulture);
             data[InkActorMetaTagTypes.BUBBLE_TEXT_COLOR] = ParseColor(InkActorMetaTagTypes.BUBBLE_TEXT_COLOR, metaData);
             data[InkActorMetaTagTypes.BUBBLE_BACKGROUND_COLOR] = ParseColor(InkActorMetaTagTypes.BUBBLE_BACKGROUND_COLOR, metaData);
         }
@@ -136,7 +137,7 @@ namespace StoryCore.Component.Ink {
         /// </summary>
         private Color ParseColor(int key, Dictionary<int, List<string>> metaData) {
             List<string> values = metaData[key];
-            List<float> colors = values.Select(float.Parse).ToList();
+            List<float> colors = values.Select(value => float.Parse(value, CultureInfo.InvariantCulture)).ToList();
             return new Color(colors[0], colors[1], colors[2], colors[3]);
         }
 

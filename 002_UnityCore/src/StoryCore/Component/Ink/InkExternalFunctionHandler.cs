@@ -3,6 +3,7 @@ using Ink.Runtime;
 using StoryCore.Event;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityCore;
@@ -75,9 +76,9 @@ namespace StoryCore.Component.Ink {
                         // argument passed in the function. We need to check for that when populating these optional
                         // arguments as well.
                         if (parameters[i].ParameterType.IsArray) {
-                            // An array parameter takes this argument and all later ones, and the
-                            // args array is cut so its position is the last one.
-                            args[i] = args.Skip(i).ToArray();
+                            // An array parameter takes this argument and all later ones, as strings,
+                            // and the args array is cut so its position is the last one.
+                            args[i] = args.Skip(i).Select(arg => Convert.ToString(arg, CultureInfo.InvariantCulture)).ToArray();
                             Array.Resize(ref args, (i + 1));
                             break;
                         }

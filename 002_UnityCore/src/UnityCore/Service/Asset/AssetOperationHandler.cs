@@ -50,6 +50,11 @@ namespace UnityCore.Service.Asset
                 // Example: with 4 added and 1 left, progress is 1 - 1/4 = 0.75; follow-up
                 // operations are not counted, so progress can briefly drop.
                 this.Progress = 1f - this.operations.Count / (float)this.operationCounter;
+
+                if(this.OnProgress != null)
+                {
+                    this.OnProgress(this.Progress);
+                }
             }
 
             // Reset only when the list is empty, so the next batch measures its progress from

@@ -23,5 +23,6 @@ namespace UnityCore.Service.Event
 		/// </summary>
 		void RemoveEventHandler<T>(Action<T> handler) where T : IGameEvent;
 		void RemoveEventHandler<T>(Action handler) where T : IGameEvent;
+		void RemoveEventHandler(Type eventType, Action handler);
 	}
 }

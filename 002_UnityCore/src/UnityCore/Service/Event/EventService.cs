@@ -63,6 +63,11 @@ namespace UnityCore.Service.Event
 			Remove(typeof(T), handler);
 		}
 
+		public void RemoveEventHandler(Type eventType, Action handler)
+		{
+			Remove(eventType, handler);
+		}
+
 		public void Dispatch<T>(T gameEvent) where T : IGameEvent
 		{
 			Dispatch((IGameEvent)gameEvent);
@@ -179,6 +184,11 @@ namespace UnityCore.Service.Event
 			public void RemoveEventHandler<T>(Action handler) where T : IGameEvent
 			{
 				service.RemoveEventHandler<T>(handler);
+			}
+
+			public void RemoveEventHandler(Type eventType, Action handler)
+			{
+				service.RemoveEventHandler(eventType, handler);
 			}
 		}
 	}

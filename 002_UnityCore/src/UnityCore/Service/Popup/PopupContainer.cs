@@ -41,13 +41,23 @@ namespace UnityCore.Service.Popup
 			}
 
 			GlobalState.Get<IBlockadeService>().Add(this);
-			// Restores full colour, because an interrupted fade leaves alpha lowered.
-			popupOverlay.GetComponent<Image>().color = overlayColor;
+			// Restores full colour, because an interrupted fade leaves alpha lowered. An overlay
+			// without an Image has no colour to restore.
+			Image overlayImage = popupOverlay.GetComponent<Image>();
+			if (overlayImage != null)
+			{
+				overlayImage.color = overlayColor;
+			}
 			popupOverlay.gameObject.SetActive(true);
 		}
 
 		public void HideOverlay()
 		{
+			// A fade already running is replaced, so ShowOverlay has only one fade to stop.
+			if (fadeCoroutine != null)
+			{
+				StopCoroutine(fadeCoroutine);
+			}
 			fadeCoroutine = StartCoroutine(FadeOverlayCoroutine());
 		}
 

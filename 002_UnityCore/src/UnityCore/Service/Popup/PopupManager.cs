@@ -148,8 +148,9 @@ namespace UnityCore.Service.Popup
 			else if (popupContainer.Factory.GetDefinitionByType(config.Type).RequiresConnectivity)
 			{
 				System.Action<bool> validateConnectivity = (connected) => {
-					// wait to do this until the ping result comes back
-					if (config == queue[0])
+					// wait to do this until the ping result comes back; a scene change may have
+					// emptied the queue meanwhile
+					if (queue.Count > 0 && config == queue[0])
 					{
 						if (!connected)
 						{
@@ -160,6 +161,13 @@ namespace UnityCore.Service.Popup
 							currentPopup = queue[0] = new NoConnectionPopupConfig();
 						}
 						CreateAndShow(currentPopup);
+					}
+					else if (config == currentPopup)
+					{
+						// Another config went ahead while the ping was pending: it is shown now,
+						// and this one waits in the queue for its turn.
+						currentPopup = null;
+						ShowNextIfNoneVisible(null);
 					}
 				};
 

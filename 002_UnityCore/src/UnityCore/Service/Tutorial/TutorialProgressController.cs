@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -12,6 +13,7 @@ namespace UnityCore.Service.Tutorial {
 		UnityCoreBehaviour {
 
 		[SerializeField] private System.Collections.Generic.List<EventTriggerMapping> mappings;
+		private readonly List<KeyValuePair<Type, Action>> handlers = new List<KeyValuePair<Type, Action>>();
 
 		public TutorialProgressController()
 		{
@@ -36,6 +38,19 @@ namespace UnityCore.Service.Tutorial {
 			// The lambda captures this call's trigger, so each mapping keeps its own trigger.
 			Action handler = () => DispatchTrigger(trigger);
 			GlobalState.Get<UnityCore.Service.Event.IEventService>().Persistent.AddEventHandler(eventType, handler);
+			handlers.Add(new KeyValuePair<Type, Action>(eventType, handler));
+		}
+
+		/// <summary>
+		/// The scene and mapping handlers go with this controller, so a new one does not add to them.
+		/// </summary>
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			SceneManager.sceneLoaded -= OnSceneLoaded;
+			foreach (KeyValuePair<Type, Action> registered in handlers) {
+				GlobalState.Get<UnityCore.Service.Event.IEventService>().Persistent.RemoveEventHandler(registered.Key, registered.Value);
+			}
 		}
 
 		private void DispatchTrigger(TutorialTrigger trigger)

@@ -48,8 +48,9 @@ namespace UnityCore.Service.Update {
 			List<IUpdateReceiver> receivers = updates.Receivers;
 			// Walking backwards lets a receiver remove itself during its callback without skipping
 			// the next one. Receivers added during the loop are appended past i and first run next
-			// frame. The most recently added receiver runs first.
-			for (int i = receivers.Count - 1; i >= 0; --i) {
+			// frame. The most recently added receiver runs first. The index is kept inside the list
+			// when a callback removes receivers not yet called as well.
+			for (int i = receivers.Count - 1; i >= 0; i = Mathf.Min(i, receivers.Count) - 1) {
 				receivers [i].OnUpdate ();
 			}
 		}
@@ -57,7 +58,7 @@ namespace UnityCore.Service.Update {
 		private void LateUpdate()
 		{
 			List<ILateUpdateReceiver> receivers = lateUpdates.Receivers;
-			for (int i = receivers.Count - 1; i >= 0; --i) {
+			for (int i = receivers.Count - 1; i >= 0; i = Mathf.Min(i, receivers.Count) - 1) {
 				receivers [i].OnLateUpdate ();
 			}
 		}
@@ -65,7 +66,7 @@ namespace UnityCore.Service.Update {
 		private void FixedUpdate()
 		{
 			List<IFixedUpdateReceiver> receivers = fixedUpdates.Receivers;
-			for (int i = receivers.Count - 1; i >= 0; --i) {
+			for (int i = receivers.Count - 1; i >= 0; i = Mathf.Min(i, receivers.Count) - 1) {
 				receivers [i].OnFixedUpdate ();
 			}
 		}

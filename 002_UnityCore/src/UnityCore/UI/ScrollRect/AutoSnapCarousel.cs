@@ -78,9 +78,9 @@ namespace UnityCore.UI.ScrollRect
             Block(BlockadeType.Input);
             float time = 0;
             float origin = scrollRect.horizontalNormalizedPosition;
-            // Example: index 3 of 5 children gives 3 / 4 = 0.75.
-            float destination = (float)index /
-                (scrollRect.content.childCount - 1);
+            // Example: index 3 of 5 children gives 3 / 4 = 0.75; a single child stays at 0.
+            float destination = scrollRect.content.childCount > 1 ? (float)index /
+                (scrollRect.content.childCount - 1) : 0f;
             while (time < duration)
             {
                 yield return null;

@@ -13,6 +13,7 @@ namespace UnityCore.UI.ScrollRect
     /// </summary>
     [RequireComponent(typeof(UnityEngine.UI.ScrollRect))]
     public class RelayScrollEvents : MonoBehaviour,
+        IInitializePotentialDragHandler,
         IBeginDragHandler,
         IDragHandler,
         IEndDragHandler

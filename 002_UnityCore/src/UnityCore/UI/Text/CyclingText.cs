@@ -32,6 +32,14 @@ namespace UnityCore.UI.Text
             }
         }
 
+        /// <summary>
+        /// Deactivation stops the coroutine, so the handle goes too and Play can start it again.
+        /// </summary>
+        private void OnDisable()
+        {
+            Stop();
+        }
+
         private void Awake()
         {
             if (playOnAwake)

@@ -58,11 +58,15 @@ namespace storekit.providers.unity
 				try
 				{
 					StorekitProduct sp = null;
-					// A receipt that fails validation is logged and skipped, so one bad receipt
-					// does not stop initialization.
+					// A receipt that fails validation, or holds no entry for this product, is
+					// logged and skipped, so one bad receipt does not stop initialization.
 					processProduct(product, ref sp);
 				}
 				catch (IAPSecurityException e)
+				{
+					StorekitProvider.logger.Error("OnInitialized: Failed when validating product receipt: {0}", product.definition.storeSpecificId);
+				}
+				catch (InvalidOperationException e)
 				{
 					StorekitProvider.logger.Error("OnInitialized: Failed when validating product receipt: {0}", product.definition.storeSpecificId);
 				}
@@ -102,7 +106,7 @@ namespace storekit.providers.unity
 			// not only this product's.
 			this.deviceReceipts = this.SynchronizedValidateReceipt(p.receipt);
 			// Last throws if no validated receipt matches this product's store id; callers catch
-			// that as a generic failure.
+			// that as a failure of this product.
 			StorekitReceipt receipt = this.deviceReceipts.Last(q => q.productId == p.definition.storeSpecificId);
 
 			sp = new StorekitProduct(p.metadata.localizedTitle, p.metadata.localizedDescription, p.metadata.isoCurrencyCode, p.metadata.localizedPriceString, p.definition.storeSpecificId, receipt, UnityProductTypeEnumToStorekit(p.definition.type));

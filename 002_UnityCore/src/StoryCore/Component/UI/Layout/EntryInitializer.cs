@@ -51,10 +51,11 @@ namespace StoryCore.Component.UI.Layout {
                     InitAfterCover();
                 } else {
                     // When the art is missing the entry removes itself, so the section's recount
-                    // after loading can drop a section that ends up too small.
+                    // after loading can drop a section that ends up too small. An entry already
+                    // destroyed throws on gameObject, and the blockade is still released below.
                     try {
                         Destroy(this.gameObject);
-                    } catch (System.NullReferenceException) { }
+                    } catch (System.Exception) { }
                 }
                 Unblock(BlockadeType.Loading);
             });

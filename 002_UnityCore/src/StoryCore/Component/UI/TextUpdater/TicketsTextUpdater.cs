@@ -39,6 +39,15 @@ namespace StoryCore.Component.UI.TextUpdater
 			}
 		}
 
+		/// <summary>
+		/// The handler goes with this text, so a destroyed text is not updated.
+		/// </summary>
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			GlobalState.Get<IEventService>().RemoveEventHandler<TicketsChangedEvent>(this.OnTicketsChanged);
+		}
+
 		private void OnTicketsChanged(TicketsChangedEvent gameEvent)
 		{
 			this.UpdateTimerState(gameEvent.current == 0);

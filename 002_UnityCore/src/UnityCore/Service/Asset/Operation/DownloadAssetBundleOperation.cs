@@ -86,16 +86,16 @@ namespace UnityCore.Service.Asset.Operation
 
                 try
                 {
-                    // CreateNew throws if the file already exists; the IOException is ignored and
-                    // the download still counts as successful.
-                    using(FileStream stream = File.Open(this.bundlePath, FileMode.CreateNew, FileAccess.Write, FileShare.Write))
+                    // A file left by an earlier partial download is overwritten; the download
+                    // counts as successful only once the file is written.
+                    using(FileStream stream = File.Open(this.bundlePath, FileMode.Create, FileAccess.Write, FileShare.Write))
                     {
                         stream.Write(this.download.bytes, 0, this.download.bytesDownloaded);
                     }
+
+                    this.Successful = true;
                 }
                 catch(IOException) { }
-
-                this.Successful = true;
             }
             else
             {
@@ -107,8 +107,12 @@ namespace UnityCore.Service.Asset.Operation
             AssetBundleDownloadResult result = this.Successful ? AssetBundleDownloadResult.Success : AssetBundleDownloadResult.Fail;
             GlobalState.Get<IEventService>().Dispatch(new AssetBundleDownloadEvent(result));
 
-            this.download.Dispose();
-            this.download = null;
+            // A download canceled before it started has nothing to dispose.
+            if(this.download != null)
+            {
+                this.download.Dispose();
+                this.download = null;
+            }
 
             // The callback receives this operation, so it can read Successful.
             this.callback(this);

@@ -212,9 +212,9 @@ namespace UnityCore.Service.Asset.Source.Directory
 				if ((matches != null) && (matches.Count > 0))
 				{
 					var bundleName = relative + matches[0].Groups[1].Value;
-					// Add throws if the same bundle name shows up with two hashes, for example
-					// after a failed delete leaves an older copy behind.
-					bundles.Add(bundleName, matches[0].Groups[2].Value);
+					// The same bundle name may show up with two hashes, for example after a failed
+					// delete leaves an older copy behind; the last file found is tracked.
+					bundles[bundleName] = matches[0].Groups[2].Value;
 				}
 			}
 
@@ -548,6 +548,7 @@ namespace UnityCore.Service.Asset.Source
 		public void LoadBundle(string name)
 		{
 			LoadBundle(aggregator.FindBundle(name));
+			unloadQueue.Remove(bundles[name]);
 			++bundles[name].referenceCount;
 		}
 
@@ -556,17 +557,24 @@ namespace UnityCore.Service.Asset.Source
 			var bundleManifest = aggregator.FindBundle(name);
 			System.Action addReference = () =>
 			{
+				unloadQueue.Remove(bundles[bundleManifest.Name]);
 				++bundles[bundleManifest.Name].referenceCount;
 			};
+			bool alreadyTracked = bundles.ContainsKey(bundleManifest.Name);
 			IAssetOperation loading = LoadBundleAsync(bundleManifest, addReference);
 			// A null operation means the bundle entry exists but is not loading; the reference is
-			// counted only if it is actually loaded.
+			// counted only if it is actually loaded. A load already under way is counted now, as
+			// it was started without this call's reference.
 			if (null == loading)
 			{
 				if (bundles.ContainsKey(bundleManifest.Name) && bundles[bundleManifest.Name].bundle != null)
 				{
 					addReference();
 				}
+			}
+			else if (alreadyTracked)
+			{
+				addReference();
 			}
 		}
 
@@ -684,13 +692,14 @@ namespace UnityCore.Service.Asset.Source
 					LoadBundle(manifest.GetBundleByName(dependency));
 				}
 
-				// Load the bundle
+				// Load the bundle; an entry already tracked by a pending async load keeps its
+				// references and operation.
 				logger.Debug("Loading asset bundle " + bundleManifest.Name);
-				bundles[bundleManifest.Name] = new BundleInfo
+				if (!bundles.ContainsKey(bundleManifest.Name))
 				{
-					name = bundleManifest.Name,
-					bundle = UnityEngine.AssetBundle.LoadFromFile(GetAssetBundlePath(bundleManifest))
-				};
+					bundles[bundleManifest.Name] = new BundleInfo { name = bundleManifest.Name };
+				}
+				bundles[bundleManifest.Name].bundle = UnityEngine.AssetBundle.LoadFromFile(GetAssetBundlePath(bundleManifest));
 			}
 			return bundles[bundleManifest.Name].bundle;
 		}
@@ -733,9 +742,9 @@ namespace UnityCore.Service.Asset.Source
 
 			foreach (var dependency in bundleManifest.Dependencies)
 			{
-				// Only dependencies not already tracked are waited on; one still loading or
-				// already loaded adds nothing to the count.
-				if (!bundles.ContainsKey(dependency))
+				// Dependencies not yet tracked or still loading are waited on; one already loaded
+				// adds nothing to the count.
+				if (!bundles.ContainsKey(dependency) || bundles[dependency].loadOperation != null)
 				{
 					LoadBundleAsync(manifest.GetBundleByName(dependency)).Add(loadOperation);
 					++dependencyCount;

@@ -96,9 +96,9 @@ namespace storekit.providers.jc.native.android
 					// order are reported once.
 					analytics.TrackPurchase(product);
 
-					// Single throws unless exactly one retrieved product has this id, and then
-					// nothing is dispatched. The replacement moves to the end of the list.
-					products.Remove(products.Single(q => q.ProductId == product.ProductId));
+					// The retrieved product with this id, if any, is replaced; the replacement moves
+					// to the end of the list.
+					products.Remove(products.SingleOrDefault(q => q.ProductId == product.ProductId));
                     products.Add(product);
 
 				     this.eventDispatcher.DispatchOnPurchaseSuccess(product);
