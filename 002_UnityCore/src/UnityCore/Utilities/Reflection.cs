@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine;
 
 namespace UnityCore.Utilities {
 	public static class Reflection {
@@ -45,17 +44,6 @@ namespace UnityCore.Utilities {
 			});
 
 			return prop == null ? null : prop.Name;
-		}
-	}
-
-	public class ScriptableList<ItemType> : ScriptableObject {
-		[SerializeField]
-		protected List<ItemType> items;
-
-		public IEnumerable<ItemType> Items {
-			get {
-				return items;
-			}
 		}
 	}
 }
