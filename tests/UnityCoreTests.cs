@@ -141,7 +141,7 @@ public class UnityCoreTests
     [Fact]
     public void AStaticFieldIsNamedByItsValueOrNotAtAll()
     {
-        Assert.Equal("Second", UnityCore.Utilities.Reflection.GetStringFromProperty<Names, int>(2));
-        Assert.Null(UnityCore.Utilities.Reflection.GetStringFromProperty<Names, int>(3));
+        Assert.Equal("Second", UnityCore.Utilities.Reflection.GetStaticFieldName<Names, int>(2));
+        Assert.Null(UnityCore.Utilities.Reflection.GetStaticFieldName<Names, int>(3));
     }
 }

@@ -50,8 +50,8 @@ public class TJAutoScrollCarousel : AutoScrollCarousel
 		{
 			// Inactive entries are skipped, as GetComponentsInChildren returns active objects only
 			// by default.
-			var LayoutElements = scrollRect.content.GetComponentsInChildren<LayoutElement>();
-			Array.ForEach(LayoutElements, e => {
+			var entryLayouts = scrollRect.content.GetComponentsInChildren<LayoutElement>();
+			Array.ForEach(entryLayouts, e => {
 				e.minWidth = layoutElement.minWidth; 
 				e.minHeight = layoutElement.minHeight;
 			});

@@ -34,7 +34,7 @@ public class TJVideoAdPopup : VideoAdPopup
         IronSourceEvents.onRewardedVideoAdStartedEvent += OnVideoStarted;
         IronSourceEvents.onRewardedVideoAdEndedEvent += OnVideoEnded;
         IronSourceEvents.onRewardedVideoAdRewardedEvent += OnRewarded;
-        IronSourceEvents.onRewardedVideoAdShowFailedEvent += OnVideoInitializeFailed;
+        IronSourceEvents.onRewardedVideoAdShowFailedEvent += OnVideoShowFailed;
     }
 
     /// <summary>
@@ -49,7 +49,7 @@ public class TJVideoAdPopup : VideoAdPopup
         IronSourceEvents.onRewardedVideoAdStartedEvent -= OnVideoStarted;
         IronSourceEvents.onRewardedVideoAdEndedEvent -= OnVideoEnded;
         IronSourceEvents.onRewardedVideoAdRewardedEvent -= OnRewarded;
-        IronSourceEvents.onRewardedVideoAdShowFailedEvent -= OnVideoInitializeFailed;
+        IronSourceEvents.onRewardedVideoAdShowFailedEvent -= OnVideoShowFailed;
     }
 
     void OnVideoOpened()
@@ -72,7 +72,7 @@ public class TJVideoAdPopup : VideoAdPopup
         Affirmative();
     }
 
-    void OnVideoInitializeFailed(IronSourceError error)
+    void OnVideoShowFailed(IronSourceError error)
     {
         logger.Debug("IronSource: OnVideoInitializeFailed. {0}: {1}", error.getCode(), error.getDescription());
         Affirmative();

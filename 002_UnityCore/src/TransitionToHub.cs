@@ -18,9 +18,9 @@ public class TransitionToHub : UnityCoreBehaviour
 	/// </summary>
 	public void SpawnPopup()
 	{
-		var popup = GlobalState.Get<IPopupService>();
+		var popupService = GlobalState.Get<IPopupService>();
 		var popupConfig = new GenericVariantPopupConfig { Type = TRANSITION_TO_HUB_DIALOG_TYPE, title = "Exit?", mainText = "Return to Home or continue reading?" };
 		popupConfig.showHomeButton = true;
-		popup.EnqueueInFront(popupConfig);
+		popupService.EnqueueInFront(popupConfig);
 	}
 }

@@ -36,10 +36,10 @@ public class IronSourceController : UnityCoreBehaviour
     {
         // Setup waits for global state because the event service comes from it.
         WhenGlobalStateIsReady(() => {
-            IronSource IS = IronSource.Agent;
-            IS.setUserId(GS.Api.GetIdentifier("idfa"));
-            IS.init(AppKey, IronSourceAdUnits.REWARDED_VIDEO);
-            IS.shouldTrackNetworkState(true);
+            IronSource agent = IronSource.Agent;
+            agent.setUserId(GS.Api.GetIdentifier("idfa"));
+            agent.init(AppKey, IronSourceAdUnits.REWARDED_VIDEO);
+            agent.shouldTrackNetworkState(true);
 
             GlobalState.Get<IEventService>().Persistent.AddEventHandler<PlacementEvent>(
                 OnPlacementEvent
@@ -53,8 +53,8 @@ public class IronSourceController : UnityCoreBehaviour
         if( IronSource.Agent.isRewardedVideoAvailable() ) {
             // Only the first placement of the event's type with a positive percentage is used, so
             // zero entries never block a later match.
-            UnityCoreConfig.PlacementConfig placement = SCGameConfig.Get().videoAds.placements.Where((UnityCoreConfig.PlacementConfig placement1) => {
-                return placement1.type == gameEvent.Type && placement1.percentage > 0;
+            UnityCoreConfig.PlacementConfig placement = SCGameConfig.Get().videoAds.placements.Where((UnityCoreConfig.PlacementConfig candidate) => {
+                return candidate.type == gameEvent.Type && candidate.percentage > 0;
             }).FirstOrDefault();
 
             // The roll is a fraction from 0 to 1, so a percentage of 0.25 shows the popup on about

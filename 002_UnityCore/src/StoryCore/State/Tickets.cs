@@ -142,11 +142,11 @@ namespace StoryCore.State {
             return System.Math.Min(System.Math.Max(possibleTickets, 0L), Softcap - quantity);
         }
 
-        private void SendRegenAnalytics(long quantity) {
+        private void SendRegenAnalytics(long amount) {
             IEventService eventService = GlobalState.Get<IEventService>();
             RewardReceivedEvent rewardEvent = new RewardReceivedEvent();
             rewardEvent.ItemID = "tickets_refill";
-            rewardEvent.Amount = quantity;
+            rewardEvent.Amount = amount;
             eventService.Dispatch(rewardEvent);
         }
     }

@@ -12,14 +12,14 @@ namespace UnityCore.Component
 
         private void Start()
         {
-            MeshRenderer MyMesh = GetComponent<MeshRenderer>();
+            MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
 
             // Objects without a MeshRenderer are left unchanged; the values are applied once, at
             // Start.
-            if (MyMesh)
+            if (meshRenderer)
             {
-                MyMesh.sortingLayerName = SortingLayerName;
-                MyMesh.sortingOrder = SortingOrder;
+                meshRenderer.sortingLayerName = SortingLayerName;
+                meshRenderer.sortingOrder = SortingOrder;
             }
         }
     }

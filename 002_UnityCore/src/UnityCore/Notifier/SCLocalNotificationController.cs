@@ -188,11 +188,11 @@ namespace UnityCore.Notifier {
             // If the notification data was after a period of time since install, check to see if that time has
             // passed or not before allowing the notification into the queue.
             else if (data.type == LocalNotificationType.SinceInstall) {
-                long currentTick = DateTime.GetUnixTime();
+                long currentUnixTime = DateTime.GetUnixTime();
                 // Install date is Unix seconds; the reminder fires seconds plus the time of day
                 // after install, and is dropped once that moment has passed.
                 double notificationTime = SCUser.Get().sessions.installDate + data.seconds + TimeSpan.Parse(data.time).TotalSeconds;
-                ableToQueue = currentTick <= notificationTime;
+                ableToQueue = currentUnixTime <= notificationTime;
             }
             return ableToQueue;
         }
@@ -206,18 +206,18 @@ namespace UnityCore.Notifier {
         }
 
         private System.DateTime GetLocalTime(LocalNotificationData data) {
-            System.DateTime currentTime;
+            System.DateTime queueTime;
             TimeSpan dataTime = TimeSpan.Parse(data.time);
             System.DateTime now = GetCurrentTime();
             // Today at the given time if still ahead, otherwise tomorrow; at 18:00 a "08:00" entry
             // fires tomorrow at 08:00.
             if (dataTime > now.TimeOfDay) {
-                currentTime = now.Date + dataTime;
+                queueTime = now.Date + dataTime;
             }
             else {
-                currentTime = now.AddDays(1).Date + dataTime;
+                queueTime = now.AddDays(1).Date + dataTime;
             }
-            return currentTime;
+            return queueTime;
         }
 
         // Adds an offset in seconds and a time of day to the current time.
@@ -228,7 +228,7 @@ namespace UnityCore.Notifier {
         }
 
         private System.DateTime GetSinceInstalledTime(LocalNotificationData data) {
-            System.DateTime currentTime;
+            System.DateTime queueTime;
             double notificationTime = SCUser.Get().sessions.installDate + data.seconds + TimeSpan.Parse(data.time).TotalSeconds;
             
             // Compute the time of the notification on the device, should be reliable as it is primarily for notification handling.
@@ -236,11 +236,11 @@ namespace UnityCore.Notifier {
                 System.DateTime epoch = DateTime.Epoch;
                 // Converts the Unix time into device local time so allowed-hours clamping uses
                 // local hours.
-                currentTime = epoch.AddSeconds((long) notificationTime).ToLocalTime();
+                queueTime = epoch.AddSeconds((long) notificationTime).ToLocalTime();
             } else {
-                currentTime = GetCurrentTime();
+                queueTime = GetCurrentTime();
             }
-            return currentTime;
+            return queueTime;
         }
 
         private System.DateTime GetCurrentTime() {

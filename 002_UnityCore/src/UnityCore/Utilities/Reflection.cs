@@ -36,14 +36,14 @@ namespace UnityCore.Utilities {
 		/// Returns the name of the first public static field of T, of type U, whose value equals
 		/// item, or null when none does; properties are not searched.
 		/// </summary>
-		public static String GetStringFromProperty<T, U>(U item) {
-			var props = typeof(T).GetFields(BindingFlags.Static | BindingFlags.Public);
-			var prop = props.FirstOrDefault((p) => {
-				var propValue = p.GetValue(null);
-				return propValue is U && EqualityComparer<U>.Default.Equals((U)propValue, item);
+		public static String GetStaticFieldName<T, U>(U item) {
+			var fields = typeof(T).GetFields(BindingFlags.Static | BindingFlags.Public);
+			var field = fields.FirstOrDefault((f) => {
+				var fieldValue = f.GetValue(null);
+				return fieldValue is U && EqualityComparer<U>.Default.Equals((U)fieldValue, item);
 			});
 
-			return prop == null ? null : prop.Name;
+			return field == null ? null : field.Name;
 		}
 	}
 }

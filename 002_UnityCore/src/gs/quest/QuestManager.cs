@@ -26,7 +26,7 @@ namespace gs.quest {
 
 		void ResetQuest(string identifier);
 
-        bool ActivateQuest(string Id);
+        bool ActivateQuest(string id);
 
         bool CompleteManualQuest(string identifier);
 

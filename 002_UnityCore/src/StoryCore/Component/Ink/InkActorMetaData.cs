@@ -97,11 +97,11 @@ namespace StoryCore.Component.Ink {
         /// </remarks>
         protected virtual void AddEventListeners() {
             // Overrides add their own handlers and must still call this base method.
-            IEventService EventService = GlobalState.Get<IEventService>();
+            IEventService eventService = GlobalState.Get<IEventService>();
 
-            EventService.AddEventHandler<AvatarChangeEvent>(OnAvatarChange);
-            EventService.AddEventHandler<TextColorChangeEvent>(OnTextColorChange);
-            EventService.AddEventHandler<BubbleColorChangeEvent>(OnBubbleColorChange);
+            eventService.AddEventHandler<AvatarChangeEvent>(OnAvatarChange);
+            eventService.AddEventHandler<TextColorChangeEvent>(OnTextColorChange);
+            eventService.AddEventHandler<BubbleColorChangeEvent>(OnBubbleColorChange);
         }
 
         /// <summary>

@@ -35,11 +35,11 @@ namespace StoryCore.Component.Ink {
             foreach (MethodInfo method in methods) {
                 // Attributes whose key is already bound are dropped, so later registrants cannot
                 // rebind a name.
-                List<InkExternalFunctionAttribute> IDAttributes = method.GetCustomAttributes(true).OfType<InkExternalFunctionAttribute>().Where(attribute => {
+                List<InkExternalFunctionAttribute> unboundAttributes = method.GetCustomAttributes(true).OfType<InkExternalFunctionAttribute>().Where(attribute => {
                     return !binders.ContainsKey(attribute.Key);
                 }).ToList();
 
-                IDAttributes.ForEach(attribute => {
+                unboundAttributes.ForEach(attribute => {
                     InkExternalFunctionBinder binder = new InkExternalFunctionBinder(attribute.Key, registrant, method);
                     binders.Add(attribute.Key, binder);
                     binder.BindFunction(story);

@@ -31,8 +31,8 @@ namespace StoryCore.Component.UI {
 
     private void OnChoiceReached(ChoiceReachedEvent gameEvent) {
       // '~' marks a premium choice, as in ChoiceButton.Populate.
-      bool hasSpecialty = gameEvent.Choices.Any(choice => choice.text.Contains('~'));
-      this.gameObject.SetActive(hasSpecialty);
+      bool hasPremiumChoice = gameEvent.Choices.Any(choice => choice.text.Contains('~'));
+      this.gameObject.SetActive(hasPremiumChoice);
     }
 
     private void OnChoiceSelected() {

@@ -41,8 +41,8 @@ namespace StoryCore.Component.UI
             }
 
 			// Enqueued in front so it shows before popups already waiting.
-			var popup = GlobalState.Get<IPopupService>();
-			popup.EnqueueInFront(popupConfig);
+			var popupService = GlobalState.Get<IPopupService>();
+			popupService.EnqueueInFront(popupConfig);
 		}
 	}
 }

@@ -19,9 +19,9 @@ namespace StoryCore.Component.UI
 		/// </summary>
 		public void Buy()
 		{
-			var popup = GlobalState.Get<IPopupService>();
+			var popupService = GlobalState.Get<IPopupService>();
 			var popupConfig = new GenericPopupConfig { Type = STORE_TICKETS_POPUP_TYPE };
-			popup.EnqueueInFront(popupConfig);
+			popupService.EnqueueInFront(popupConfig);
 		}
 	}
 }

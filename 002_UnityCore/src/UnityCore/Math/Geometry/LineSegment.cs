@@ -23,10 +23,10 @@ namespace UnityCore.Math.Geometry
 		{
 			// The tolerance of 1 applies to the raw Cross value, not to a distance. Values within
 			// 1 of zero count as colinear.
-			float i = (end - start).Cross(point - start);
-			if (Mathf.Abs(i) <= 1f)
+			float cross = (end - start).Cross(point - start);
+			if (Mathf.Abs(cross) <= 1f)
 				return PointClassification.Colinear;
-			else if (i < 0)
+			else if (cross < 0)
 				return PointClassification.Inside;
 			else
 				return PointClassification.Outside;

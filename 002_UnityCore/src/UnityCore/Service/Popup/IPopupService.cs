@@ -18,7 +18,7 @@ namespace UnityCore.Service.Popup
         /// <summary>
         /// Enqueue a popup based on a PopupConfig
         /// </summary>
-        void Enqueue(PopupConfig popupType);
+        void Enqueue(PopupConfig config);
 
 		/// <summary>
 		/// Places the popup in the front of the queue

@@ -3,7 +3,6 @@ namespace UnityCore.Service.Popup
 	using UnitySelectables = UnityEngine.UI.Selectable;
 	using UnityButton = UnityEngine.UI.Button;
 	using UnityToggle = UnityEngine.UI.Toggle;
-	using UnityFont = UnityEngine.UI.Text;
 	using UnityToggleGroup = UnityEngine.UI.ToggleGroup;
 	using UnityContentSizeFitter = UnityEngine.UI.ContentSizeFitter;
 	using UnityLabel = UnityEngine.UI.Text;

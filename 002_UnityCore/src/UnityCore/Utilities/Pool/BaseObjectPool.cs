@@ -44,10 +44,10 @@ namespace UnityCore.Utilities.Pool {
 		/// allocator.
 		/// </summary>
 		public BaseType Get(KeyType key, Allocator allocator) {
-			Queue<BaseType> item;
+			Queue<BaseType> queue;
 
-			if (this.items.TryGetValue(key, out item) && item.Count > 0) {
-				return item.Dequeue();
+			if (this.items.TryGetValue(key, out queue) && queue.Count > 0) {
+				return queue.Dequeue();
 			} else {
 				return allocator(key);
 			}

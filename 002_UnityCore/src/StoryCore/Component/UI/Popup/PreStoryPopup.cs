@@ -174,7 +174,7 @@ namespace StoryCore.Component.UI.Popup
 			// locally.
 			if (!online && !sceneHandler.ContentAvailableForStory(Config.Story, CurrentChapterIndex))
 			{
-				var popup = GlobalState.Get<IPopupService>();
+				var popupService = GlobalState.Get<IPopupService>();
 				var popupConfig = new GenericPopupConfig
 				{
 					title = "No Connection",
@@ -182,15 +182,15 @@ namespace StoryCore.Component.UI.Popup
 					Type = OK_POPUP_TYPE,
 					Priority = PopupPriority.High,
 				};
-				popup.EnqueueInFront(popupConfig);
+				popupService.EnqueueInFront(popupConfig);
 				return;
 			}
-			StoryCore.State.Purchasables user = GlobalState.Get<ISCUserStateService>().purchasables;
+			StoryCore.State.Purchasables purchasables = GlobalState.Get<ISCUserStateService>().purchasables;
 
-			Chapter chapterData = Config.Story.chapters[CurrentChapterIndex];
+			Chapter chapter = Config.Story.chapters[CurrentChapterIndex];
 			// UnlockChapter runs only if the tickets or gems can be spent; otherwise the store is
 			// shown.
-			user.SpendOrShowStore(chapterData.ticketCost, chapterData.gemCost, UnlockChapter);
+			purchasables.SpendOrShowStore(chapter.ticketCost, chapter.gemCost, UnlockChapter);
 		}
 
 		private void PrepareTransition(int chapterIndex)
@@ -247,13 +247,13 @@ namespace StoryCore.Component.UI.Popup
 
 		private void DispatchUnlockAnalytics()
 		{
-			var chapterData = Config.Story.chapters[CurrentChapterIndex];
-			var user = SCUser.Get().purchasables;
+			var chapter = Config.Story.chapters[CurrentChapterIndex];
+			var purchasables = SCUser.Get().purchasables;
 
 			// Log Premium-Currency Spent, Get
-			this.SendUnlockEvent(user.gems.Key, chapterData.gemCost);
+			this.SendUnlockEvent(purchasables.gems.Key, chapter.gemCost);
 			// Log Free-Currency Spent, Get
-			this.SendUnlockEvent(user.tickets.Key, chapterData.ticketCost);
+			this.SendUnlockEvent(purchasables.tickets.Key, chapter.ticketCost);
 		}
 
 		private void SendUnlockEvent(string type, long amount)

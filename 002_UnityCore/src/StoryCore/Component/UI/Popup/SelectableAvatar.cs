@@ -35,8 +35,8 @@ namespace StoryCore.Component.UI.Popup
 			this.parent = parent;
 			this.iconContainer.gameObject.SetActive(false);
 
-			IAssetService assetPopupService = GlobalState.Get<IAssetService>();
-			assetPopupService.LoadAssetAsync<Sprite>(assetName, delegate (Sprite sprite) {
+			IAssetService assetService = GlobalState.Get<IAssetService>();
+			assetService.LoadAssetAsync<Sprite>(assetName, delegate (Sprite sprite) {
 				this.avatar.sprite = sprite;
 				this.iconContainer.gameObject.SetActive(true);
 				callback.Invoke();

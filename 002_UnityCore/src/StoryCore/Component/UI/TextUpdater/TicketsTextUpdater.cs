@@ -65,8 +65,8 @@ namespace StoryCore.Component.UI.TextUpdater
 
 		private string GetRemainingTime()
 		{
-			var targetConverted = this.Target as Tickets;
-			var timeSpan = TimeSpan.FromSeconds(targetConverted.secondsUntilNextRegen);
+			var tickets = this.Target as Tickets;
+			var timeSpan = TimeSpan.FromSeconds(tickets.secondsUntilNextRegen);
 			var hours = timeSpan.TotalHours;
 
 			string result = string.Empty;

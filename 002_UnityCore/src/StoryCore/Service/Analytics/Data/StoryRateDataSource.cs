@@ -12,13 +12,13 @@ namespace StoryCore.Service.Analytics.Data
         const string RATING_TYPE = "rating_type";
 
         [DataProvider(RATING)]
-        object StoryID(GameRateEvent gameEvent)
+        object Rating(GameRateEvent gameEvent)
         {
             return gameEvent.Rating;
         }
 
         [DataProvider(RATING_TYPE)]
-        object ChapterID(GameRateEvent gameEvent)
+        object RatingType(GameRateEvent gameEvent)
         {
             return gameEvent.Type;
         }

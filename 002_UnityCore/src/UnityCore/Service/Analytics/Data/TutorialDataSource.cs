@@ -12,7 +12,7 @@ namespace UnityCore.Service.Analytics.Data
         private const string STEP_NUMBER = "step_num";
 
         [DataProvider(STEP_NUMBER)]
-        private object ConfigID (GameTutorialStepEvent gameEvent)
+        private object StepNumber (GameTutorialStepEvent gameEvent)
         {
             return gameEvent.stepNumber;
         }

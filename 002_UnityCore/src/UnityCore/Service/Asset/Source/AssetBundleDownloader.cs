@@ -112,16 +112,16 @@ namespace UnityCore.Service.Asset.Source
 		{
 			// Reverse lookup by operation; First throws if the operation was never registered
 			// through Download.
-			var name = bundles
+			var bundleManifest = bundles
 				.Where((pair) => pair.Value == operation)
 				.First().Key;
-			bundles.Remove(name);
+			bundles.Remove(bundleManifest);
 			downloads.Remove(operation);
 			// On success the old file for this bundle name is deleted and the folder rescanned, so
 			// the name now maps to the newly written hash file.
 			if (operation.Successful)
 			{
-				directory.Delete(name.Name);
+				directory.Delete(bundleManifest.Name);
 				directory.Refresh();
 			}
 

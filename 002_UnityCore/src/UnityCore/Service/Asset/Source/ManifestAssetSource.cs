@@ -194,9 +194,9 @@ namespace UnityCore.Service.Asset.Source
 		{
 		}
 
-		public void ReleaseReference(string name)
+		public void ReleaseReference(string assetPath)
 		{
-			ReleaseBundle(GetManifestForAsset(name).Name);
+			ReleaseBundle(GetManifestForAsset(assetPath).Name);
 		}
 
 		AssetManifest LoadManifest()
@@ -348,11 +348,11 @@ namespace UnityCore.Service.Asset.Source
 				}
 			}
 
-			var downloaded = downloadedBundles.GetPath(bundleName, bundleManifest.FileHash)
+			var localPath = downloadedBundles.GetPath(bundleName, bundleManifest.FileHash)
 				?? builtInBundles.GetPath(bundleName, bundleManifest.FileHash);
 			// A missing local file forces a download to the front of the queue; the load operation
 			// is chained to that download.
-			if (null == downloaded)
+			if (null == localPath)
 			{
 				var download = downloader.DownloadImmediately(bundleManifest);
 				download.Add(loadOperation);
@@ -369,27 +369,27 @@ namespace UnityCore.Service.Asset.Source
 			return loadOperation;
 		}
 
-		string GetAssetBundlePath(AssetManifest.BundleManifest manifest)
+		string GetAssetBundlePath(AssetManifest.BundleManifest bundleManifest)
 		{
-			var specific = downloadedBundles.GetPath(manifest.Name, manifest.FileHash) ??
-				builtInBundles.GetPath(manifest.Name, manifest.FileHash);
+			var specific = downloadedBundles.GetPath(bundleManifest.Name, bundleManifest.FileHash) ??
+				builtInBundles.GetPath(bundleManifest.Name, bundleManifest.FileHash);
 			if (null != specific)
 			{
 				return specific;
 			}
 			// Falls back to whatever hash is tracked locally when the manifest's hash is not
 			// present, so an older copy can still be loaded.
-			return downloadedBundles.GetPath(manifest.Name) ?? builtInBundles.GetPath(manifest.Name);
+			return downloadedBundles.GetPath(bundleManifest.Name) ?? builtInBundles.GetPath(bundleManifest.Name);
 		}
 
-		void UnloadBundle(BundleInfo bundle)
+		void UnloadBundle(BundleInfo bundleInfo)
 		{
-			if (null != bundle && bundle.bundle != null)
+			if (null != bundleInfo && bundleInfo.bundle != null)
 			{
-				logger.Debug("Unloading asset bundle " + bundle.name);
+				logger.Debug("Unloading asset bundle " + bundleInfo.name);
 				// Unload(false) keeps objects already loaded from the bundle alive.
-				bundle.bundle.Unload(false);
-				bundles.Remove(bundle.name);
+				bundleInfo.bundle.Unload(false);
+				bundles.Remove(bundleInfo.name);
 			}
 		}
 	} // class ManifestAssetSource : IAssetBundleSource

@@ -49,7 +49,7 @@ namespace UnityCore.Service.Asset.Source
 			UnityEngine.Resources.UnloadUnusedAssets();
 		}
 
-		readonly List<string> Extensions = new List<string>()
+		readonly List<string> extensions = new List<string>()
 		{
 			"png", "prefab", "asset", "anim",
 			"controller",

@@ -45,13 +45,13 @@ public class WebViewPopup : AbstractPopup<WebViewPopupConfig> {
 	/// </summary>
 	private void SetMargins() {
 		CanvasScaler scaler = GetComponentInParent<CanvasScaler>();
-		var resolution = new Vector2(scaler.referenceResolution.x / Screen.width, scaler.referenceResolution.y / Screen.height);
+		var unitsPerPixel = new Vector2(scaler.referenceResolution.x / Screen.width, scaler.referenceResolution.y / Screen.height);
 
-		int left = (int)(container.offsetMin.x / resolution.x);
-		int bottom = (int)(container.offsetMin.y / resolution.y);
+		int left = (int)(container.offsetMin.x / unitsPerPixel.x);
+		int bottom = (int)(container.offsetMin.y / unitsPerPixel.y);
 		// offsetMax is negative for an inset, so it is negated to get a positive margin.
-		int right = (int)(-container.offsetMax.x / resolution.x);
-		int top = (int)(-container.offsetMax.y / resolution.y);
+		int right = (int)(-container.offsetMax.x / unitsPerPixel.x);
+		int top = (int)(-container.offsetMax.y / unitsPerPixel.y);
 
 		webViewObject.SetMargins(left, top, right, bottom);
 	}
