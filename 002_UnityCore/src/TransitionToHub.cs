@@ -11,7 +11,7 @@ public class TransitionToHub : UnityCoreBehaviour
 	/// <summary>
 	/// Popup type of the return-to-hub confirmation.
 	/// </summary>
-	private const int TRANSITION_TO_HUB_DIALOG_TYPE = 105;
+	private const int TRANSITION_TO_HUB_DIALOG_TYPE = StoryCore.Service.Popup.PopupType.GENERIC_VARIANT;
 
 	/// <summary>
 	/// Spawns the popup for confirmation

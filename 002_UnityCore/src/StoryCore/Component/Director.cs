@@ -93,7 +93,7 @@ namespace StoryCore.Component
 
         // Lines that match a known actor name in this scene are speaker changes, not dialogue;
         // empty lines are dropped.
-        if (currentScene.Data[0].Contains(nextLine)) {
+        if (currentScene.Data[InkSceneMetaTagTypes.ACTORS].Contains(nextLine)) {
           GlobalState.Get<IEventService>().Dispatch(new SpeakerChangeEvent(nextLine, inkStory.currentTags));
         }
 

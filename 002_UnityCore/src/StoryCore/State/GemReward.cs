@@ -19,7 +19,7 @@ namespace StoryCore.State
         protected override void PlayRewardSound()
         {
             // Sound 102 plays when gems are granted.
-            UnityCore.Service.Sound.PlaySoundEvent.Dispatch(102);
+            UnityCore.Service.Sound.PlaySoundEvent.Dispatch(StoryCore.Service.Sound.SCSoundType.GEMS_ADDED);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace StoryCore.State {
 						// Sound 100 plays only when tickets are really spent.
 						if (ticketCost > 0)
 						{
-							PlaySoundEvent.Dispatch(100);
+							PlaySoundEvent.Dispatch(StoryCore.Service.Sound.SCSoundType.TICKET_SPEND);
 						}
 					}
 
@@ -78,11 +78,11 @@ namespace StoryCore.State {
 			// else tickets are shown first, even when both are short.
 			if (enoughTickets || isSubscribed)
 			{
-				SpawnOutOfCurrencyPopup(116, "Gems", gemCost);
+				SpawnOutOfCurrencyPopup(StoryCore.Service.Popup.PopupType.OUT_OF_GEMS, "Gems", gemCost);
 			}
 			else
 			{
-				SpawnOutOfCurrencyPopup(115, "Tickets", ticketCost);
+				SpawnOutOfCurrencyPopup(StoryCore.Service.Popup.PopupType.OUT_OF_TICKETS, "Tickets", ticketCost);
 			}
 		}
 

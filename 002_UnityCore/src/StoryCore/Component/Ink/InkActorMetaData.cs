@@ -76,9 +76,8 @@ namespace StoryCore.Component.Ink {
         /// several values, and a missing key throws.
         /// </summary>
         protected virtual void ParseData(Dictionary<int, List<string>> metaData) {
-            // Keys 0 and 1 match ACTOR_NAME and AVATAR in InkActorMetaTagTypes.
-            data[0] = metaData[0].Single();
-            data[1] = metaData[1].Single();
+            data[InkActorMetaTagTypes.ACTOR_NAME] = metaData[InkActorMetaTagTypes.ACTOR_NAME].Single();
+            data[InkActorMetaTagTypes.AVATAR] = metaData[InkActorMetaTagTypes.AVATAR].Single();
 
             // Bubble type is matched ignoring case, so "thought" and "Thought" give the same enum
             // value.
@@ -143,7 +142,7 @@ namespace StoryCore.Component.Ink {
 
         private void OnAvatarChange(AvatarChangeEvent gameEvent) {
             if (RespondToEvent(gameEvent)) {
-                this[1] = gameEvent.AssetName;
+                this[InkActorMetaTagTypes.AVATAR] = gameEvent.AssetName;
             }
         }
 

@@ -12,7 +12,7 @@ namespace StoryCore.Component.UI
 	public class PurchaseGems : UnityCoreBehaviour
 	{
 		/// Popup type of the gems store
-		private const int STORE_GEMS_POPUP_TYPE = 2;
+		private const int STORE_GEMS_POPUP_TYPE = UnityCore.Service.Popup.PopupType.DEFAULT_STORE;
 
 		/// <summary>
 		/// Opens the gems store ahead of any queued popups.

@@ -13,10 +13,10 @@ namespace StoryCore.Component.UI
 	public class PurchaseSubscriptions : UnityCoreBehaviour
 	{
 		/// Popup type of the owned subscription popup
-		private const int OWNED_SUBSCRIPTION_POPUP_TYPE = 114;
+		private const int OWNED_SUBSCRIPTION_POPUP_TYPE = StoryCore.Service.Popup.PopupType.PLAYER_SUBSCRIBED;
 
 		/// Popup type of the subscriptions store
-		private const int STORE_SUBSCRIPTIONS_POPUP_TYPE = 102;
+		private const int STORE_SUBSCRIPTIONS_POPUP_TYPE = StoryCore.Service.Popup.PopupType.SUBSCRIPTION_STORE;
 
 		/// <summary>
 		/// Subscribed users see their owned subscription instead of the subscription store.

@@ -12,7 +12,7 @@ namespace StoryCore.Component.UI
 	public class PurchaseTickets : UnityCoreBehaviour
 	{
 		/// Popup type of the tickets store
-		private const int STORE_TICKETS_POPUP_TYPE = 101;
+		private const int STORE_TICKETS_POPUP_TYPE = StoryCore.Service.Popup.PopupType.TICKET_STORE;
 
 		/// <summary>
 		/// Opens the tickets store ahead of any queued popups.

@@ -30,7 +30,7 @@ namespace StoryCore.Service.Popup
             {
                 var popups = UnityCore.GlobalState.Get<IPopupService>();
                 // Popup 118 is queued after the affirmative actions run.
-                popups.Enqueue(new PopupConfig { Type = 118 });
+                popups.Enqueue(new PopupConfig { Type = PopupType.RATING_POSITIVE });
             });
             Affirmative();
         }
@@ -42,7 +42,7 @@ namespace StoryCore.Service.Popup
             {
                 var popups = UnityCore.GlobalState.Get<IPopupService>();
                 // Popup 119 is queued when the popup closes.
-                popups.Enqueue(new PopupConfig { Type = 119 });
+                popups.Enqueue(new PopupConfig { Type = PopupType.RATING_NEGATIVE });
             });
             Close();
         }

@@ -32,7 +32,7 @@ namespace UnityCore.Service.Blockade
 
 		public bool IsBlocked(BlockadeType type)
 		{
-			return (CurrentBlockades & type) != 0;
+			return (CurrentBlockades & type) != BlockadeType.None;
 		}
 
 		void UpdateAndDispatchEvent<EventType>(BlockadeType previous) where EventType : BlockadeEvent

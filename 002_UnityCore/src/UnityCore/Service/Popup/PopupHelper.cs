@@ -46,7 +46,7 @@ namespace UnityCore.Service.Popup
 			popupService.Enqueue(new GenericPopupConfig {
 				title = title,
 				mainText = mainText,
-				Type = 0,
+				Type = PopupType.GENERIC,
 				Priority = priority
 			});
 		}
@@ -63,7 +63,7 @@ namespace UnityCore.Service.Popup
 				mainText = mainText,
 				affirmativeText = affirmativeText,
 				affirmativeActions = affirmativeActions,
-				Type = 0,
+				Type = PopupType.GENERIC,
 				Priority = priority
 			});
 		}

@@ -46,10 +46,10 @@ namespace StoryCore.Component.UI.Choices {
     public virtual void Select() {
       if (!GlobalState.Get<IBlockadeService>().IsBlocked(BlockadeType.Input)) {
         if (premium) {
-          PlaySoundEvent.Dispatch(103);
+          PlaySoundEvent.Dispatch(StoryCore.Service.Sound.SCSoundType.PREMIUM_CHOICE_SELECTED);
           SelectPremium();
         } else {
-          PlaySoundEvent.Dispatch(0);
+          PlaySoundEvent.Dispatch(SoundType.UI_CLICK);
           SelectChoice();
         }
       }

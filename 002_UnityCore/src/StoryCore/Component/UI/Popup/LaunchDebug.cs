@@ -14,7 +14,7 @@ namespace StoryCore.Component.UI.Popup {
         public void Launch() {
             IPopupService popups = GlobalState.Get<IPopupService>();
             // Only the numeric type selects the popup; no typed config carries data to it.
-            PopupConfig config = new PopupConfig() { Type = 110 };
+            PopupConfig config = new PopupConfig() { Type = StoryCore.Service.Popup.PopupType.DEBUG };
             popups.EnqueueInFront(config);
         }
     }

@@ -13,7 +13,7 @@ namespace StoryCore.Component.UI.Popup {
         public void Launch() {
             IPopupService popups = GlobalState.Get<IPopupService>();
             // Only the numeric type identifies the popup; no data is passed with it.
-            popups.EnqueueInFront(new PopupConfig() { Type = 106 });
+            popups.EnqueueInFront(new PopupConfig() { Type = StoryCore.Service.Popup.PopupType.SEARCH });
         }
     }
 }

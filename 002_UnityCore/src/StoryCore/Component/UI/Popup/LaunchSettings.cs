@@ -13,7 +13,7 @@ namespace StoryCore.Component.UI.Popup {
             IPopupService popups = GlobalState.Get<IPopupService>();
             // The display strings are formatted here, so the popup shows them as given.
             SettingsPopupConfig config = new SettingsPopupConfig() {
-                Type = 1,
+                Type = PopupType.SETTINGS,
                 title = "Settings Hub",
                 appVersion = string.Format("App Version: v{0}", Application.version),
                 userID = string.Format("User ID: {0}", gs.GS.Api.ClientId),

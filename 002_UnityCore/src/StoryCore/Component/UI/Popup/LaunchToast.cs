@@ -11,7 +11,7 @@ namespace StoryCore.Component.UI.Popup {
             // High priority, combined with queuing in front, puts the toast ahead of waiting
             // popups.
             GenericToastConfig config = new GenericToastConfig() {
-                Type = 4,
+                Type = PopupType.GENERIC_TOAST,
                 mainText = text,
                 Priority = PopupPriority.High
             };

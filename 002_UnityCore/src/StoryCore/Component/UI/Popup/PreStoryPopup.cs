@@ -30,10 +30,10 @@ namespace StoryCore.Component.UI.Popup
 		private const string PURCHASE_ITEM = "chapter_unlock";
 
 		/// Popup type of the no connection popup
-		private const int OK_POPUP_TYPE = 3;
+		private const int OK_POPUP_TYPE = UnityCore.Service.Popup.PopupType.NO_CONNECTION;
 
 		/// Placement type of the interstitial ad
-		private const int INTERSTITIAL_PLACEMENT_TYPE = 2;
+		private const int INTERSTITIAL_PLACEMENT_TYPE = PlacementType.LEVEL_UNLOCK;
 
 		[SerializeField]
 		private Text titleText;

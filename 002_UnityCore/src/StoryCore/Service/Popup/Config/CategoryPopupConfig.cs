@@ -7,7 +7,7 @@ namespace StoryCore.Service.Popup.Config
     /// <summary>
     /// Default popup type 104 opens the category popup.
     /// </summary>
-    [DefaultPopupType(104)]
+    [DefaultPopupType(PopupType.CATEGORY)]
     public class CategoryPopupConfig : PopupConfig
     {
         public CategoryPopupConfig() : base() { }

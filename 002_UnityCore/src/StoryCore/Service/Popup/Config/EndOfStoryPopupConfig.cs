@@ -8,7 +8,7 @@ namespace StoryCore.Service.Popup.Config {
     /// <summary>
     /// Configuration for end of story popup. Launched from the chapter state.
     /// </summary>
-    [DefaultPopupType(103)]
+    [DefaultPopupType(PopupType.END_OF_STORY)]
     public class EndOfStoryPopupConfig : PopupConfig {
         /// <summary>
         /// Set by the code that launches this popup. Setup reads its chapters, id and the user's

@@ -7,7 +7,7 @@ namespace StoryCore.Service.Popup.Config {
     /// Display a GenericPopup that has the option of transitioning to a different scene
     /// on affirmative response.
     /// </summary>
-    [UnityCore.Service.Popup.DefaultPopupType(105)]
+    [UnityCore.Service.Popup.DefaultPopupType(PopupType.GENERIC_VARIANT)]
     public class GenericVariantPopupConfig : GenericPopupConfig {
         /// <summary>
         /// Both flags default to false, so a plain config shows neither the home button nor the

@@ -7,7 +7,7 @@ namespace StoryCore.Service.Popup.Config {
     /// <summary>
     /// Configuration for popup player input instances
     /// </summary>
-    [DefaultPopupType(107)]
+    [DefaultPopupType(PopupType.PLAYER_INPUT_TEXT)]
     public class PlayerInputPopupConfig : PopupConfig {
         /// <summary>
         /// The Ink story whose variable is read and written. The other fields set which variable it

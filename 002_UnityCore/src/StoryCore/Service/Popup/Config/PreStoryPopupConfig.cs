@@ -7,7 +7,7 @@ namespace StoryCore.Service.Popup.Config
     /// <summary>
     /// Default popup type 100 opens the pre-story popup.
     /// </summary>
-    [DefaultPopupType(100)]
+    [DefaultPopupType(PopupType.PRE_STORY)]
     public class PreStoryPopupConfig : PopupConfig
     {
         public PreStoryPopupConfig() : base() { }

@@ -6,7 +6,7 @@ namespace StoryCore.Service.Popup.Config
     /// <summary>
     /// Default popup type 113 opens the tollbooth popup for a tier.
     /// </summary>
-    [DefaultPopupType(113)]
+    [DefaultPopupType(PopupType.TOLLBOOTH)]
     public class TollboothPopupConfig : PopupConfig
     {
         public TollboothPopupConfig() : base() { }

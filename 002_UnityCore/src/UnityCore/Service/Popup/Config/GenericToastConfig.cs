@@ -3,7 +3,7 @@ namespace UnityCore.Service.Popup.Config
 	/// <summary>
 	/// Inherits mainText, and GenericToast shows only that field.
 	/// </summary>
-	[DefaultPopupType(4)]
+	[DefaultPopupType(PopupType.GENERIC_TOAST)]
 	public class GenericToastConfig : GenericPopupConfig
 	{
 	}

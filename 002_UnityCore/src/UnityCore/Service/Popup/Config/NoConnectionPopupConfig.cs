@@ -9,7 +9,7 @@ namespace UnityCore.Service.Popup.Config
 		{
 			title = "Not Connected";
 			mainText = "Please check your connection and try again.";
-			Type = 3;
+			Type = PopupType.NO_CONNECTION;
 			Priority = PopupPriority.High;
 		}
 	}
