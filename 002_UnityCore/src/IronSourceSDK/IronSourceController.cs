@@ -26,9 +26,7 @@ public class IronSourceController : UnityCoreBehaviour
 
     private string AppKey {
         get {
-            string appKey = string.Empty;
-            appKey = Application.platform == RuntimePlatform.IPhonePlayer ? iOSAppKey : androidAppKey;
-            return appKey;
+            return Application.platform == RuntimePlatform.IPhonePlayer ? iOSAppKey : androidAppKey;
         }
     }
 
@@ -61,8 +59,7 @@ public class IronSourceController : UnityCoreBehaviour
             // one in four events.
             if( placement != null && UnityEngine.Random.Range(0f, 1f) < placement.percentage ) {
                 // open popup video ad
-                IPopupService popupService = GlobalState.Get<IPopupService>();
-                popupService.EnqueueInFront(new BlockingPopupConfig(BlockadeType.Placements)
+                GlobalState.Get<IPopupService>().EnqueueInFront(new BlockingPopupConfig(BlockadeType.Placements)
                     {
                         Type = StoryCore.Service.Popup.PopupType.VIDEO_AD
                     }

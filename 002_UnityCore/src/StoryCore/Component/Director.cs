@@ -137,12 +137,12 @@ namespace StoryCore.Component
 
     [InkExternalFunction("RequestPlayerInput")]
     protected void RequestPlayerInput(string variableName, string promptText) {
-      RequestPlayerInput((int)PopupType.PLAYER_INPUT_TEXT, variableName, promptText);
+      RequestPlayerInput(PopupType.PLAYER_INPUT_TEXT, variableName, promptText);
     }
 
     [InkExternalFunction("RequestPlayerAvatar")]
     protected void RequestPlayerAvatar(string variableName, string promptText) {
-      RequestPlayerInput((int)PopupType.PLAYER_INPUT_AVATAR, variableName, promptText);
+      RequestPlayerInput(PopupType.PLAYER_INPUT_AVATAR, variableName, promptText);
     }
 
     [InkExternalFunction("ChargeToll")]

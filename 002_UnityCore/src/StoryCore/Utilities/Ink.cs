@@ -45,8 +45,7 @@ namespace StoryCore.Utilities {
 	                        returnData[key].AddRange(listParameters);
 	                    }
 	                    catch (System.Exception e) {
-							Logger logger = GlobalState.GetLogger (story.GetType ());
-							logger.Debug("Invalid tag: {0} /'{1}/'", e, tag);
+							GlobalState.GetLogger (story.GetType ()).Debug("Invalid tag: {0} /'{1}/'", e, tag);
 	                    }
 	                }
 	            });

@@ -233,10 +233,9 @@ namespace UnityCore.Notifier {
             
             // Compute the time of the notification on the device, should be reliable as it is primarily for notification handling.
             if (DateTime.GetUnixTime() < notificationTime) {
-                System.DateTime epoch = DateTime.Epoch;
                 // Converts the Unix time into device local time so allowed-hours clamping uses
                 // local hours.
-                queueTime = epoch.AddSeconds((long) notificationTime).ToLocalTime();
+                queueTime = DateTime.Epoch.AddSeconds((long) notificationTime).ToLocalTime();
             } else {
                 queueTime = GetCurrentTime();
             }

@@ -14,8 +14,7 @@ namespace StoryCore.Component.Debuggers
     void Start() {
       WhenGlobalStateIsReady(() => {
         // The Blocker lives on the app root transform, so it persists across scenes.
-        const int id = (int)TransformRoot.APP;
-        Transform appTransform = GlobalState.Get<ITransformService>().Get(id);
+        Transform appTransform = GlobalState.Get<ITransformService>().Get((int)TransformRoot.APP);
         blocker = appTransform.GetComponent<Blocker>();
 
         // Shows the existing blocking state, so the toggle matches after a scene reload.

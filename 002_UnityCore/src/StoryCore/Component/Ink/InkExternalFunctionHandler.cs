@@ -90,8 +90,7 @@ namespace StoryCore.Component.Ink {
 
                     output = Method.Invoke(Registrant, args);
                 } catch (Exception e) {
-                    gs.log.Logger logger = GlobalState.GetLogger(GetType());
-                    logger.Debug("External method /'{0}/' failed: {1}", Key, e);
+                    GlobalState.GetLogger(GetType()).Debug("External method /'{0}/' failed: {1}", Key, e);
                 }
 
                 return output;

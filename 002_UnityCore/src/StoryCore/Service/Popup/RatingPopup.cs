@@ -17,9 +17,8 @@ namespace StoryCore.Service.Popup
         {
             base.Setup(config);
 
-            var user = UnityCore.GlobalState.Get<UnityCore.Service.IUserStateService>();
             // Stored as Unix time so the next rating request can be timed from this showing.
-            user.sessions.lastRateRequestDate = UnityCore.Utilities.DateTime.GetUnixTime();
+            UnityCore.GlobalState.Get<UnityCore.Service.IUserStateService>().sessions.lastRateRequestDate = UnityCore.Utilities.DateTime.GetUnixTime();
         }
 
         public void GoPositive()
@@ -28,9 +27,8 @@ namespace StoryCore.Service.Popup
             Config.affirmativeActions = Config.affirmativeActions ?? new List<Action>();
             Config.affirmativeActions.Add(() =>
             {
-                var popups = UnityCore.GlobalState.Get<IPopupService>();
                 // Popup 118 is queued after the affirmative actions run.
-                popups.Enqueue(new PopupConfig { Type = PopupType.RATING_POSITIVE });
+                UnityCore.GlobalState.Get<IPopupService>().Enqueue(new PopupConfig { Type = PopupType.RATING_POSITIVE });
             });
             Affirmative();
         }
@@ -40,9 +38,8 @@ namespace StoryCore.Service.Popup
             Config.closeActions = Config.closeActions ?? new List<Action>();
             Config.closeActions.Add(() =>
             {
-                var popups = UnityCore.GlobalState.Get<IPopupService>();
                 // Popup 119 is queued when the popup closes.
-                popups.Enqueue(new PopupConfig { Type = PopupType.RATING_NEGATIVE });
+                UnityCore.GlobalState.Get<IPopupService>().Enqueue(new PopupConfig { Type = PopupType.RATING_NEGATIVE });
             });
             Close();
         }

@@ -103,8 +103,7 @@ namespace UnityCore.Service.Analytics
 
         private IAnalyticsDataSource[] CreateDataSources ()
         {
-            IEnumerable<Type> types = Reflection.GetConcreteTypes<IAnalyticsDataSource>();
-            return types.Select(t =>
+            return Reflection.GetConcreteTypes<IAnalyticsDataSource>().Select(t =>
             {
                 return Activator.CreateInstance(t) as IAnalyticsDataSource;
             }).ToArray();
@@ -122,9 +121,8 @@ namespace UnityCore.Service.Analytics
                 var dataSource = this.GetDataSource(dataField);
                 if (dataSource != null)
                 {
-                    object sourceValue = dataSource.GetValue(dataField, gameEvent);
                     // Add throws if an event definition lists the same field twice.
-                    values.Add(dataField, sourceValue);
+                    values.Add(dataField, dataSource.GetValue(dataField, gameEvent));
                 }
                 else
                 {

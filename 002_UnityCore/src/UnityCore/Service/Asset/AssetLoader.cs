@@ -112,7 +112,7 @@ namespace UnityCore.Service.Asset
 
         public IAsyncAssetRequest LoadAssetAsync<T>(string assetName) where T : UnityEngine.Object
         {
-            return this.LoadAssetAsync<T>(assetName, (Action<T>)null);
+            return this.LoadAssetAsync<T>(assetName, null);
         }
 
         public IAsyncAssetRequest LoadAssetAsync<T>(string assetPath, Action<T> callback) where T : UnityEngine.Object

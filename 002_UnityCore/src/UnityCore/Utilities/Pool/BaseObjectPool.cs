@@ -14,8 +14,7 @@ namespace UnityCore.Utilities.Pool {
 		}
 
 		public void Allocate(KeyType key, Int32 count) {
-			var allocator = new Allocator(DefaultAllocator);
-			Allocate(key, count, allocator);
+			Allocate(key, count, new Allocator(DefaultAllocator));
 		}
 
 		/// <summary>
@@ -35,8 +34,7 @@ namespace UnityCore.Utilities.Pool {
 		}
 
 		public BaseType Get(KeyType key) {
-			var allocator = new Allocator(this.DefaultAllocator);
-			return this.Get(key, allocator);
+			return this.Get(key, new Allocator(this.DefaultAllocator));
 		}
 
 		/// <summary>

@@ -27,8 +27,7 @@ namespace UnityCore.Utilities.Pool {
 		}
 
 		public DerivedType Get<DerivedType>(Type key) where DerivedType : T {
-			var allocator = new Func<Type, DerivedType>(this.DefaultAllocator<DerivedType>);
-			return this.Get(key, allocator);
+			return this.Get(key, new Func<Type, DerivedType>(this.DefaultAllocator<DerivedType>));
 		}
 
 		public DerivedType Get<DerivedType>(Type key, Func<Type, DerivedType> allocator) where DerivedType : T {

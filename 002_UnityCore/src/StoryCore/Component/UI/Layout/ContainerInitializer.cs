@@ -57,7 +57,7 @@ namespace StoryCore.Component.UI.Layout {
         protected virtual GameObject CreateChild(object item) {
             // The copy is parented to this container with worldPositionStays false, so it keeps
             // the prefab's local layout values.
-            return GameObject.Instantiate(childPrefab, transform, false) as GameObject;
+            return GameObject.Instantiate(childPrefab, transform, false);
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace StoryCore.Component.UI.Layout {
         protected override GameObject CreateChild(object item) {
             Element element = item as Element;
             // Throws KeyNotFoundException when an element's type has no prefab in layout.prefabs.
-            return GameObject.Instantiate(typeMap[element.type], transform, false) as GameObject;
+            return GameObject.Instantiate(typeMap[element.type], transform, false);
         }
 
         private void Start() {

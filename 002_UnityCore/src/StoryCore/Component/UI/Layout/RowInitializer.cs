@@ -35,7 +35,7 @@ namespace StoryCore.Component.UI.Layout {
         }
 
         private void CreateCategoryLink(HubCategories category) {
-            GameObject categoryLink = GameObject.Instantiate(categoryLinkPrefab, transform, false) as GameObject;
+            GameObject categoryLink = GameObject.Instantiate(categoryLinkPrefab, transform, false);
             Button button = categoryLink.GetComponentInChildren<Button>();
             LaunchCategory launchResults = categoryLink.GetComponentInChildren<LaunchCategory>();
             button.onClick.AddListener(() => launchResults.Launch(category));

@@ -50,11 +50,11 @@ namespace StoryCore.Component.UI.Popup {
 			var taggedAssetData = variableName + "_DATA";
 			Dictionary<int, List<string>> assetKeyToAssetLists = StoryCore.Utilities.Ink.ParseMetaTags(typeof(InkActorMetaTagTypes), taggedAssetData, inkStory);
 			// Throws when the tags contain no images entry.
-			List<string> assetNames = assetKeyToAssetLists[(int)InkActorMetaTagTypes.AVATAR_OPTIONS];
+			List<string> assetNames = assetKeyToAssetLists[InkActorMetaTagTypes.AVATAR_OPTIONS];
 			// Counts down as each avatar finishes loading. Zero means every avatar is ready.
 			loadingCount = assetNames.Count;
 			assetNames.ForEach((string asset) => {
-				GameObject avatarGameObject = Instantiate(avatarPrefab, scrollRect.content, false) as GameObject;
+				GameObject avatarGameObject = Instantiate(avatarPrefab, scrollRect.content, false);
                 SelectableAvatar avatarScript = avatarGameObject.GetComponent<SelectableAvatar>();
                 avatarScript.Initialize(this, asset, () => { loadingCount--; });
                 selectableAvatars.Add(avatarScript);

@@ -76,8 +76,7 @@ namespace UnityCore.Service.Asset.Operation
 
                 // The parent directory is created if missing, so nested bundle paths can be
                 // written.
-                FileInfo file = new FileInfo(this.bundlePath);
-                string directoryPath = file.DirectoryName;
+                string directoryPath = new FileInfo(this.bundlePath).DirectoryName;
 
                 if(!Directory.Exists(directoryPath))
                 {

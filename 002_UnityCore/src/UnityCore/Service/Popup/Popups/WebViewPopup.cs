@@ -31,11 +31,9 @@ public class WebViewPopup : AbstractPopup<WebViewPopupConfig> {
 
 		SetMargins();
 		
-		var url = Config.URL;
-
 		// Only spaces are escaped here; other characters in the configured URL are passed
 		// unchanged.
-		webViewObject.LoadURL(url.Replace(" ", "%20"));
+		webViewObject.LoadURL(Config.URL.Replace(" ", "%20"));
 	}
 	
 	/// <summary>

@@ -48,8 +48,7 @@ namespace UnityCore.Service.Asset.Source.Directory
 		{
 			foreach (var file in System.IO.Directory.GetFiles(path))
 			{
-				var info = new System.IO.FileInfo(file);
-				var matches = nameMatch.Matches(info.Name);
+				var matches = nameMatch.Matches(new System.IO.FileInfo(file).Name);
 				if ((matches != null) && (matches.Count > 0))
 				{
 					var bundleName = relative + matches[0].Groups[1].Value;
@@ -61,10 +60,8 @@ namespace UnityCore.Service.Asset.Source.Directory
 
 			foreach (var directory in System.IO.Directory.GetDirectories(path))
 			{
-				var info = new System.IO.DirectoryInfo(directory);
-				var name = info.Name;
 				// Bundles in subfolders are keyed by their relative path, e.g. "ui/icons".
-				AddTrackedBundles(directory, string.Format("{0}{1}/", relative, name));
+				AddTrackedBundles(directory, string.Format("{0}{1}/", relative, new System.IO.DirectoryInfo(directory).Name));
 			}
 		}
 	} // class AssetBundleDataDirectory
